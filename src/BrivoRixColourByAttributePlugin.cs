@@ -30,7 +30,7 @@ namespace BIMReview
         {
             //get location of the running plugin and starting directory
 
-            string plugin_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            string plugin_path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
             //go to driver directory
             string driver_path = Path.Combine(plugin_path, "BIMReviewStatusV2018.exe");
