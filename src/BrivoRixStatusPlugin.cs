@@ -2,7 +2,6 @@ using Tekla.Structures;
 using Tekla.Structures.Model;
 using Tekla.Structures.Model.Operations;
 using Tekla.Structures.Plugins;
-using Tekla.Structures.TeklaStructuresInternal;
 using Tekla.Structures.Model.UI;
 using System;
 using System.Collections;

@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace BIMReview.Tests
 {
@@ -25,6 +28,16 @@ namespace BIMReview.Tests
         internal string Name
         {
             get { return Path.GetFileName(Folder); }
+        }
+
+        /// <summary>
+        /// "Type:Value" of a user property of the object with that ID as the model file holds it, or null.
+        /// </summary>
+        internal string UserProperty(int id, string name)
+        {
+            XElement modelObject = XElement.Load(Path.Combine(Folder, "model.xml")).Elements().First(element => (string)element.Attribute("ID") == id.ToString());
+            XElement property = modelObject.Elements("UserProperty").FirstOrDefault(element => (string)element.Attribute("Name") == name);
+            return property == null ? null : (string)property.Attribute("Type") + ":" + (string)property.Attribute("Value");
         }
 
         /// <summary>

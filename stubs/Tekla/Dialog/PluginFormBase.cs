@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Tekla.Structures.Plugins;
 
 namespace Tekla.Structures.Dialog
@@ -108,6 +109,32 @@ namespace Tekla.Structures.Dialog
             StructuresExtender.Binding binding = structuresExtender.Get(control);
             PropertyInfo property = control.GetType().GetProperty(binding.BindPropertyName);
             property.SetValue(control, Convert.ChangeType(value, property.PropertyType, CultureInfo.InvariantCulture), null);
+        }
+
+        /// <summary>
+        /// Writes the bound property of each bound control (filter check boxes too) to a set file.
+        /// </summary>
+        internal void SaveValues(string file)
+        {
+            var values = structuresExtender.Bindings.Where(pair => !string.IsNullOrEmpty(pair.Value.BindPropertyName))
+                .Select(pair => new XElement("Control", new XAttribute("Name", pair.Key.Name),
+                    new XAttribute("Value", Convert.ToString(pair.Key.GetType().GetProperty(pair.Value.BindPropertyName).GetValue(pair.Key, null), CultureInfo.InvariantCulture) ?? string.Empty)));
+            new XElement("Attributes", values).Save(file);
+        }
+
+        /// <summary>
+        /// Sets the bound controls from a set file written by SaveValues.
+        /// </summary>
+        internal void LoadValues(string file)
+        {
+            foreach (XElement saved in XElement.Load(file).Elements("Control"))
+            {
+                Control control = structuresExtender.Bindings.Keys.FirstOrDefault(candidate => candidate.Name == (string)saved.Attribute("Name"));
+                if (control != null)
+                {
+                    SetAttributeValue(control, (string)saved.Attribute("Value"));
+                }
+            }
         }
 
         private object CreateData(Type dataType)
