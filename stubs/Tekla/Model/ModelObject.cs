@@ -51,25 +51,16 @@ namespace Tekla.Structures.Model
         }
 
         /// <summary>
-        /// Creates the object of the class that the element names, read from the element.
+        /// Creates the object of the Tekla.Structures.Model class that the element names, read from the element.
         /// </summary>
         internal static ModelObject Create(XElement element)
         {
-            ModelObject modelObject;
-            switch (element.Name.LocalName)
+            Type type = typeof(ModelObject).Assembly.GetType(typeof(ModelObject).Namespace + "." + element.Name.LocalName);
+            if (type == null || !typeof(ModelObject).IsAssignableFrom(type) || type.IsAbstract)
             {
-                case "Beam":
-                    modelObject = new Beam();
-                    break;
-                case "ContourPlate":
-                    modelObject = new ContourPlate();
-                    break;
-                case "Assembly":
-                    modelObject = new Assembly();
-                    break;
-                default:
-                    return null;
+                return null;
             }
+            var modelObject = (ModelObject)Activator.CreateInstance(type, true);
             modelObject.Read(element);
             return modelObject;
         }
