@@ -19,6 +19,7 @@ using System.Data;
 using System.Reflection.Emit;
 using BIMReview.Common.Core.Logging;
 using TeklaDrawingListEnumerator = Tekla.Structures.Drawing.DrawingEnumerator;
+using ModelObject = Tekla.Structures.Model.ModelObject;
 
 
 namespace BIMReview

@@ -20,6 +20,7 @@ namespace BIMReview
 	using Assembly = Tekla.Structures.Model.Assembly;
 	using Point = Tekla.Structures.Geometry3d.Point;
 	using Role = AC.Applications.StruWalker.Controls.Role;
+	using Color = System.Drawing.Color;
 
 
 	internal sealed partial class BIMReviewExport

@@ -21,6 +21,7 @@ using Tekla.Structures.Dialog;
 using Tekla.Structures.Catalogs;
 using Assembly = AC.Applications.StruWalker.Controls.Assembly;
 using Grid = AC.Applications.StruWalker.Controls.Grid;
+using Profile = AC.Applications.StruWalker.Controls.Profiles.Profile;
 #endregion
 
 namespace BIMReview

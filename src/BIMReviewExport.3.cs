@@ -20,7 +20,6 @@ namespace BIMReview
     using AC.Shared.StruCad.TeklaStructures2017;
 #else
     using Tekla.Structures.Model.UI;
-    using AC.Shared.StruCad.TeklaStructures2018;
     using Tekla.Structures.Solid;
 #endif
     using AC.Shared.Utility;

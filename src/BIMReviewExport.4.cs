@@ -15,8 +15,8 @@ using AC.Shared.Geometry.SolidModel;
 using Tekla.Structures.Geometry3d;
 using TeklaModel = Tekla.Structures.Model;
 using TeklaCatalog = Tekla.Structures.Catalogs;
+using Point = Tekla.Structures.Geometry3d.Point;
 
-using ACETrimCAD = ACELibrary.TrimCAD;
 
 namespace BIMReview {
     sealed partial class BIMReviewExport {

@@ -6,7 +6,6 @@ using Tekla.Structures.Model;
 using Solid = Tekla.Structures.Solid;
 using Tekla.Structures.Plugins;
 using Tekla.Structures.Geometry3d;
-using Tekla.Structures.Selection;
 using System.Reflection;
 using Tekla.Structures.Model.UI;
 using IONET = System.IO;
@@ -28,7 +27,6 @@ using Assembly = AC.Applications.StruWalker.Controls.Assembly;
 using AC.Applications.StruWalker.Controls;
 using AC.Applications.StruWalker.Controls.Welding;
 using ACELibrary;
-using AC.Shared.Utility.Dialogs;
 using AC.Shared.StruCad;
 using AC.Shared.Geometry.SolidModel;
 

@@ -101,7 +101,7 @@ namespace BIMReview
 			// Matches the tab strip's background to the page colour.
 			mTabControl.BackColor = mParametersPage.BackColor;
 
-			mOutputPathTextBox.Text = BIMReviewStrings.OutputFilePathCaption;
+			mOutputPathCheckbox.Text = BIMReviewStrings.OutputFilePathCaption;
 			mSelectedOnlyCheckBox.Text = BIMReviewStrings.SelectedObjectsOnlyCaption;
 			mAttachDrawingCheckBox.Text = BIMReviewStrings.AttachDXFFilesCaption;
 			mDrawingFolderCheckBox.Text = BIMReviewStrings.DXFFileFolderCaption;

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Tekla.Structures.Model;
 using System.IO;
 using System.Xml.Linq;
+using Object = System.Object;
 
 namespace BIMReview
 {

@@ -20,5 +20,19 @@ namespace Tekla.Structures
         public int ID { get; set; }
 
         public Guid GUID { get; set; }
+
+        /// <summary>
+        /// Identifiers of the same object (same ID and GUID) are equal, so separate reads of an object match as keys.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as Identifier;
+            return other != null && other.ID == ID && other.GUID == GUID;
+        }
+
+        public override int GetHashCode()
+        {
+            return ID;
+        }
     }
 }

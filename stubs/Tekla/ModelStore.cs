@@ -7,7 +7,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures
 {
@@ -22,6 +24,7 @@ namespace Tekla.Structures
         private static XDocument mDocument;
         private static string mLoadedFile;
         private static DateTime mLoadedTime;
+        private static readonly Dictionary<string, Tuple<DateTime, XElement>> mFiles = new Dictionary<string, Tuple<DateTime, XElement>>();
 
         /// <summary>
         /// The full path of the open model folder, or null when the setting is not given.
@@ -59,8 +62,15 @@ namespace Tekla.Structures
             }
         }
 
+        /// <summary>
+        /// Saves the loaded model file (nothing to save when it was never loaded).
+        /// </summary>
         internal static void Save()
         {
+            if (mDocument == null)
+            {
+                return;
+            }
             mDocument.Save(mLoadedFile);
             mLoadedTime = File.GetLastWriteTimeUtc(mLoadedFile);
         }
@@ -119,6 +129,103 @@ namespace Tekla.Structures
         internal static string SelectionFile
         {
             get { return Path.Combine(Folder, "selection.txt"); }
+        }
+
+        /// <summary>
+        /// The root element of an XML file of the model folder (a catalogue), or null when there is no such file;
+        /// read again when the file changes.
+        /// </summary>
+        internal static XElement LoadFile(string fileName)
+        {
+            string file = Folder == null ? null : Path.Combine(Folder, fileName);
+            if (file == null || !File.Exists(file))
+            {
+                return null;
+            }
+            DateTime time = File.GetLastWriteTimeUtc(file);
+            if (!mFiles.TryGetValue(file, out Tuple<DateTime, XElement> loaded) || loaded.Item1 != time)
+            {
+                loaded = Tuple.Create(time, XElement.Load(file));
+                mFiles[file] = loaded;
+            }
+            return loaded.Item2;
+        }
+
+        /// <summary>
+        /// The model object IDs listed (separated by spaces) in an attribute of the element.
+        /// </summary>
+        internal static IEnumerable<int> Ids(XElement element, string attributeName)
+        {
+            string text = (string)element.Attribute(attributeName) ?? string.Empty;
+            return text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(id => int.Parse(id, CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// A point written as "x y z"; null when the attribute is missing.
+        /// </summary>
+        internal static Point ParsePoint(string text)
+        {
+            if (text == null)
+            {
+                return null;
+            }
+            double[] values = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(value => double.Parse(value, CultureInfo.InvariantCulture)).ToArray();
+            return new Point(values[0], values[1], values[2]);
+        }
+
+        internal static string FormatPoint(Point point)
+        {
+            return string.Join(" ", new[] { point.X, point.Y, point.Z }.Select(value => value.ToString("R", CultureInfo.InvariantCulture)));
+        }
+
+        /// <summary>
+        /// A point written as X, Y and Z attributes of the element (a missing one is 0).
+        /// </summary>
+        internal static Point ElementPoint(XElement element)
+        {
+            return new Point((double?)element.Attribute("X") ?? 0, (double?)element.Attribute("Y") ?? 0, (double?)element.Attribute("Z") ?? 0);
+        }
+
+        /// <summary>
+        /// Sets each public settable property of simple type (text, number, flag, date, enum) from the element's
+        /// attribute of the same name, where there is one.
+        /// </summary>
+        internal static void ReadValues(object target, XElement element)
+        {
+            if (element == null)
+            {
+                return;
+            }
+            foreach (PropertyInfo property in SimpleProperties(target))
+            {
+                string text = (string)element.Attribute(property.Name);
+                if (text != null)
+                {
+                    Type type = property.PropertyType;
+                    object value = type.IsEnum ? Enum.Parse(type, text) : type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+                    property.SetValue(target, value, null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes each public settable property of simple type as an attribute of the element.
+        /// </summary>
+        internal static void WriteValues(object target, XElement element)
+        {
+            foreach (PropertyInfo property in SimpleProperties(target))
+            {
+                object value = property.GetValue(target, null);
+                string text = value is DateTime ? ((DateTime)value).ToString("s", CultureInfo.InvariantCulture) : value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
+                element.SetAttributeValue(property.Name, text);
+            }
+        }
+
+        private static IEnumerable<PropertyInfo> SimpleProperties(object target)
+        {
+            return target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(property => property.CanWrite && property.GetSetMethod() != null)
+                .Where(property => property.PropertyType.IsPrimitive || property.PropertyType.IsEnum || property.PropertyType == typeof(string) || property.PropertyType == typeof(DateTime));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -54,6 +55,37 @@ namespace BIMReview.Tests
         internal static void DropDown(ComboBox combo)
         {
             typeof(ComboBox).GetMethod("OnDropDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(combo, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Answers the modal dialogs that open while the action runs, in turn (Cancel once the answers run out),
+        /// and returns their texts (caption and message), as a user reading and closing them.
+        /// </summary>
+        internal static List<string> AnswerDialogs(Action action, params DialogResult[] answers)
+        {
+            var texts = new List<string>();
+            var pending = new Queue<DialogResult>(answers);
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
+                    if (dialog != null)
+                    {
+                        FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                        texts.Add(dialog.Text + ": " + (message != null ? message.GetValue(dialog) : string.Join(" ", AllControls(dialog).Select(control => control.Text))));
+                        dialog.DialogResult = pending.Count > 0 ? pending.Dequeue() : DialogResult.Cancel;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts;
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(AllControls(control)));
         }
 
         public void Dispose()

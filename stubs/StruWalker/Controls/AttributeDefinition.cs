@@ -60,7 +60,7 @@ namespace AC.Applications.StruWalker.Controls
         /// <summary>
         /// The display name; GetAttributeDefinitionByName looks definitions up by it.
         /// </summary>
-        internal string Name
+        public string Name
         {
             get { return mName; }
         }

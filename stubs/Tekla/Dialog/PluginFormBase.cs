@@ -102,6 +102,16 @@ namespace Tekla.Structures.Dialog
         }
 
         /// <summary>
+        /// The dialog's on/off switch: checks every filter check box, or clears them all when all are checked.
+        /// </summary>
+        public void ToggleSelection()
+        {
+            var filters = structuresExtender.Bindings.Where(pair => pair.Value.IsFilter).Select(pair => pair.Key).OfType<CheckBox>().ToList();
+            bool check = filters.Any(filter => !filter.Checked);
+            filters.ForEach(filter => filter.Checked = check);
+        }
+
+        /// <summary>
         /// Writes a value into the bound property of the control.
         /// </summary>
         public void SetAttributeValue(Control control, object value)

@@ -1,5 +1,5 @@
 // Stand-in for the Tekla Structures Open API: the connection to the open model (the folder named by
-// TEKLA_STANDIN_MODEL), its objects and selectors.
+// TEKLA_STANDIN_MODEL), its objects, selectors, work plane and project information.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,6 +30,33 @@ namespace Tekla.Structures.Model
             return new ModelObjectSelector();
         }
 
+        public WorkPlaneHandler GetWorkPlaneHandler()
+        {
+            return new WorkPlaneHandler();
+        }
+
+        /// <summary>
+        /// The ProjectInfo element of the model file, or null when it has none.
+        /// </summary>
+        public ProjectInfo GetProjectInfo()
+        {
+            XElement element = ModelStore.Root.Elements("ProjectInfo").FirstOrDefault();
+            return element == null ? null : (ProjectInfo)ModelObject.Create(element);
+        }
+
+        /// <summary>
+        /// Every change is saved as it is made; this saves the model file once more.
+        /// </summary>
+        public bool CommitChanges()
+        {
+            if (!ModelStore.IsOpen)
+            {
+                return false;
+            }
+            ModelStore.Save();
+            return true;
+        }
+
         public ModelObject SelectModelObject(Identifier id)
         {
             XElement element = id.ID != 0 ? ModelStore.FindById(id.ID) : ModelStore.FindByGuid(id.GUID);
@@ -53,6 +80,14 @@ namespace Tekla.Structures.Model
         public string ModelPath { get; set; }
     }
 
+    /// <summary>
+    /// The model's project information: the ProjectInfo element of the model file.
+    /// </summary>
+    public class ProjectInfo : ModelObject
+    {
+        public string GUID { get; set; }
+    }
+
     public class ModelObjectSelector
     {
         /// <summary>
@@ -62,6 +97,15 @@ namespace Tekla.Structures.Model
         {
             IEnumerable<ModelObject> objects = ModelStore.Objects.Select(ModelObject.Create).Where(modelObject => modelObject != null);
             return new ModelObjectEnumerator(objects.Where(modelObject => typeFilter.Any(type => type.IsInstanceOfType(modelObject))));
+        }
+
+        /// <summary>
+        /// Every object of the kind: GRID_PLANE names the class GridPlane.
+        /// </summary>
+        public ModelObjectEnumerator GetAllObjectsWithType(ModelObject.ModelObjectEnum enumType)
+        {
+            string className = string.Concat(enumType.ToString().Split('_').Select(word => word.Substring(0, 1) + word.Substring(1).ToLowerInvariant()));
+            return GetAllObjectsWithType(new[] { typeof(ModelObject).Assembly.GetType(typeof(ModelObject).Namespace + "." + className) });
         }
     }
 
@@ -90,9 +134,20 @@ namespace Tekla.Structures.Model
             return ++mIndex < mObjects.Count;
         }
 
-        void IEnumerator.Reset()
+        /// <summary>
+        /// Starts the enumeration again.
+        /// </summary>
+        public void Reset()
         {
             mIndex = -1;
+        }
+
+        /// <summary>
+        /// The number of objects enumerated.
+        /// </summary>
+        public int GetSize()
+        {
+            return mObjects.Count;
         }
 
         public IEnumerator GetEnumerator()

@@ -1,18 +1,35 @@
 // Stand-in for the Tekla Structures Open API: a model object stored as an element of the model file, with its
-// user properties (UserProperty children) and stored report properties (ReportProperty children).
+// user properties (UserProperty children), stored report properties (ReportProperty children), report
+// properties derived from the object (computed, never stored twice), phase, hierarchy and coordinate system.
 using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Model
 {
-    public abstract class ModelObject
+    /// <summary>
+    /// The base of every object of the model database.
+    /// </summary>
+    public abstract class Object
+    {
+    }
+
+    public abstract class ModelObject : Object
     {
         private const string StringType = "String";
         private const string IntegerType = "Integer";
         private const string DoubleType = "Double";
+
+        /// <summary>
+        /// Object kinds for selecting by kind; the name in capitals and underscores is the class name's words.
+        /// </summary>
+        public enum ModelObjectEnum
+        {
+            GRID_PLANE
+        }
 
         protected ModelObject()
         {
@@ -32,6 +49,51 @@ namespace Tekla.Structures.Model
                 return false;
             }
             Read(element);
+            return true;
+        }
+
+        /// <summary>
+        /// Adds the object to the model file with a new ID and GUID (its coordinates read in the current plane).
+        /// </summary>
+        public bool Insert()
+        {
+            XElement root = ModelStore.Root;
+            int id = ModelStore.Objects.Select(element => (int)element.Attribute("ID")).DefaultIfEmpty(0).Max() + 1;
+            Identifier = new Identifier(id) { GUID = Guid.NewGuid() };
+            var created = new XElement(GetType().Name, new XAttribute("ID", id), new XAttribute("GUID", Identifier.GUID));
+            Write(created);
+            root.Add(created);
+            ModelStore.Save();
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the object's values into its element of the model file.
+        /// </summary>
+        public bool Modify()
+        {
+            XElement element = Element;
+            if (element == null)
+            {
+                return false;
+            }
+            Write(element);
+            ModelStore.Save();
+            return true;
+        }
+
+        /// <summary>
+        /// Removes the object's element (with what is nested in it) from the model file.
+        /// </summary>
+        public bool Delete()
+        {
+            XElement element = Element;
+            if (element == null)
+            {
+                return false;
+            }
+            element.Remove();
+            ModelStore.Save();
             return true;
         }
 
@@ -66,7 +128,16 @@ namespace Tekla.Structures.Model
         }
 
         /// <summary>
-        /// Reads the identity and the class's own values from its element.
+        /// The object with that ID, or null.
+        /// </summary>
+        internal static ModelObject Create(int id)
+        {
+            XElement element = ModelStore.FindById(id);
+            return element == null ? null : Create(element);
+        }
+
+        /// <summary>
+        /// Reads the identity and the values named by attributes; classes read their other values after this.
         /// </summary>
         internal virtual void Read(XElement element)
         {
@@ -75,17 +146,113 @@ namespace Tekla.Structures.Model
             {
                 Identifier.GUID = Guid.Parse((string)element.Attribute("GUID"));
             }
+            ModelStore.ReadValues(this, element);
+        }
+
+        /// <summary>
+        /// Writes the values that Read reads.
+        /// </summary>
+        internal virtual void Write(XElement element)
+        {
+            ModelStore.WriteValues(this, element);
+        }
+
+        /// <summary>
+        /// The object's coordinate system in the current work plane.
+        /// </summary>
+        public CoordinateSystem GetCoordinateSystem()
+        {
+            XElement element = Element;
+            return WorkPlaneHandler.Current.ToLocal(element == null ? new CoordinateSystem() : GlobalCoordinateSystem(element));
+        }
+
+        /// <summary>
+        /// The coordinate system in global coordinates: by default the element's Origin, AxisX and AxisY ("x y z").
+        /// </summary>
+        internal virtual CoordinateSystem GlobalCoordinateSystem(XElement element)
+        {
+            var system = new CoordinateSystem();
+            system.Origin = ModelStore.ParsePoint((string)element.Attribute("Origin")) ?? system.Origin;
+            system.AxisX = new Vector(ModelStore.ParsePoint((string)element.Attribute("AxisX")) ?? system.AxisX);
+            system.AxisY = new Vector(ModelStore.ParsePoint((string)element.Attribute("AxisY")) ?? system.AxisY);
+            return system;
+        }
+
+        /// <summary>
+        /// The objects nested in this object's element and those its Children attribute lists.
+        /// </summary>
+        public ModelObjectEnumerator GetChildren()
+        {
+            XElement element = Element;
+            if (element == null)
+            {
+                return new ModelObjectEnumerator(Enumerable.Empty<ModelObject>());
+            }
+            var nested = element.Elements().Where(child => child.Attribute("ID") != null).Select(Create);
+            return new ModelObjectEnumerator(nested.Concat(ModelStore.Ids(element, "Children").Select(Create)).Where(child => child != null));
+        }
+
+        /// <summary>
+        /// The object whose element holds this one's and the objects whose Children attribute lists it.
+        /// </summary>
+        public ModelObjectEnumerator GetFathers()
+        {
+            XElement element = Element;
+            if (element == null)
+            {
+                return new ModelObjectEnumerator(Enumerable.Empty<ModelObject>());
+            }
+            var holders = element.Ancestors().Where(ancestor => ancestor.Attribute("ID") != null).Take(1);
+            var listing = ModelStore.Objects.Where(other => ModelStore.Ids(other, "Children").Contains(Identifier.ID));
+            return new ModelObjectEnumerator(holders.Concat(listing).Select(Create).Where(father => father != null));
+        }
+
+        /// <summary>
+        /// The phase the object names (attribute Phase; phase 1 when it names none), with the name of the
+        /// model's Phase element of that number.
+        /// </summary>
+        public bool GetPhase(out Phase phase)
+        {
+            phase = new Phase();
+            XElement element = Element;
+            if (element == null)
+            {
+                return false;
+            }
+            int number = (int?)element.Attribute("Phase") ?? 1;
+            ModelStore.ReadValues(phase, ModelStore.Root.Elements("Phase").FirstOrDefault(stored => (int?)stored.Attribute("PhaseNumber") == number));
+            phase.PhaseNumber = number;
+            return true;
+        }
+
+        public bool GetReportProperty(string name, ref string value)
+        {
+            return GetReport(name, StringType, ref value);
+        }
+
+        public bool GetReportProperty(string name, ref double value)
+        {
+            return GetReport(name, DoubleType, ref value);
+        }
+
+        public bool GetReportProperty(string name, ref int value)
+        {
+            return GetReport(name, IntegerType, ref value);
         }
 
         public bool GetUserProperty(string name, ref string value)
         {
-            XElement property = FindProperty("UserProperty", name, StringType);
-            if (property == null)
-            {
-                return false;
-            }
-            value = (string)property.Attribute("Value");
-            return true;
+            return GetUser(name, StringType, ref value);
+        }
+
+        public bool GetUserProperty(string name, ref int value)
+        {
+            return GetUser(name, IntegerType, ref value);
+        }
+
+        public bool GetUserProperty(string name, ref double value)
+        {
+            return GetUser(name, DoubleType, ref value);
         }
 
         public bool SetUserProperty(string name, string value)
@@ -103,19 +270,27 @@ namespace Tekla.Structures.Model
             return WriteUserProperty(name, DoubleType, value.ToString("R", CultureInfo.InvariantCulture));
         }
 
+        /// <summary>
+        /// Every user property, whatever its type.
+        /// </summary>
+        public bool GetAllUserProperties(ref Hashtable values)
+        {
+            return ReadAll(null, values);
+        }
+
         public bool GetStringUserProperties(ref Hashtable values)
         {
-            return ReadAll("UserProperty", StringType, values);
+            return ReadAll(StringType, values);
         }
 
         public bool GetDoubleUserProperties(ref Hashtable values)
         {
-            return ReadAll("UserProperty", DoubleType, values);
+            return ReadAll(DoubleType, values);
         }
 
         public bool GetIntegerUserProperties(ref Hashtable values)
         {
-            return ReadAll("UserProperty", IntegerType, values);
+            return ReadAll(IntegerType, values);
         }
 
         public bool GetStringReportProperties(ArrayList names, ref Hashtable values)
@@ -133,10 +308,52 @@ namespace Tekla.Structures.Model
             return ReadNamed(names, IntegerType, values);
         }
 
-        private XElement FindProperty(string kind, string name, string type)
+        /// <summary>
+        /// A report property computed from the object (string, double or int), or null when the class derives
+        /// none of that name. Every object reports its GUID.
+        /// </summary>
+        internal virtual object Derive(XElement element, string name)
+        {
+            return name == "GUID" ? Identifier.GUID.ToString() : null;
+        }
+
+        /// <summary>
+        /// The stored report property of that name and type, else the derived one of that type; null when neither.
+        /// </summary>
+        private object Report(XElement element, string name, string type)
+        {
+            XElement stored = element.Elements("ReportProperty").FirstOrDefault(property => (string)property.Attribute("Name") == name && (string)property.Attribute("Type") == type);
+            if (stored != null)
+            {
+                return Parse(type, (string)stored.Attribute("Value"));
+            }
+            object derived = Derive(element, name);
+            bool matches = type == StringType ? derived is string : type == DoubleType ? derived is double : derived is int;
+            return matches ? derived : null;
+        }
+
+        private bool GetReport<T>(string name, string type, ref T value)
         {
             XElement element = Element;
-            return element == null ? null : element.Elements(kind).FirstOrDefault(property => (string)property.Attribute("Name") == name && (string)property.Attribute("Type") == type);
+            object found = element == null ? null : Report(element, name, type);
+            if (found == null)
+            {
+                return false;
+            }
+            value = (T)found;
+            return true;
+        }
+
+        private bool GetUser<T>(string name, string type, ref T value)
+        {
+            XElement element = Element;
+            XElement property = element == null ? null : element.Elements("UserProperty").FirstOrDefault(candidate => (string)candidate.Attribute("Name") == name && (string)candidate.Attribute("Type") == type);
+            if (property == null)
+            {
+                return false;
+            }
+            value = (T)Parse(type, (string)property.Attribute("Value"));
+            return true;
         }
 
         /// <summary>
@@ -155,32 +372,36 @@ namespace Tekla.Structures.Model
             return true;
         }
 
-        private bool ReadAll(string kind, string type, Hashtable values)
+        /// <summary>
+        /// All user properties of the type (of any type when type is null).
+        /// </summary>
+        private bool ReadAll(string type, Hashtable values)
         {
             XElement element = Element;
             if (element == null)
             {
                 return false;
             }
-            foreach (XElement property in element.Elements(kind).Where(property => (string)property.Attribute("Type") == type))
+            foreach (XElement property in element.Elements("UserProperty").Where(property => type == null || (string)property.Attribute("Type") == type))
             {
-                values[(string)property.Attribute("Name")] = Parse(type, (string)property.Attribute("Value"));
+                values[(string)property.Attribute("Name")] = Parse((string)property.Attribute("Type"), (string)property.Attribute("Value"));
             }
             return true;
         }
 
         private bool ReadNamed(ArrayList names, string type, Hashtable values)
         {
-            if (Element == null)
+            XElement element = Element;
+            if (element == null)
             {
                 return false;
             }
             foreach (string name in names)
             {
-                XElement property = FindProperty("ReportProperty", name, type);
-                if (property != null)
+                object value = Report(element, name, type);
+                if (value != null)
                 {
-                    values[name] = Parse(type, (string)property.Attribute("Value"));
+                    values[name] = value;
                 }
             }
             return true;
@@ -198,5 +419,15 @@ namespace Tekla.Structures.Model
                     return text;
             }
         }
+    }
+
+    /// <summary>
+    /// A phase of the model: the Phase elements of the model file (PhaseNumber, PhaseName).
+    /// </summary>
+    public class Phase
+    {
+        public int PhaseNumber { get; set; }
+
+        public string PhaseName { get; set; }
     }
 }

@@ -74,4 +74,11 @@ namespace Tekla.Structures.Plugins
 
         public string AttributeName { get; private set; }
     }
+
+    /// <summary>
+    /// Receives the program's events.
+    /// </summary>
+    public class EventHandler
+    {
+    }
 }

@@ -18,7 +18,7 @@ namespace Tekla.Structures.Model.UI
         {
             string[] lines = File.Exists(ModelStore.SelectionFile) ? File.ReadAllLines(ModelStore.SelectionFile) : new string[0];
             var ids = lines.Where(line => line.Trim().Length > 0).Select(line => int.Parse(line.Trim(), CultureInfo.InvariantCulture));
-            return new ModelObjectEnumerator(ids.Select(ModelStore.FindById).Where(element => element != null).Select(ModelObject.Create));
+            return new ModelObjectEnumerator(ids.Select(ModelStore.FindById).Where(element => element != null).Select(ModelObject.Create).Where(modelObject => modelObject != null));
         }
 
         /// <summary>
