@@ -234,6 +234,19 @@ namespace BIMReview
             // A negative index selects the first substitute character. Any other value must be
             // below the length of SubstituteChars.
             mSubstituteProfileChar = (int)options["replacement_char"] >= 0 ? SubstituteChars[(int)options["replacement_char"]] : SubstituteChars[0];
+
+            // Validation runs before anything is written; anything but Continue ends the export.
+            mIncludeValidate = (int)options["ValidateOnExport"] > 0;
+            if (mIncludeValidate)
+            {
+                using (var validation = new Validation.BRIVORIXValidationResult(true))
+                {
+                    if (validation.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    {
+                        return false;
+                    }
+                }
+            }
             
             using (ProgressForm progressBar = new ProgressForm("Exporting BIMReview model, please wait"))
             {

@@ -174,7 +174,6 @@ namespace BIMReview.Validation
                 BringToFront();
                 // Clearing the current cell and the selection before mIsSelectionAllowed is set
                 // keeps the initial binding from selecting model objects.
-                dGrid.FirstDisplayedCell = null;
                 dGrid.CurrentCell = null;
                 dGrid.ClearSelection();
 

@@ -176,7 +176,7 @@ namespace BIMReview.Validation.Rules
                     dateTime = dateTime.AddSeconds(integerValue);
                     dateTime = dateTime.Date;
                     return object.Equals(dateTime.ToString("dd.MM.yyyy"), mCheckValue.ToString());
-                case "bool":
+                case "Boolean":
                     return object.Equals((integerValue == 0).ToString(), mCheckValue.ToString());
                 case "Double":
                     return object.Equals(doubleValue.ToString(), mCheckValue.ToString());

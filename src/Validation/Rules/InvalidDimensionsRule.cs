@@ -108,7 +108,7 @@ namespace BIMReview.Validation.Rules
                     foreach (var dimension in dimensionMap)
                     {
                         // All parts of the mark are listed, not only those outside the tolerance.
-                        result.Rows.Add(new object[] { item.Key, dimension.Key.ToString(), "Item has invalid dimensions", false, null });
+                        result.Rows.Add(new object[] { item.Key, dimension.Key.ToString(), "Item has invalid dimensions", false, teklaModel.GetIdentifierByGUID(dimension.Key.ToString()) });
                     }
                 }
             }
