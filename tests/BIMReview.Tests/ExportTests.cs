@@ -19,7 +19,7 @@ namespace BIMReview.Tests
             form.Show();
             setUp(form);
             Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
-            return TestModel.AnswerDialogs(() => ok.PerformClick(), numbering, DialogResult.OK, DialogResult.OK);
+            return TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, numbering, DialogResult.OK, DialogResult.OK);
         }
 
         [Fact]
