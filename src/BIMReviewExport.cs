@@ -116,6 +116,7 @@ namespace BIMReview
             PositionAssemblyMap.Clear();
             TeklaTaskDependencies.Clear();
             TeklaScenarioTaskMap.Clear();
+            mPlateDimensionProfileMap.Clear();
         }
         #endregion
 

@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Tekla.Structures.Dialog.UIControls;
+using Xunit;
+
+namespace BIMReview.Tests
+{
+    /// <summary>
+    /// The rules the export's options rest on, each run through the export dialog on the example model: plate
+    /// profile naming and invalid profile characters, the unit and grid colour options, the mark warnings and the
+    /// attribute files edited with the dialog's buttons.
+    /// </summary>
+    public class ExportOptionsTests
+    {
+        [Fact]
+        public void PlateProfilesAreRenamedAndInvalidProfileCharactersReplaced()
+        {
+            using (var model = new TestModel())
+            {
+                XElement renamed = Document(model, form =>
+                {
+                    TestModel.Field<TextBox>(form, "mPlateProfilePrefixesTextBox").Text = "P,PL";
+                    TestModel.Field<TextBox>(form, "mNewPlateProfileTextBox").Text = "FL";
+                    TestModel.Field<CheckBox>(form, "mReplaceInvalidProfileCharsOptionCheckBox").Checked = true;
+                    TestModel.Field<ComboBox>(form, "mReplacementCharOptionComboBox").SelectedIndex = 2;
+                    TestModel.Field<CheckBox>(form, "mMergeGirderOptionCheckBox").Checked = true;
+                });
+                // The longest listed prefix is replaced (not "P", which would give "FLL20"); other profiles keep theirs.
+                Assert.Equal("FL20", Value(Entity(renamed, 102), "Profile"));
+                Assert.Equal("FL10*150", Value(Entity(renamed, 521), "Profile"));
+                Assert.Equal("HEA300", Value(Entity(renamed, 101), "Profile"));
+                Assert.Equal("L80_8", Value(Entity(renamed, 501), "Profile"));
+                Assert.Contains(renamed.Descendants("Profile"), profile => (string)profile.Attribute("Name") == "L80_8");
+                // The plates of the GIRDER assembly become one entity named from the plates' sizes.
+                XElement girder = renamed.Descendants("Entity").Single(entity => Value(entity, "Name") == "GIRDER");
+                Assert.Equal("PG10-20-250-20-250-500", Value(girder, "Profile"));
+                Assert.Equal("3", (string)girder.Element("Body").Element("Solid").Attribute("Lumps"));
+
+                XElement thicknessOnly = Document(model, form =>
+                {
+                    TestModel.Field<TextBox>(form, "mPlateProfilePrefixesTextBox").Text = "PL";
+                    TestModel.Field<CheckBox>(form, "mPlateProfilesUSStyleOptionCheckBox").Checked = true;
+                });
+                Assert.Equal("PL10.0", Value(Entity(thicknessOnly, 521), "Profile"));
+                Assert.Equal("L80/8", Value(Entity(thicknessOnly, 501), "Profile"));
+                Assert.DoesNotContain(thicknessOnly.Descendants("Entity"), entity => Value(entity, "Name") == "GIRDER");
+
+                // A plate takes the name of the first plate of its size in the export (not of an earlier export).
+                string modelFile = Path.Combine(model.Folder, "model.xml");
+                XElement modelRoot = XElement.Load(modelFile);
+                modelRoot.Elements().Single(element => (string)element.Attribute("ID") == "102").SetAttributeValue("Profile", "PL20*400");
+                modelRoot.Save(modelFile);
+                XElement sameSize = Document(model, form => { });
+                Assert.Equal("PL20*400", Value(Entity(sameSize, 102), "Profile"));
+                Assert.Equal("PL20*400", Value(Entity(sameSize, 105), "Profile"));
+            }
+        }
+
+        [Fact]
+        public void AdvancedOptionsChooseTheUnitsAndTheGridColour()
+        {
+            using (var model = new TestModel())
+            {
+                string options = Path.Combine(model.Folder, "options.ini");
+                File.WriteAllText(options, File.ReadAllText(options)
+                    .Replace("XS_IMPERIAL=FALSE", "XS_IMPERIAL=true\nXSR_SHOW_INCH_MARK_IN_PROFILE_NAMES=TRUE")
+                    .Replace("XS_GRID_COLOR=0.5 0.5 0.5", "XS_GRID_COLOR=1 0 0.2"));
+                XElement document = Document(model, form =>
+                {
+                    TestModel.Field<TextBox>(form, "mPlateProfilePrefixesTextBox").Text = "PL";
+                    TestModel.Field<CheckBox>(form, "mPlateProfilesUSStyleOptionCheckBox").Checked = true;
+                });
+
+                Assert.Equal("Inches", (string)document.Attribute("Units"));
+                // 10 mm thick in inches to the nearest sixteenth, reduced, with the inch mark.
+                Assert.Equal("PL3/8\"", Value(Entity(document, 521), "Profile"));
+                Assert.Equal("#FFFF0033", (string)document.Attribute("GridColor"));
+            }
+        }
+
+        [Fact]
+        public void MarkWarningsTellOfAssemblyMarksEqualToPartMarksAndOfMarksDifferingInCase()
+        {
+            using (var model = new TestModel())
+            {
+                // Brace b1 in assembly BR1, fin plate P2 in assembly FP1: no clash.
+                string distinct = Warnings(model, "501\n521");
+                Assert.DoesNotContain("Warnings", distinct);
+                // Beam B1 in assembly B1.
+                string sameMark = Warnings(model, "103");
+                Assert.Contains("Some assembly marks are the same as part marks.", sameMark);
+                Assert.DoesNotContain("upper and lower case", sameMark);
+                // Beam B1 and brace b1.
+                string both = Warnings(model, "103\n501");
+                Assert.Contains("Some assembly marks are the same as part marks.", both);
+                Assert.Contains("upper and lower case", both);
+            }
+        }
+
+        [Fact]
+        public void AttributeFilesEditedWithTheDialogsButtonsAreExportedToTheSavedFile()
+        {
+            using (var model = new TestModel())
+            {
+                var listed = new List<string>();
+                var form = new ExportPluginForm();
+                form.Show();
+                Answer(() => TestModel.Field<Button>(form, "mUserAttributesButton").PerformClick(), dialog => AddRow(dialog, listed, "USER_FIELD_2", "Note", "Decimal"));
+                Answer(() => TestModel.Field<Button>(form, "mReportPropertiesButton").PerformClick(), dialog => AddRow(dialog, listed, "LENGTH", "Cut Length", "Decimal"));
+                Assert.Equal(new[] { "USER_FIELD_1", "ERECTION_SEQ", "MATERIAL" }, listed);
+                Assert.Contains("Key=\"USER_FIELD_2\" DisplayName=\"Note\" DataType=\"Decimal\"", File.ReadAllText(Path.Combine(model.Folder, "BIMReviewExportAttributes.xml")));
+
+                // An empty output path asks for the file; the fourth file type is version 16.
+                var filters = new List<string>();
+                string saved = Path.Combine(model.Folder, "saved.bswx");
+                TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
+                var answers = new Queue<DialogResult>(new[] { DialogResult.Yes, DialogResult.OK, DialogResult.OK });
+                try
+                {
+                    Answer(() => OkButton(form).PerformClick(), dialog =>
+                    {
+                        if (dialog.GetType().Name == "DialogForm")
+                        {
+                            Save(dialog, saved, filters);
+                        }
+                        else
+                        {
+                            dialog.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.Cancel;
+                        }
+                    });
+                }
+                finally
+                {
+                    typeof(ExportPluginForm).Assembly.GetType("BIMReview.BIMReviewExport").GetProperty("BIMReviewFileVersion").SetValue(null, null);
+                }
+
+                Assert.Equal(4, filters.Count(filter => filter.EndsWith("(*.bswx)")));
+                XElement document = XElement.Load(saved);
+                Assert.Equal("16", (string)document.Attribute("FileVersion"));
+                XElement brace = Entity(document, 501);
+                Assert.Equal("Bracing bay A-1/2", Value(brace, "Comment"));
+                Assert.Equal("12.5", Value(brace, "Note"));
+                Assert.Equal("S275JR", Value(brace, "Grade"));
+                Assert.StartsWith("6184.6", Value(brace, "Cut Length"));
+                XElement braceAssembly = document.Descendants("Assembly").Single(assembly => Value(assembly, "ID") == "551");
+                Assert.Equal("3", Value(braceAssembly, "Erection Sequence"));
+                // The numbering prompt answered Yes.
+                Assert.Contains("dotStartAction FullNumbering", File.ReadAllText(Path.Combine(model.Folder, "host.log")));
+            }
+        }
+
+        /// <summary>
+        /// Exports the whole model to export.bswx through the dialog after setUp, answering No to numbering.
+        /// </summary>
+        private static XElement Document(TestModel model, Action<ExportPluginForm> setUp)
+        {
+            string output = Path.Combine(model.Folder, "export.bswx");
+            var form = new ExportPluginForm();
+            form.Show();
+            TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = output;
+            TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
+            setUp(form);
+            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.No, DialogResult.OK, DialogResult.OK);
+            Assert.True(File.Exists(output), string.Join("\n", dialogs));
+            XElement document = XElement.Load(output);
+            File.Delete(output);
+            return document;
+        }
+
+        /// <summary>
+        /// Exports the objects with these IDs (selected objects only) and returns the closing message.
+        /// </summary>
+        private static string Warnings(TestModel model, string selection)
+        {
+            File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), selection);
+            var form = new ExportPluginForm();
+            form.Show();
+            TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(model.Folder, "selected.bswx");
+            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.No, DialogResult.OK, DialogResult.OK);
+            return dialogs.Last(text => text.Contains("Export complete"));
+        }
+
+        private static Button OkButton(ExportPluginForm form)
+        {
+            return TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
+        }
+
+        /// <summary>
+        /// Runs the action while each modal dialog that opens is handed to answer (which closes it).
+        /// </summary>
+        private static void Answer(Action action, Action<Form> answer)
+        {
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
+                    if (dialog != null)
+                    {
+                        answer(dialog);
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>
+        /// Notes the keys the attributes dialog lists, adds a row and presses OK.
+        /// </summary>
+        private static void AddRow(Form dialog, List<string> listed, string key, string displayName, string dataType)
+        {
+            DataGridView grid = TestModel.Field<DataGridView>(dialog, "mAttributesGridView");
+            listed.AddRange(grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => (string)row.Cells[0].Value));
+            grid.Rows.Add(key, displayName, dataType);
+            TestModel.Field<Button>(dialog, "mOKButton").PerformClick();
+        }
+
+        /// <summary>
+        /// Answers the save dialog: notes its file types, picks the fourth, types the path and presses Save.
+        /// </summary>
+        private static void Save(Form dialog, string path, List<string> filters)
+        {
+            List<ComboBox> combos = AllControls(dialog).OfType<ComboBox>().Where(combo => combo.GetType() == typeof(ComboBox)).ToList();
+            ComboBox types = combos.Single(combo => combo.Items.Count > 0);
+            filters.AddRange(types.Items.Cast<object>().Select(item => item.ToString()));
+            types.SelectedIndex = 3;
+            combos.Single(combo => combo != types).Text = path;
+            AllControls(dialog).OfType<Button>().Single(button => button.Text.Replace("&", string.Empty) == "Save").PerformClick();
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(AllControls(control)));
+        }
+
+        private static XElement Entity(XElement document, int id)
+        {
+            return document.Descendants("Entity").First(entity => Value(entity, "ID") == id.ToString());
+        }
+
+        /// <summary>
+        /// The text of an entity's or assembly's attribute of that key, or null.
+        /// </summary>
+        private static string Value(XElement owner, string key)
+        {
+            XElement attribute = owner.Elements("Attribute").FirstOrDefault(candidate => (string)candidate.Attribute("Key") == key);
+            return attribute == null ? null : attribute.Value;
+        }
+    }
+}
