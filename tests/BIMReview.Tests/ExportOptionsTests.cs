@@ -118,7 +118,7 @@ namespace BIMReview.Tests
                 var filters = new List<string>();
                 string saved = Path.Combine(model.Folder, "saved.bswx");
                 TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
-                var answers = new Queue<DialogResult>(new[] { DialogResult.Yes, DialogResult.OK, DialogResult.OK });
+                var answers = new Queue<DialogResult>(new[] { DialogResult.OK, DialogResult.Yes, DialogResult.OK, DialogResult.OK });
                 try
                 {
                     Answer(() => OkButton(form).PerformClick(), dialog =>
@@ -164,7 +164,7 @@ namespace BIMReview.Tests
             TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = output;
             TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
             setUp(form);
-            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.No, DialogResult.OK, DialogResult.OK);
+            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK);
             Assert.True(File.Exists(output), string.Join("\n", dialogs));
             XElement document = XElement.Load(output);
             File.Delete(output);
@@ -180,7 +180,7 @@ namespace BIMReview.Tests
             var form = new ExportPluginForm();
             form.Show();
             TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(model.Folder, "selected.bswx");
-            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.No, DialogResult.OK, DialogResult.OK);
+            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK);
             return dialogs.Last(text => text.Contains("Export complete"));
         }
 
