@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Tekla.Structures.Geometry3d;
 
@@ -95,7 +96,8 @@ namespace Tekla.Structures
         }
 
         /// <summary>
-        /// Reads NAME=value lines of options.ini; %VARIABLE% references are expanded as Tekla expands them.
+        /// Reads NAME=value lines of options.ini; %VARIABLE% references to set environment variables named XS...
+        /// or TEKLA... are expanded as Tekla expands them, any other %text% (a plot file name template) is kept.
         /// </summary>
         internal static string GetOption(string name)
         {
@@ -109,7 +111,8 @@ namespace Tekla.Structures
                 int equals = line.IndexOf('=');
                 if (equals > 0 && line.Substring(0, equals).Trim() == name)
                 {
-                    return Environment.ExpandEnvironmentVariables(line.Substring(equals + 1).Trim());
+                    return Regex.Replace(line.Substring(equals + 1).Trim(), "%((?:XS|TEKLA)[A-Za-z0-9_]*)%",
+                        match => Environment.GetEnvironmentVariable(match.Groups[1].Value) ?? match.Value);
                 }
             }
             return null;

@@ -21,6 +21,8 @@ namespace TeklaHost
                 return 2;
             }
             Environment.SetEnvironmentVariable("TEKLA_STANDIN_MODEL", Path.GetFullPath(args[0]));
+            // The host works in the open model's folder: relative paths such as .\file.bswx are the model folder's.
+            Directory.SetCurrentDirectory(Path.GetFullPath(args[0]));
 
             Assembly plugins = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BIMReview.dll"));
             var pluginTypes = plugins.GetTypes().Where(type => type.GetCustomAttribute<PluginAttribute>() != null).ToList();
