@@ -203,7 +203,7 @@ namespace BIMReview.Tests
 
         /// <summary>
         /// Opens the export dialog on the whole model, writing export.bswx into the model folder, lets the test
-        /// set the other controls, presses OK and answers the numbering prompt (No) and the messages (OK);
+        /// set the other controls, presses OK and answers the validation (Continue), the numbering prompt (No) and the messages (OK);
         /// returns the texts of the dialogs shown.
         /// </summary>
         private static List<string> Export(TestModel model, Action<ExportPluginForm> setUp)
@@ -214,7 +214,7 @@ namespace BIMReview.Tests
             TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
             setUp(form);
             Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
-            return TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.No, DialogResult.OK, DialogResult.OK, DialogResult.OK);
+            return TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK, DialogResult.OK);
         }
 
         /// <summary>
