@@ -96,19 +96,18 @@ namespace BIMReview {
                 var vecZ = teklaBoltCs.AxisZ();
                 var teklaBoltParts = new List<TeklaModel.Part>();
                 teklaBoltParts.Add(teklaBoltGroup.PartToBeBolted);
-                Entity boltPart;
 
-                if (teklaBoltGroup.PartToBoltTo != null && !this.mPartMap.TryGetValue(teklaBoltGroup.PartToBoltTo.Identifier.GUID, out boltPart)) {
+                if (teklaBoltGroup.PartToBoltTo != null) {
                     teklaBoltParts.Add(teklaBoltGroup.PartToBoltTo);
                 }
                 foreach (TeklaModel.Part part in teklaBoltGroup.OtherPartsToBolt) {
-                    if (part != null && !this.mPartMap.TryGetValue(part.Identifier.GUID, out boltPart)) {
+                    if (part != null) {
                         teklaBoltParts.Add(part);
                     }
                 }
 
-                // PartToBeBolted is always included. The other parts are included only when
-                // mPartMap has no entry for them yet. PartComparer removes repeats, so each part
+                // Every bolted part gives its holes to the bolt's extent; ProcessPart returns a
+                // part already in mPartMap as it is. PartComparer removes repeats, so each part
                 // is processed once here.
                 teklaBoltParts = teklaBoltParts.Distinct(new PartComparer()).ToList();
                 // MaxValue and MinValue mean "no hole seen". They stay in place when no processed

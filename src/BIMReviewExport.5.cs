@@ -116,7 +116,7 @@ namespace BIMReview
                 var individualRebar = reinforcement.GetSingleRebar(rebarNumber, true);
                 if (individualRebar != null)
                 {
-                    CreateRebarSolid(ref brep, individualRebar.Shape.Points, ((individualRebar.Diameter) / 2).ToString());
+                    CreateRebarSolid(ref brep, individualRebar.Shape.Points, individualRebar.Diameter.ToString());
                 }
             }
             var body = new Body(struwalkerModel, brep, false);

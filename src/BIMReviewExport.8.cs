@@ -501,6 +501,8 @@ namespace BIMReview
             ModelObjectEnumerator boltCol = teklaPart.GetBolts();
 
             foreach (BoltGroup bolt in boltCol) {
+                // Each group was read in this plane; undo the plane the group before set.
+                teklaModel.GetWorkPlaneHandler().SetCurrentTransformationPlane(tempTransformationPlane);
                 if (bolt != null) {
                     Hashtable nameCol = new Hashtable();
                     bolt.GetStringReportProperties(new ArrayList() { "NAME" }, ref nameCol);

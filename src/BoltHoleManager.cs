@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using Tekla.Structures.Model;
 
+// The tests check the hole, slot and catalogue rules on these internal classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BIMReview.Tests")]
+
 namespace BIMReview
 {
     /// <summary>
@@ -33,13 +36,19 @@ namespace BIMReview
 
         /// <summary>
         /// Finds the holes of every bolt group of the part in its solid, drops the holes that a hole
-        /// of another group contains, and keeps the result for the part.
+        /// of another group contains, and keeps the result for the part. A part is worked out once:
+        /// later calls (the export meets a part again through its bolts and welds) give the kept
+        /// result, so the complex bolt groups get each part's holes once.
         /// </summary>
         internal HoleGroupCollection CalculateHoles(Part part, Solid solid)
         {
-            var holeGroupCollection = new HoleGroupCollection(part, solid, this);
-            holeGroupCollection.EliminateHoles();
-            mHoleGroupCollections[part.Identifier.GUID] = holeGroupCollection;
+            HoleGroupCollection holeGroupCollection;
+            if (!mHoleGroupCollections.TryGetValue(part.Identifier.GUID, out holeGroupCollection))
+            {
+                holeGroupCollection = new HoleGroupCollection(part, solid, this);
+                holeGroupCollection.EliminateHoles();
+                mHoleGroupCollections[part.Identifier.GUID] = holeGroupCollection;
+            }
             return holeGroupCollection;
         }
 
@@ -87,11 +96,14 @@ namespace BIMReview
             return mStuds.Any(item => item.Standard == boltStandard) ? ScrewItemType.Stud : ScrewItemType.Unknown;
         }
 
+        /// <summary>
+        /// The hexagon head's thickness and size across flats (the span size).
+        /// </summary>
         internal void GetXOXBoltHeadParameters(string boltStandard, double boltDiameter, out double headThickness, out double headSize)
         {
             BoltItem bolt = FindBolt(boltStandard, boltDiameter);
             headThickness = bolt == null ? 0.0 : bolt.TopThick;
-            headSize = bolt == null ? 0.0 : bolt.TopDiam;
+            headSize = bolt == null ? 0.0 : bolt.SpanSize;
         }
 
         internal void GetCSKBoltHeadParameters(string boltStandard, double boltDiameter, out double headSize)
@@ -102,7 +114,9 @@ namespace BIMReview
 
         internal void GetCupHeadParameters(string boltStandard, double boltDiameter, out double headThickness, out double headSize)
         {
-            GetXOXBoltHeadParameters(boltStandard, boltDiameter, out headThickness, out headSize);
+            BoltItem bolt = FindBolt(boltStandard, boltDiameter);
+            headThickness = bolt == null ? 0.0 : bolt.TopThick;
+            headSize = bolt == null ? 0.0 : bolt.TopDiam;
         }
 
         internal void GetWasherParameters(string washerName, double boltDiameter, out double thickness, out double outerDiameter, out double innerDiameter)
@@ -121,11 +135,15 @@ namespace BIMReview
             cornerToSideSize = nut == null ? 0.0 : nut.SpanSize;
         }
 
+        /// <summary>
+        /// The bolt of the standard and diameter, else the stud as a bolt: its head, of the stud's
+        /// top diameter, is given as the head's size across flats too.
+        /// </summary>
         private BoltItem FindBolt(string boltStandard, double boltDiameter)
         {
             BoltItem bolt = mBolts.FirstOrDefault(item => item.Standard == boltStandard && SameDiameter(item, boltDiameter));
             return bolt ?? mStuds.Where(item => item.Standard == boltStandard && SameDiameter(item, boltDiameter))
-                .Select(item => new BoltItem(item.Name, item.Standard, item.Diameter, item.Length, item.Weight) { TopThick = item.TopThick, TopDiam = item.TopDiam, Type = ScrewItemType.Stud })
+                .Select(item => new BoltItem(item.Name, item.Standard, item.Diameter, item.Length, item.Weight) { TopThick = item.TopThick, TopDiam = item.TopDiam, SpanSize = item.TopDiam, Type = ScrewItemType.Stud })
                 .FirstOrDefault();
         }
 

@@ -94,6 +94,9 @@ namespace BIMReview
             ExportMaterialLis(materialPath);
             ReadMaterialLis(materialPath);
 
+            // Without a list (its export macro has not written it yet) the grid stays empty.
+            if (mMaterialList == null || mBoltWasherNutList == null) return;
+
             // Populate the lists
             PopulateValueLists();
 

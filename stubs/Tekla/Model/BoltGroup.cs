@@ -3,9 +3,12 @@
 //       SlottedHoleX SlottedHoleY HoleType RotateSlots Origin="x y z" AxisX="x y z" AxisY="x y z"
 //       PartToBoltTo="id" PartToBeBolted="id" OtherPartsToBolt="id ...">
 //     <BoltPosition X Y/>   (a bolt's place in the group's coordinate system; the bolts run along its Z axis)
+// The report properties of the bolt, washers and nuts are derived from the bolt catalogue (Catalogs/ScrewCatalog).
+using System;
 using System.Collections;
 using System.Linq;
 using System.Xml.Linq;
+using Tekla.Structures.Catalogs;
 using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Model
@@ -115,7 +118,11 @@ namespace Tekla.Structures.Model
         }
 
         /// <summary>
-        /// DIAMETER is the bolt size, HOLE.DIAMETER the bolt size plus the tolerance.
+        /// DIAMETER is the bolt size, HOLE.DIAMETER the bolt size plus the tolerance, NAME and BOLT_STANDARD
+        /// the standard. From the bolt catalogue (the records of the standard and size): BOLT_TYPE1 and LENGTH
+        /// of the bolt; TYPE (the standard the item comes from; empty when there is none), NAME, WEIGHT, DIAMETER
+        /// and INNER_DIAMETER of the group's washers (WASHER.*) and nuts (NUT.*), and of those in the second and
+        /// third place (WASHER2.*, WASHER3.*, NUT2.*) when the group has one there.
         /// </summary>
         internal override object Derive(XElement element, string name)
         {
@@ -125,6 +132,37 @@ namespace Tekla.Structures.Model
                     return BoltSize;
                 case "HOLE.DIAMETER":
                     return BoltSize + Tolerance;
+                case "NAME":
+                case "BOLT_STANDARD":
+                    return BoltStandard;
+            }
+            ScrewRecord bolt = ScrewCatalog.Find(BoltStandard, BoltSize, code => code < ScrewRecord.NutCode);
+            if (name == "BOLT_TYPE1" || name == "LENGTH")
+            {
+                return name == "LENGTH" ? (bolt == null ? null : (object)bolt.Length) : bolt == null ? BoltStandard : bolt.Name;
+            }
+            string[] parts = name.Split('.');
+            bool[] flags = { Washer1, Washer2, Washer3, Nut1, Nut2 };
+            int place = Array.IndexOf(new[] { "WASHER", "WASHER2", "WASHER3", "NUT", "NUT2" }, parts[0]);
+            if (place < 0 || parts.Length != 2)
+            {
+                return base.Derive(element, name);
+            }
+            bool washer = place < 3;
+            ScrewRecord item = ScrewCatalog.Find(BoltStandard, BoltSize, code => code == (washer ? ScrewRecord.WasherCode : ScrewRecord.NutCode));
+            bool present = item != null && (place == 0 ? Washer1 || Washer2 || Washer3 : place == 3 ? Nut1 || Nut2 : flags[place]);
+            switch (parts[1])
+            {
+                case "TYPE":
+                    return present ? item.Standard : string.Empty;
+                case "NAME":
+                    return present ? item.Name : null;
+                case "WEIGHT":
+                    return present ? (object)item.Weight : null;
+                case "DIAMETER":
+                    return present ? (object)item.Diameter : null;
+                case "INNER_DIAMETER":
+                    return present ? (object)item.InnerDiameter : null;
                 default:
                     return base.Derive(element, name);
             }

@@ -1,11 +1,14 @@
 // Stand-in for the Tekla Structures Open API: parts (beams and contour plates) and assemblies. A part's body is
 // a prism: a beam's is a box along its axis sized from the profile catalogue's h and b, a contour plate's is its
-// contour swept through its thickness. Dimensions, volume, area, weight and centre of gravity are derived from it.
+// contour swept through its thickness. Dimensions, volume, area, weight and centre of gravity are derived from it
+// (densities from the material catalogue). Its cut planes cut the solid of every forming state but RAW.
 //   <Beam ID GUID Name Profile Material Class Finish StartPoint="x y z" EndPoint="x y z" [Phase]>
 //       [<Position Plane Depth Rotation PlaneOffset DepthOffset RotationOffset/>] [<StartPointOffset Dx Dy Dz/>]
 //       [<EndPointOffset Dx Dy Dz/>] [<DeformingData Cambering/>]
 //   <ContourPlate ...> with <ContourPoint X Y Z/> children (and Position: Depth decides the side of the thickness)
 //   <Assembly ID GUID Name MainPart="id" SecondaryParts="id ..." SubAssemblies="id ..." [AssemblyType]>
+//   under a part: <CutPlane Origin="x y z" AxisX="x y z" AxisY="x y z"/>, cutting off the end of the part on the side
+//   AxisX × AxisY points to
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,7 +90,8 @@ namespace Tekla.Structures.Model
     public abstract class Part : ModelObject
     {
         private static readonly string[] DerivedNames = { "LENGTH", "WIDTH", "HEIGHT", "VOLUME", "AREA", "WEIGHT", "COG_X", "COG_Y", "COG_Z",
-            "PROFILE_TYPE", "PROFILE.FLANGE_THICKNESS", "PROFILE.WEB_THICKNESS", "PROFILE.PLATE_THICKNESS", "PROFILE", "MATERIAL" };
+            "PROFILE_TYPE", "PROFILE.FLANGE_THICKNESS", "PROFILE.WEB_THICKNESS", "PROFILE.PLATE_THICKNESS", "PROFILE", "MATERIAL",
+            "MATERIAL.PLATE_DENSITY", "MATERIAL.PROFILE_DENSITY" };
 
         public enum CastUnitTypeEnum
         {
@@ -142,16 +146,39 @@ namespace Tekla.Structures.Model
 
         public Solid GetSolid()
         {
-            XElement element = Element;
-            return element == null ? null : new Solid(Body(element).Sections);
+            return GetSolid(Solid.SolidCreationTypeEnum.NORMAL);
         }
 
         /// <summary>
-        /// The stand-in has no cuts or fittings: every forming state gives the same solid.
+        /// The body with its cut planes cut off, or without them for the RAW state (the stand-in has no
+        /// fittings or other cuts, so the other states give the same solid).
         /// </summary>
         public Solid GetSolid(Solid.SolidCreationTypeEnum formingStates)
         {
-            return GetSolid();
+            XElement element = Element;
+            if (element == null)
+            {
+                return null;
+            }
+            List<List<Point>> sections = Body(element).Sections;
+            foreach (XElement cut in formingStates == Solid.SolidCreationTypeEnum.RAW ? Enumerable.Empty<XElement>() : element.Elements("CutPlane"))
+            {
+                Point origin = ModelStore.ParsePoint((string)cut.Attribute("Origin"));
+                Vector normal = new Vector(ModelStore.ParsePoint((string)cut.Attribute("AxisX"))).Cross(new Vector(ModelStore.ParsePoint((string)cut.Attribute("AxisY"))));
+                List<Point> first = sections[0], last = sections[sections.Count - 1];
+                for (int i = 0; i < first.Count; i++)
+                {
+                    // An end point on the cut-off side moves along its edge of the prism to the plane.
+                    double atFirst = normal.Dot(first[i] - origin), atLast = normal.Dot(last[i] - origin);
+                    if (atFirst * atLast < 0 && Math.Max(atFirst, atLast) > Point.Epsilon)
+                    {
+                        Point onPlane = first[i] + (last[i] - first[i]).Scale(atFirst / (atFirst - atLast));
+                        first[i] = atFirst > 0 ? onPlane : first[i];
+                        last[i] = atLast > 0 ? onPlane : last[i];
+                    }
+                }
+            }
+            return new Solid(sections);
         }
 
         /// <summary>
@@ -235,6 +262,9 @@ namespace Tekla.Structures.Model
                     return (string)element.Attribute("Profile");
                 case "MATERIAL":
                     return (string)element.Attribute("Material");
+                case "MATERIAL.PLATE_DENSITY":
+                case "MATERIAL.PROFILE_DENSITY":
+                    return material == null || material.Attribute("Density") == null ? null : (object)(double)material.Attribute("Density");
                 default:
                     return base.Derive(element, name);
             }
