@@ -242,7 +242,7 @@ namespace BIMReview.Tests
             TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
             setUp(form);
             Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
-            List<string> texts = TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.No, DialogResult.OK, DialogResult.OK);
+            List<string> texts = TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK);
             Assert.True(File.Exists(output), string.Join("\n", texts));
             return XElement.Load(output).Element("Model");
         }
