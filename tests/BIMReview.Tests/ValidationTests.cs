@@ -17,7 +17,7 @@ namespace BIMReview.Tests
     public class ValidationTests
     {
         /// <summary>
-        /// Runs the action while a timer hands each modal dialog that opens (the topmost, once) to answer.
+        /// Runs the action while a timer hands each modal dialog that opens (the topmost, once it has been answered) to answer.
         /// </summary>
         private static void WithDialogs(Action action, Action<Form> answer)
         {
@@ -27,9 +27,17 @@ namespace BIMReview.Tests
                 timer.Tick += (sender, e) =>
                 {
                     Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal && form.Visible);
-                    if (dialog != null && answered.Add(dialog))
+                    if (dialog != null && !answered.Contains(dialog))
                     {
-                        answer(dialog);
+                        try
+                        {
+                            answer(dialog);
+                            answered.Add(dialog);
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // The dialog is not laid out yet: it is answered at the next tick.
+                        }
                     }
                 };
                 timer.Start();
@@ -110,6 +118,10 @@ namespace BIMReview.Tests
                     visibleAgain = window.Visible;
                     WithDialogs(() => TestModel.Field<Button>(window, "mCopyButton").PerformClick(), save =>
                     {
+                        if (save == window)
+                        {
+                            return;
+                        }
                         save.Controls.OfType<ComboBox>().Single(combo => combo.GetType() == typeof(ComboBox) && combo.DropDownStyle == ComboBoxStyle.DropDown).Text = csv;
                         save.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
                     });
