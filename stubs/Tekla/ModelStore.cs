@@ -176,11 +176,6 @@ namespace Tekla.Structures
             return new Point(values[0], values[1], values[2]);
         }
 
-        internal static string FormatPoint(Point point)
-        {
-            return string.Join(" ", new[] { point.X, point.Y, point.Z }.Select(value => value.ToString("R", CultureInfo.InvariantCulture)));
-        }
-
         /// <summary>
         /// A point written as X, Y and Z attributes of the element (a missing one is 0).
         /// </summary>
@@ -208,19 +203,6 @@ namespace Tekla.Structures
                     object value = type.IsEnum ? Enum.Parse(type, text) : type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
                     property.SetValue(target, value, null);
                 }
-            }
-        }
-
-        /// <summary>
-        /// Writes each public settable property of simple type as an attribute of the element.
-        /// </summary>
-        internal static void WriteValues(object target, XElement element)
-        {
-            foreach (PropertyInfo property in SimpleProperties(target))
-            {
-                object value = property.GetValue(target, null);
-                string text = value is DateTime ? ((DateTime)value).ToString("s", CultureInfo.InvariantCulture) : value is double ? ((double)value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
-                element.SetAttributeValue(property.Name, text);
             }
         }
 

@@ -1,5 +1,4 @@
 // Replacement for the viewer library's document model (stand-in): the grid of a model.
-using System;
 using System.Collections.Generic;
 using AC.Shared.Geometry;
 

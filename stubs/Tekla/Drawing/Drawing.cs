@@ -79,11 +79,4 @@ namespace Tekla.Structures.Drawing
     public class MultiDrawing : Drawing
     {
     }
-
-    /// <summary>
-    /// A model object as a drawing shows it.
-    /// </summary>
-    public class ModelObject
-    {
-    }
 }

@@ -9,7 +9,6 @@ using System.Collections;
 using System.Linq;
 using System.Xml.Linq;
 using Tekla.Structures.Catalogs;
-using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Model
 {

@@ -53,51 +53,6 @@ namespace Tekla.Structures.Model
         }
 
         /// <summary>
-        /// Adds the object to the model file with a new ID and GUID (its coordinates read in the current plane).
-        /// </summary>
-        public bool Insert()
-        {
-            XElement root = ModelStore.Root;
-            int id = ModelStore.Objects.Select(element => (int)element.Attribute("ID")).DefaultIfEmpty(0).Max() + 1;
-            Identifier = new Identifier(id) { GUID = Guid.NewGuid() };
-            var created = new XElement(GetType().Name, new XAttribute("ID", id), new XAttribute("GUID", Identifier.GUID));
-            Write(created);
-            root.Add(created);
-            ModelStore.Save();
-            return true;
-        }
-
-        /// <summary>
-        /// Writes the object's values into its element of the model file.
-        /// </summary>
-        public bool Modify()
-        {
-            XElement element = Element;
-            if (element == null)
-            {
-                return false;
-            }
-            Write(element);
-            ModelStore.Save();
-            return true;
-        }
-
-        /// <summary>
-        /// Removes the object's element (with what is nested in it) from the model file.
-        /// </summary>
-        public bool Delete()
-        {
-            XElement element = Element;
-            if (element == null)
-            {
-                return false;
-            }
-            element.Remove();
-            ModelStore.Save();
-            return true;
-        }
-
-        /// <summary>
         /// The model-file element that holds this object, or null when it is not in the model.
         /// </summary>
         internal XElement Element
@@ -147,14 +102,6 @@ namespace Tekla.Structures.Model
                 Identifier.GUID = Guid.Parse((string)element.Attribute("GUID"));
             }
             ModelStore.ReadValues(this, element);
-        }
-
-        /// <summary>
-        /// Writes the values that Read reads.
-        /// </summary>
-        internal virtual void Write(XElement element)
-        {
-            ModelStore.WriteValues(this, element);
         }
 
         /// <summary>
@@ -233,11 +180,6 @@ namespace Tekla.Structures.Model
         public bool GetReportProperty(string name, ref double value)
         {
             return GetReport(name, DoubleType, ref value);
-        }
-
-        public bool GetReportProperty(string name, ref int value)
-        {
-            return GetReport(name, IntegerType, ref value);
         }
 
         public bool GetUserProperty(string name, ref string value)

@@ -130,15 +130,6 @@ namespace Tekla.Structures.Model
             Position = Child<Position>(element, "Position");
         }
 
-        internal override void Write(XElement element)
-        {
-            base.Write(element);
-            element.SetAttributeValue("Material", Material.MaterialString);
-            element.SetAttributeValue("Profile", Profile.ProfileString);
-            WriteChild(element, "DeformingData", DeformingData);
-            WriteChild(element, "Position", Position);
-        }
-
         /// <summary>
         /// The body in global coordinates, from the part's element.
         /// </summary>
@@ -280,15 +271,6 @@ namespace Tekla.Structures.Model
             return value;
         }
 
-        internal static void WriteChild(XElement element, string name, object value)
-        {
-            if (element.Element(name) == null)
-            {
-                element.Add(new XElement(name));
-            }
-            ModelStore.WriteValues(value, element.Element(name));
-        }
-
         /// <summary>
         /// The objects whose element names this part in one of the attributes.
         /// </summary>
@@ -414,15 +396,6 @@ namespace Tekla.Structures.Model
             EndPoint = WorkPlaneHandler.Current.ToLocal(ModelStore.ParsePoint((string)element.Attribute("EndPoint")) ?? new Point());
             StartPointOffset = Child<Offset>(element, "StartPointOffset");
             EndPointOffset = Child<Offset>(element, "EndPointOffset");
-        }
-
-        internal override void Write(XElement element)
-        {
-            base.Write(element);
-            element.SetAttributeValue("StartPoint", ModelStore.FormatPoint(WorkPlaneHandler.Current.ToGlobal(StartPoint)));
-            element.SetAttributeValue("EndPoint", ModelStore.FormatPoint(WorkPlaneHandler.Current.ToGlobal(EndPoint)));
-            WriteChild(element, "StartPointOffset", StartPointOffset);
-            WriteChild(element, "EndPointOffset", EndPointOffset);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 
 namespace Tekla.Structures.Model.UI
 {
