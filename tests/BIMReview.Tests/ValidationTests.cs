@@ -102,49 +102,53 @@ namespace BIMReview.Tests
             using (var model = new TestModel())
             {
                 string output = Path.Combine(model.Folder, "export.bswx");
-                string csv = Path.Combine(model.Folder, "results.csv");
-                List<string> shown = null, revalidated = null;
+                List<string> shown = null;
                 string selection = null;
-                bool visibleAgain = false;
                 Export(output, window =>
                 {
                     shown = Rows(window.dGrid);
                     window.dGrid.Rows[1].Selected = true;
                     selection = File.ReadAllText(Path.Combine(model.Folder, "selection.txt")).Trim();
-                    // A third C1 column, as if modelled meanwhile.
-                    AddBeam(model, 905, "HEA300", 3000, "C1");
-                    TestModel.Field<Button>(window, "btnRevalidate").PerformClick();
-                    revalidated = Rows(window.dGrid);
-                    visibleAgain = window.Visible;
-                    WithDialogs(() => TestModel.Field<Button>(window, "mCopyButton").PerformClick(), save =>
-                    {
-                        if (save == window)
-                        {
-                            return;
-                        }
-                        save.Controls.OfType<ComboBox>().Single(combo => combo.GetType() == typeof(ComboBox) && combo.DropDownStyle == ComboBoxStyle.DropDown).Text = csv;
-                        save.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
-                    });
                     return TestModel.Field<Button>(window, "btnCancel");
                 });
 
-                var expected = new List<string>
+                Assert.Equal(new List<string>
                 {
                     "C1 0f1c0001-0000-4000-8000-000000000101 Item has invalid dimensions",
                     "C1 0f1c0001-0000-4000-8000-000000000104 Item has invalid dimensions"
-                };
-                Assert.Equal(expected, shown);
+                }, shown);
                 Assert.Equal("104", selection);
-                Assert.Equal(expected.Concat(new[] { "C1 0f1c0001-0000-4000-8000-000000000905 Item has invalid dimensions" }), revalidated);
-                Assert.True(visibleAgain);
-                Assert.Equal(new[] { "Mark,GUID,Description,IsAssembly", "C1,0f1c0001-0000-4000-8000-000000000101,Item has invalid dimensions,False",
-                    "C1,0f1c0001-0000-4000-8000-000000000104,Item has invalid dimensions,False",
-                    "C1,0f1c0001-0000-4000-8000-000000000905,Item has invalid dimensions,False" }, File.ReadAllLines(csv));
                 Assert.False(File.Exists(output));
                 Assert.False(File.Exists(Path.Combine(model.Folder, "export_Log.txt")));
 
                 Export(output, window => TestModel.Field<Button>(window, "btnContinue"), DialogResult.No, DialogResult.OK, DialogResult.OK);
                 Assert.True(File.Exists(output));
+            }
+        }
+
+        [Fact]
+        public void RevalidateRerunsTheChecksAndTheCopyButtonWritesTheRows()
+        {
+            using (var model = new TestModel())
+            {
+                string csv = Path.Combine(model.Folder, "results.csv");
+                using (var window = new BRIVORIXValidationResult(false))
+                {
+                    window.Show();
+                    // A third C1 column, as if modelled meanwhile.
+                    AddBeam(model, 905, "HEA300", 3000, "C1");
+                    TestModel.Field<Button>(window, "btnRevalidate").PerformClick();
+                    Assert.True(window.Visible);
+                    WithDialogs(() => TestModel.Field<Button>(window, "mCopyButton").PerformClick(), save =>
+                    {
+                        save.Controls.OfType<ComboBox>().Single(combo => combo.GetType() == typeof(ComboBox) && combo.DropDownStyle == ComboBoxStyle.DropDown).Text = csv;
+                        save.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
+                    });
+                }
+
+                Assert.Equal(new[] { "Mark,GUID,Description,IsAssembly", "C1,0f1c0001-0000-4000-8000-000000000101,Item has invalid dimensions,False",
+                    "C1,0f1c0001-0000-4000-8000-000000000104,Item has invalid dimensions,False",
+                    "C1,0f1c0001-0000-4000-8000-000000000905,Item has invalid dimensions,False" }, File.ReadAllLines(csv));
             }
         }
 
