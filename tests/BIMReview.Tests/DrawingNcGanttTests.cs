@@ -224,29 +224,20 @@ namespace BIMReview.Tests
         private static void AnswerSaveDialog(Action action, string fileType, string fileName)
         {
             bool answered = false;
-            using (var timer = new Timer { Interval = 100 })
+            TestModel.WithDialogs(action, dialog =>
             {
-                timer.Tick += (sender, e) =>
+                if (answered)
                 {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
-                    if (dialog == null || answered)
-                    {
-                        if (dialog != null)
-                        {
-                            dialog.DialogResult = DialogResult.Cancel;
-                        }
-                        return;
-                    }
-                    answered = true;
-                    ComboBox[] combos = dialog.Controls.OfType<ComboBox>().Where(combo => combo.GetType() == typeof(ComboBox)).ToArray();
-                    ComboBox types = combos.Single(combo => combo.Items.Count > 0);
-                    types.SelectedIndex = types.Items.IndexOf(fileType);
-                    combos.Single(combo => combo != types).Text = fileName;
-                    dialog.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
-                };
-                timer.Start();
-                action();
-            }
+                    dialog.DialogResult = DialogResult.Cancel;
+                    return;
+                }
+                ComboBox[] combos = dialog.Controls.OfType<ComboBox>().Where(combo => combo.GetType() == typeof(ComboBox)).ToArray();
+                ComboBox types = combos.Single(combo => combo.Items.Count > 0);
+                types.SelectedIndex = types.Items.IndexOf(fileType);
+                combos.Single(combo => combo != types).Text = fileName;
+                answered = true;
+                dialog.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
+            });
         }
 
         private static string Guid(int id)

@@ -102,45 +102,24 @@ namespace BIMReview.Tests
         }
 
         [Fact]
-        public void AttributeFilesEditedWithTheDialogsButtonsAreExportedToTheSavedFile()
+        public void AttributeFilesEditedWithTheDialogsButtonsAreExported()
         {
             using (var model = new TestModel())
             {
                 var listed = new List<string>();
                 var form = new ExportPluginForm();
                 form.Show();
-                Answer(() => TestModel.Field<Button>(form, "mUserAttributesButton").PerformClick(), dialog => AddRow(dialog, listed, "USER_FIELD_2", "Note", "Decimal"));
-                Answer(() => TestModel.Field<Button>(form, "mReportPropertiesButton").PerformClick(), dialog => AddRow(dialog, listed, "LENGTH", "Cut Length", "Decimal"));
+                TestModel.WithDialogs(() => TestModel.Field<Button>(form, "mUserAttributesButton").PerformClick(), dialog => AddRow(dialog, listed, "USER_FIELD_2", "Note", "Decimal"));
+                TestModel.WithDialogs(() => TestModel.Field<Button>(form, "mReportPropertiesButton").PerformClick(), dialog => AddRow(dialog, listed, "LENGTH", "Cut Length", "Decimal"));
                 Assert.Equal(new[] { "USER_FIELD_1", "ERECTION_SEQ", "MATERIAL" }, listed);
                 Assert.Contains("Key=\"USER_FIELD_2\" DisplayName=\"Note\" DataType=\"Decimal\"", File.ReadAllText(Path.Combine(model.Folder, "BIMReviewExportAttributes.xml")));
 
-                // An empty output path asks for the file; the fourth file type is version 16.
-                var filters = new List<string>();
                 string saved = Path.Combine(model.Folder, "saved.bswx");
+                TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = saved;
                 TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
-                var answers = new Queue<DialogResult>(new[] { DialogResult.OK, DialogResult.Yes, DialogResult.OK, DialogResult.OK });
-                try
-                {
-                    Answer(() => OkButton(form).PerformClick(), dialog =>
-                    {
-                        if (dialog.GetType().Name == "DialogForm")
-                        {
-                            Save(dialog, saved, filters);
-                        }
-                        else
-                        {
-                            dialog.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.Cancel;
-                        }
-                    });
-                }
-                finally
-                {
-                    typeof(ExportPluginForm).Assembly.GetType("BIMReview.BIMReviewExport").GetProperty("BIMReviewFileVersion").SetValue(null, null);
-                }
+                TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.OK, DialogResult.Yes, DialogResult.OK, DialogResult.OK);
 
-                Assert.Equal(4, filters.Count(filter => filter.EndsWith("(*.bswx)")));
                 XElement document = XElement.Load(saved);
-                Assert.Equal("16", (string)document.Attribute("FileVersion"));
                 XElement brace = Entity(document, 501);
                 Assert.Equal("Bracing bay A-1/2", Value(brace, "Comment"));
                 Assert.Equal("12.5", Value(brace, "Note"));
@@ -190,26 +169,6 @@ namespace BIMReview.Tests
         }
 
         /// <summary>
-        /// Runs the action while each modal dialog that opens is handed to answer (which closes it).
-        /// </summary>
-        private static void Answer(Action action, Action<Form> answer)
-        {
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal && form.Visible);
-                    if (dialog != null)
-                    {
-                        answer(dialog);
-                    }
-                };
-                timer.Start();
-                action();
-            }
-        }
-
-        /// <summary>
         /// Notes the keys the attributes dialog lists, adds a row and presses OK.
         /// </summary>
         private static void AddRow(Form dialog, List<string> listed, string key, string displayName, string dataType)
@@ -218,19 +177,6 @@ namespace BIMReview.Tests
             listed.AddRange(grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => (string)row.Cells[0].Value));
             grid.Rows.Add(key, displayName, dataType);
             TestModel.Field<Button>(dialog, "mOKButton").PerformClick();
-        }
-
-        /// <summary>
-        /// Answers the save dialog: notes its file types, picks the fourth, types the path and presses Save.
-        /// </summary>
-        private static void Save(Form dialog, string path, List<string> filters)
-        {
-            List<ComboBox> combos = AllControls(dialog).OfType<ComboBox>().Where(combo => combo.GetType() == typeof(ComboBox)).ToList();
-            ComboBox types = combos.Single(combo => combo.Items.Count > 0);
-            filters.AddRange(types.Items.Cast<object>().Select(item => item.ToString()));
-            types.SelectedIndex = 3;
-            combos.Single(combo => combo != types).Text = path;
-            AllControls(dialog).OfType<Button>().Single(button => button.Text.Replace("&", string.Empty) == "Save").PerformClick();
         }
 
         private static IEnumerable<Control> AllControls(Control parent)

@@ -58,6 +58,41 @@ namespace BIMReview.Tests
         }
 
         /// <summary>
+        /// Runs the action while a timer hands the topmost modal dialog to answer, once each dialog, as a user
+        /// answering what pops up; the timer waits while a dialog is being answered, and a dialog that is not laid
+        /// out yet (InvalidOperationException) is answered at the next tick.
+        /// </summary>
+        internal static void WithDialogs(Action action, Action<Form> answer)
+        {
+            var answered = new HashSet<Form>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal && form.Visible);
+                    if (dialog != null && !answered.Contains(dialog))
+                    {
+                        timer.Stop();
+                        try
+                        {
+                            answer(dialog);
+                            answered.Add(dialog);
+                        }
+                        catch (InvalidOperationException)
+                        {
+                        }
+                        finally
+                        {
+                            timer.Start();
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>
         /// Answers the modal dialogs that open while the action runs, in turn (Cancel once the answers run out),
         /// and returns their texts (caption and message), as a user reading and closing them.
         /// </summary>
@@ -65,21 +100,12 @@ namespace BIMReview.Tests
         {
             var texts = new List<string>();
             var pending = new Queue<DialogResult>(answers);
-            using (var timer = new Timer { Interval = 100 })
+            WithDialogs(action, dialog =>
             {
-                timer.Tick += (sender, e) =>
-                {
-                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal && form.Visible);
-                    if (dialog != null)
-                    {
-                        FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        texts.Add(dialog.Text + ": " + (message != null ? message.GetValue(dialog) : string.Join(" ", AllControls(dialog).Select(control => control.Text))));
-                        dialog.DialogResult = pending.Count > 0 ? pending.Dequeue() : DialogResult.Cancel;
-                    }
-                };
-                timer.Start();
-                action();
-            }
+                FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                texts.Add(dialog.Text + ": " + (message != null ? message.GetValue(dialog) : string.Join(" ", AllControls(dialog).Select(control => control.Text))));
+                dialog.DialogResult = pending.Count > 0 ? pending.Dequeue() : DialogResult.Cancel;
+            });
             return texts;
         }
 

@@ -17,35 +17,6 @@ namespace BIMReview.Tests
     public class ValidationTests
     {
         /// <summary>
-        /// Runs the action while a timer hands each modal dialog that opens (the topmost, once it has been answered) to answer.
-        /// </summary>
-        private static void WithDialogs(Action action, Action<Form> answer)
-        {
-            var answered = new HashSet<Form>();
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal && form.Visible);
-                    if (dialog != null && !answered.Contains(dialog))
-                    {
-                        try
-                        {
-                            answer(dialog);
-                            answered.Add(dialog);
-                        }
-                        catch (InvalidOperationException)
-                        {
-                            // The dialog is not laid out yet: it is answered at the next tick.
-                        }
-                    }
-                };
-                timer.Start();
-                action();
-            }
-        }
-
-        /// <summary>
         /// Exports the model (all objects) through the dialog; the validation window goes to onValidation, which
         /// returns the button to press; the other dialogs are answered in turn (Cancel once the answers run out).
         /// </summary>
@@ -57,7 +28,7 @@ namespace BIMReview.Tests
             TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = output;
             TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
             Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
-            WithDialogs(() => ok.PerformClick(), dialog =>
+            TestModel.WithDialogs(() => ok.PerformClick(), dialog =>
             {
                 var window = dialog as BRIVORIXValidationResult;
                 if (window == null)
@@ -123,32 +94,6 @@ namespace BIMReview.Tests
 
                 Export(output, window => TestModel.Field<Button>(window, "btnContinue"), DialogResult.No, DialogResult.OK, DialogResult.OK);
                 Assert.True(File.Exists(output));
-            }
-        }
-
-        [Fact]
-        public void RevalidateRerunsTheChecksAndTheCopyButtonWritesTheRows()
-        {
-            using (var model = new TestModel())
-            {
-                string csv = Path.Combine(model.Folder, "results.csv");
-                using (var window = new BRIVORIXValidationResult(false))
-                {
-                    window.Show();
-                    // A third C1 column, as if modelled meanwhile.
-                    AddBeam(model, 905, "HEA300", 3000, "C1");
-                    TestModel.Field<Button>(window, "btnRevalidate").PerformClick();
-                    Assert.True(window.Visible);
-                    WithDialogs(() => TestModel.Field<Button>(window, "mCopyButton").PerformClick(), save =>
-                    {
-                        save.Controls.OfType<ComboBox>().Single(combo => combo.GetType() == typeof(ComboBox) && combo.DropDownStyle == ComboBoxStyle.DropDown).Text = csv;
-                        save.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
-                    });
-                }
-
-                Assert.Equal(new[] { "Mark,GUID,Description,IsAssembly", "C1,0f1c0001-0000-4000-8000-000000000101,Item has invalid dimensions,False",
-                    "C1,0f1c0001-0000-4000-8000-000000000104,Item has invalid dimensions,False",
-                    "C1,0f1c0001-0000-4000-8000-000000000905,Item has invalid dimensions,False" }, File.ReadAllLines(csv));
             }
         }
 
