@@ -127,8 +127,12 @@ namespace BIMReview.Tests
         public void SettingsOfTheModelComeBeforeGlobalAndBothFormsParse()
         {
             string model = "bimreview-test-" + Guid.NewGuid().ToString("N");
-            bool globalExisted = Directory.Exists(ConnectionsFolder("Global"));
-            Assert.False(globalExisted, "a Global settings file of this machine would be overwritten");
+            // A Global settings folder of this machine is moved aside for the test and put back after it.
+            string kept = ConnectionsFolder("Global") + ".kept-" + model;
+            if (Directory.Exists(ConnectionsFolder("Global")))
+            {
+                Directory.Move(ConnectionsFolder("Global"), kept);
+            }
             try
             {
                 WriteSettings("Global", new XElement("WebService", new XAttribute("Address", "file:///db.xml"), new XAttribute("UseProxy", "True"),
@@ -150,6 +154,10 @@ namespace BIMReview.Tests
             {
                 Directory.Delete(ConnectionsFolder("Global"), true);
                 Directory.Delete(ConnectionsFolder(model), true);
+                if (Directory.Exists(kept))
+                {
+                    Directory.Move(kept, ConnectionsFolder("Global"));
+                }
             }
         }
     }
