@@ -4,9 +4,6 @@ using System.IO;
 using System.Linq;
 using Tekla.Structures.Model;
 
-// The tests check the hole, slot and catalogue rules on these internal classes.
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BIMReview.Tests")]
-
 namespace BIMReview
 {
     /// <summary>

@@ -236,13 +236,7 @@ namespace BIMReview.Tests
         {
             string output = Path.Combine(Environment.GetEnvironmentVariable("TEKLA_STANDIN_MODEL"), "export.bswx");
             File.Delete(output);
-            var form = new ExportPluginForm();
-            form.Show();
-            TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = output;
-            TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
-            setUp(form);
-            Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
-            List<string> texts = TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK);
+            List<string> texts = TestModel.ExportThroughDialog(setUp);
             Assert.True(File.Exists(output), string.Join("\n", texts));
             return XElement.Load(output).Element("Model");
         }

@@ -208,13 +208,7 @@ namespace BIMReview.Tests
         /// </summary>
         private static List<string> Export(TestModel model, Action<ExportPluginForm> setUp)
         {
-            var form = new ExportPluginForm();
-            form.Show();
-            TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(model.Folder, "export.bswx");
-            TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
-            setUp(form);
-            Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
-            return TestModel.AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK, DialogResult.OK);
+            return TestModel.ExportThroughDialog(setUp);
         }
 
         /// <summary>

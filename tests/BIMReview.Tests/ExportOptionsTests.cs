@@ -138,12 +138,7 @@ namespace BIMReview.Tests
         private static XElement Document(TestModel model, Action<ExportPluginForm> setUp)
         {
             string output = Path.Combine(model.Folder, "export.bswx");
-            var form = new ExportPluginForm();
-            form.Show();
-            TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = output;
-            TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
-            setUp(form);
-            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK);
+            List<string> dialogs = TestModel.ExportThroughDialog(setUp);
             Assert.True(File.Exists(output), string.Join("\n", dialogs));
             XElement document = XElement.Load(output);
             File.Delete(output);
@@ -156,10 +151,7 @@ namespace BIMReview.Tests
         private static string Warnings(TestModel model, string selection)
         {
             File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), selection);
-            var form = new ExportPluginForm();
-            form.Show();
-            TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(model.Folder, "selected.bswx");
-            List<string> dialogs = TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK);
+            List<string> dialogs = TestModel.ExportThroughDialog(form => TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = true);
             return dialogs.Last(text => text.Contains("Export complete"));
         }
 

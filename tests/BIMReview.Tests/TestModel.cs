@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Tekla.Structures.Dialog.UIControls;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -107,6 +108,22 @@ namespace BIMReview.Tests
                 dialog.DialogResult = pending.Count > 0 ? pending.Dequeue() : DialogResult.Cancel;
             });
             return texts;
+        }
+
+        /// <summary>
+        /// Exports the open test model through the export dialog to export.bswx in its folder, whole model (the
+        /// set-up may change the dialog first), answering the validation (Continue), the numbering prompt and
+        /// the messages (OK); returns the dialogs' texts.
+        /// </summary>
+        internal static List<string> ExportThroughDialog(Action<ExportPluginForm> setUp, DialogResult numbering = DialogResult.No)
+        {
+            var form = new ExportPluginForm();
+            form.Show();
+            Field<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(Environment.GetEnvironmentVariable("TEKLA_STANDIN_MODEL"), "export.bswx");
+            Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
+            setUp(form);
+            Button ok = Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
+            return AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, numbering, DialogResult.OK, DialogResult.OK, DialogResult.OK);
         }
 
         private static IEnumerable<Control> AllControls(Control parent)
