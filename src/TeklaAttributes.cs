@@ -12,7 +12,7 @@ namespace BIMReview
         /// <summary>
         /// The camber of a part.
         /// </summary>
-        public static readonly string CamberReportKey = "CAMBER";
+        internal static readonly string CamberReportKey = "CAMBER";
 
         // User properties.
         internal static readonly string PrelimMarkUserPropertyKey = "PRELIM_MARK";
