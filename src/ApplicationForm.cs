@@ -54,6 +54,7 @@ namespace BIMReview
             }
             else if (colour)
             {
+                mNameColumn.Text = "Value";
                 mValueColumn.Text = "Colour";
                 mGroupComboBox.Items.AddRange(AttributeGroups.Keys.ToArray());
             }
@@ -97,17 +98,24 @@ namespace BIMReview
         }
 
         /// <summary>
-        /// Lists display name and value of each status attribute of the first selected object.
+        /// Lists display name and value of each status attribute of the first selected part or assembly.
         /// </summary>
         private void ShowSelectedObject()
         {
             ModelObjectEnumerator selected = new Tekla.Structures.Model.UI.ModelObjectSelector().GetSelectedObjects();
-            if (!selected.MoveNext())
+            ModelObject modelObject = null;
+            while (modelObject == null && selected.MoveNext())
+            {
+                if (selected.Current is Assembly || selected.Current is Part)
+                {
+                    modelObject = selected.Current;
+                }
+            }
+            if (modelObject == null)
             {
                 mMessageLabel.Text = "Nothing is selected.";
                 return;
             }
-            ModelObject modelObject = selected.Current;
             bool assembly = modelObject is Assembly;
             mMessageLabel.Text = assembly ? "Assembly " + ((Assembly)modelObject).Name : "Part " + ((Part)modelObject).Name;
             foreach (var attribute in assembly ? UserAttributeLogic.AssemblyAttributeKeys : UserAttributeLogic.PartAttributeKeys)

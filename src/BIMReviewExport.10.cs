@@ -484,6 +484,7 @@ namespace BIMReview
                     }
                     if (warningMessage.Length > 0)
                     {
+                        AddUserWarningMessage(warningMessage);
                     }
                 }
             }

@@ -513,9 +513,10 @@ namespace BIMReview
               TeklaMaterialList.Add(oMaterialList.Current.MaterialName, oMaterialList.Current.Type);
           }
 
-          DrawingOutputFolder = teklaModel.GetInfo().ModelPath;
+          if (String.IsNullOrEmpty(DrawingOutputFolder))
+            DrawingOutputFolder = teklaModel.GetInfo().ModelPath;
           DirectoryInfo di = new DirectoryInfo(DrawingOutputFolder);
-          // An empty extension searches the whole model folder tree for dxf, dwg and pdf, in that
+          // An empty extension searches the whole drawing folder tree for dxf, dwg and pdf, in that
           // order. A pattern with a three-character extension also matches longer extensions that
           // start with it, such as ".dxfx".
           if (string.IsNullOrWhiteSpace(mDrawingExtension))

@@ -180,6 +180,7 @@ namespace BIMReview
                 SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(this.GetConnectionString());
                 builder.InitialCatalog = this.mDatabaseCombo.Text;
                 string connectionString = builder.ConnectionString;
+                this.mContractCombo.Items.Clear();
                 Lookup lookup = new Lookup("Admin", connectionString);
 
                 DataSet dt = lookup.GetExtendedLookup("CONTRACT", 0);

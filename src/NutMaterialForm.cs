@@ -320,6 +320,8 @@ namespace BIMReview
         /// </summary>
         private void SaveNutMaterialMap()
         {
+            // Without the lists the grid is empty; the saved map is left as it is.
+            if (mMaterialList == null || mBoltWasherNutList == null) return;
             string csidaDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"BrivoRix Ltd\BIMReview\");
             string teklaDirectory = Path.Combine(csidaDirectory, @"Tekla\");
             if (!Directory.Exists(teklaDirectory))
@@ -363,7 +365,7 @@ namespace BIMReview
         {
             DataGridViewRow row = this.mNutMaterialGridView.CurrentRow;
             DataGridViewCell cell = this.mNutMaterialGridView.CurrentCell;
-            if (e.Control.GetType() == typeof(DataGridViewComboBoxEditingControl))
+            if (e.Control is DataGridViewComboBoxEditingControl)
             {
                 if (cell == row.Cells["mMaterialColumn"] || cell == row.Cells["mWasherMaterialColumn"])
                 {

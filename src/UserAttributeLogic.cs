@@ -1053,8 +1053,8 @@ namespace BIMReview
           }
           else if (struwalkerAttributeDefinition.DataType == typeof(bool))
           {
-            // Here true is written as 1 and false as 0.
-            teklaPart.SetUserProperty(userAttribute.Key, (bool)value ? 1 : 0);
+            // True is written as 0 and false as 1, as the status plug-in writes them.
+            teklaPart.SetUserProperty(userAttribute.Key, (bool)value ? 0 : 1);
           }
           else if (struwalkerAttributeDefinition.DataType == typeof(DateTime))
           {
@@ -1101,7 +1101,7 @@ namespace BIMReview
           }
           else if (struwalkerAttributeDefinition.DataType == typeof(bool))
           {
-            teklaAssembly.SetUserProperty(userAttribute.Key, (bool)value ? 1 : 0);
+            teklaAssembly.SetUserProperty(userAttribute.Key, (bool)value ? 0 : 1);
           }
           else if (struwalkerAttributeDefinition.DataType == typeof(DateTime))
           {

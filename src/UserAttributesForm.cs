@@ -93,6 +93,11 @@ namespace BIMReview
                 string key = CellText(row, mKeyColumn);
                 string displayName = CellText(row, mDisplayNameColumn);
                 string dataType = CellText(row, mDataTypeColumn);
+                if (dataType.Length == 0)
+                {
+                    // Mono's grid raises no DefaultValuesNeeded: a row whose type was not chosen takes the default.
+                    dataType = DataTypes[0];
+                }
                 if (key.Length == 0 && displayName.Length == 0)
                 {
                     continue;
@@ -108,12 +113,7 @@ namespace BIMReview
                     return;
                 }
 
-                XElement attribute = new XElement("Attribute", new XAttribute("Key", key), new XAttribute("DisplayName", displayName));
-                if (dataType.Length > 0)
-                {
-                    attribute.Add(new XAttribute("DataType", dataType));
-                }
-                root.Add(attribute);
+                root.Add(new XElement("Attribute", new XAttribute("Key", key), new XAttribute("DisplayName", displayName), new XAttribute("DataType", dataType)));
             }
 
             root.Save(mFilePath);

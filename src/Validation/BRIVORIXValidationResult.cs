@@ -205,6 +205,7 @@ namespace BIMReview.Validation
 
         private void BRIVORIXValidationResult_FormClosing(object sender, FormClosingEventArgs e)
         {
+            mIsSelectionAllowed = false;
         }
         protected override void Dispose(bool disposing)
         {

@@ -38,7 +38,11 @@ namespace BIMReview.Tests
                         DataGridView grid = TestModel.Field<DataGridView>(map, "mNutMaterialGridView");
                         Assert.Equal(Standards, grid.Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[0].Value));
                         Assert.Equal(new[] { "", "S355JR", "S275JR" }, TestModel.Field<DataGridViewComboBoxColumn>(map, "mMaterialColumn").Items.Cast<string>());
+                        // A material chosen as the user does: the click starts the cell's edit (Mono shows no editing control).
+                        grid.CurrentCell = grid.Rows[0].Cells[2];
+                        Assert.True(grid.BeginEdit(true));
                         grid.Rows[0].Cells[2].Value = "S275JR";
+                        grid.EndEdit();
                         grid.Rows[1].Cells[1].Value = "S355JR";
                         TestModel.Field<Button>(map, "mOkButton").PerformClick();
                     });
@@ -48,6 +52,8 @@ namespace BIMReview.Tests
                 XElement bolt = Entity(review, 6005);
                 Assert.Equal("HV SET", Value(bolt, "Bolt Set"));
                 Assert.Equal("HV8.8 (Set)", Value(bolt, "Name"));
+                // Two bolts, each with two washers and a nut.
+                Assert.Equal(2 * (0.25 + 2 * 0.03 + 0.07), double.Parse(Value(bolt, "Weight")), 6);
                 Assert.Equal(8, Lumps(bolt).Count);
                 Assert.All(Lumps(bolt).Concat(Children(review, bolt).SelectMany(Lumps)), lump => Assert.Contains(Centre(lump), new[] { "20250 50", "20350 50" }));
                 // Washer 1 on the upper plate, shaft, head, and the nut under washer 2 under the lower plate.
@@ -145,7 +151,18 @@ namespace BIMReview.Tests
                 File.Delete(Path.Combine(model.Folder, "screwdb.lis"));
                 File.Delete(Path.Combine(model.Folder, "Material.lis"));
                 new BoltSetForm().Dispose();
-                new NutMaterialForm().Dispose();
+                using (new SharedFiles())
+                {
+                    // The dialog without the lists leaves the saved map as it was.
+                    string map = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BrivoRix Ltd", "BIMReview", "Tekla", "NutMaterial.map");
+                    File.WriteAllText(map, "<NutMaterialMap><NutMaterialPair Nut=\"HV8.8\" Material=\"S355JR\" WasherMaterial=\"\" /></NutMaterialMap>");
+                    using (var form = new NutMaterialForm())
+                    {
+                        form.Show();
+                        TestModel.Field<Button>(form, "mOkButton").PerformClick();
+                    }
+                    Assert.Contains("S355JR", File.ReadAllText(map));
+                }
                 string macros = Path.Combine(model.Folder, "macros", "modeling");
                 Assert.Contains("acmd_export_screw_database", File.ReadAllText(Path.Combine(macros, "Export Bolt Catalog.cs")));
                 Assert.Contains("acmd_display_mat_dialog", File.ReadAllText(Path.Combine(macros, "Export Material Catalog.cs")));

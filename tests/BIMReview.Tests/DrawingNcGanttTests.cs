@@ -44,6 +44,14 @@ namespace BIMReview.Tests
                 Assert.Equal(new[] { "Assembly A-1_R1.pdf", "Part C1.pdf", "Part W-1_R1.pdf" }, DrawingFiles(document));
                 Assert.Equal("A-1_R1.pdf", AssemblyValue(document, 702, "Drawing"));
                 Assert.DoesNotContain("EX-001_G-2", Log(model, "export"));
+
+                // A drawing folder typed in the dialog is searched instead of the model folder.
+                string plots = model.Folder + "-plots";
+                Directory.CreateDirectory(plots);
+                File.WriteAllText(Path.Combine(plots, "EX-001_G-2.pdf"), string.Empty);
+                Export(model, form => TestModel.Field<TextBox>(form, "mDrawingFolderTextBox").Text = plots);
+                Directory.Delete(plots, true);
+                Assert.Equal(new[] { "GA EX-001_G-2.pdf" }, DrawingFiles(Document(model)));
             }
         }
 
@@ -55,7 +63,9 @@ namespace BIMReview.Tests
                 string nc = Path.Combine(model.Folder, "NC");
                 string config = Path.Combine(model.Folder, "TLMPCfg.xml");
                 File.Move(config, config + ".off");
-                Export(model, form => TestModel.Field<TextBox>(form, "mCamFolderTextBox").Text = nc);
+                List<string> dialogs = Export(model, form => TestModel.Field<TextBox>(form, "mCamFolderTextBox").Text = nc);
+                // The closing message lists the NC warnings.
+                Assert.Matches("Export complete[\\s\\S]*No NC file was found for these parts:\\s+Part W1[\\s\\S]*NC files not used by any part:", dialogs.Last());
                 XElement document = Document(model);
                 Assert.Equal(new[] { "B1.nc1", "B2.nc1", "C1.nc1" }, CamFiles(document));
                 Assert.Equal("C1.nc1", BodyValue(document, 104, "CamFile"));
@@ -76,7 +86,7 @@ namespace BIMReview.Tests
                 Assert.Equal("p1.nc1", BodyValue(document, 105, "CamFile"));
                 Assert.Contains("NC File Folder Resolved As: \"" + nc + "\"", Log(model, "export"));
 
-                List<string> dialogs = Export(model, form => TestModel.Field<TextBox>(form, "mCamFolderTextBox").Text = string.Empty);
+                dialogs = Export(model, form => TestModel.Field<TextBox>(form, "mCamFolderTextBox").Text = string.Empty);
                 Assert.Contains(dialogs, text => text.Contains("Error" + Environment.NewLine + "The NC file folder is not valid."));
                 Assert.Contains("NC File Folder Invalid - FAIL", Log(model, "export"));
                 Assert.Empty(CamFiles(Document(model)));

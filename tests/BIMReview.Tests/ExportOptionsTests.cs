@@ -129,6 +129,14 @@ namespace BIMReview.Tests
                 Assert.Equal("3", Value(braceAssembly, "Erection Sequence"));
                 // The numbering prompt answered Yes.
                 Assert.Contains("dotStartAction FullNumbering", File.ReadAllText(Path.Combine(model.Folder, "host.log")));
+
+                // A row whose type was not chosen is saved with the default type.
+                using (var dialog = new UserAttributesForm(true))
+                {
+                    dialog.Show();
+                    AddRow(dialog, listed, "PROFILE", "Section", null);
+                }
+                Assert.Contains("Key=\"PROFILE\" DisplayName=\"Section\" DataType=\"Text\"", File.ReadAllText(Path.Combine(model.Folder, "BIMReviewExportReportProperties.xml")));
             }
         }
 

@@ -79,13 +79,14 @@ namespace BIMReview.Tests
                 Assert.Empty(dialogs);
                 Assert.Equal("Integer:" + (int)new DateTime(2024, 3, 1, 12, 0, 0).Subtract(new DateTime(1970, 1, 1)).TotalSeconds, model.UserProperty(103, "SM_DATE_CUT"));
                 Assert.Equal("String:STEEL", model.UserProperty(103, "SM_QS_CATEGORY"));
-                Assert.Equal("Integer:1", model.UserProperty(103, "SM_PART_ON_HOLD"));
+                // Flags as the status plug-in writes them: 0 is yes.
+                Assert.Equal("Integer:0", model.UserProperty(103, "SM_PART_ON_HOLD"));
                 Assert.Equal("Double:450.5", model.UserProperty(103, "WESTOK_HEIGHT"));
                 Assert.Equal("Integer:7", model.UserProperty(103, "SM_RECEIVED_INV"));
                 Assert.Equal("String:checked", model.UserProperty(103, "COMMENT"));
                 Assert.Null(model.UserProperty(103, "SM_CUTTING_PLAN"));
                 Assert.Null(model.UserProperty(101, "SM_QS_CATEGORY"));
-                Assert.Equal("Integer:0", model.UserProperty(201, "SM_ASS_ON_HOLD"));
+                Assert.Equal("Integer:1", model.UserProperty(201, "SM_ASS_ON_HOLD"));
             }
         }
 

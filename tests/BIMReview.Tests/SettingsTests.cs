@@ -33,6 +33,13 @@ namespace BIMReview.Tests
                     databaseCombo.SelectedItem = "BRIVORIX";
                     TestModel.DropDown(contractCombo);
                     Assert.Equal(new[] { "C1001", "C1002" }, contractCombo.Items.Cast<string>());
+                    // Each opening lists the chosen database's contracts only.
+                    databaseCombo.SelectedItem = "TRAINING";
+                    TestModel.DropDown(contractCombo);
+                    Assert.Equal(new[] { "T1" }, contractCombo.Items.Cast<string>());
+                    databaseCombo.SelectedItem = "BRIVORIX";
+                    TestModel.DropDown(contractCombo);
+                    Assert.Equal(new[] { "C1001", "C1002" }, contractCombo.Items.Cast<string>());
                     contractCombo.SelectedItem = "C1002";
                     TestModel.Field<Button>(form, "mOKButton").PerformClick();
                 }

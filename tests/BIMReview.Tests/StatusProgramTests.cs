@@ -77,6 +77,8 @@ namespace BIMReview.Tests
         {
             using (var model = new TestModel())
             {
+                // A bolt group is neither part nor assembly.
+                File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), "6005");
                 using (var nothingSelected = new ApplicationForm())
                 {
                     Assert.Equal("Nothing is selected.", TestModel.Field<Label>(nothingSelected, "mMessageLabel").Text);
@@ -86,7 +88,7 @@ namespace BIMReview.Tests
                 SetStatus(201, "SM_ON_SITE", 0);
                 SetStatus(201, "SM_ASS_ON_HOLD", 1);
                 SetStatus(201, "SM_ASS_FAB_BY", "J. Hartley");
-                File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), "201");
+                File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), "6005\n201");
                 using (var form = new ApplicationForm())
                 {
                     var values = TestModel.Field<ListView>(form, "mValuesListView").Items.Cast<ListViewItem>()
@@ -123,6 +125,7 @@ namespace BIMReview.Tests
                     Assert.DoesNotContain(log, line => line.EndsWith(" 101"));
                     var legend = TestModel.Field<ListView>(form, "mValuesListView").Items.Cast<ListViewItem>().Select(item => item.Text).ToList();
                     Assert.Equal(new[] { "Painting", "Welding" }, legend.Where(text => text != "(not set)"));
+                    Assert.Equal("Value", TestModel.Field<ColumnHeader>(form, "mNameColumn").Text);
                 }
             }
         }

@@ -89,11 +89,18 @@ namespace BIMReview.Tests
                     "C1 0f1c0001-0000-4000-8000-000000000104 Item has invalid dimensions"
                 }, shown);
                 Assert.Equal("104", selection);
+                // Closing the window leaves the selection as the user left it.
+                Assert.Equal("104", File.ReadAllText(Path.Combine(model.Folder, "selection.txt")).Trim());
                 Assert.False(File.Exists(output));
                 Assert.False(File.Exists(Path.Combine(model.Folder, "export_Log.txt")));
 
-                Export(output, window => TestModel.Field<Button>(window, "btnContinue"), DialogResult.No, DialogResult.OK, DialogResult.OK);
+                Export(output, window =>
+                {
+                    window.dGrid.Rows[0].Selected = true;
+                    return TestModel.Field<Button>(window, "btnContinue");
+                }, DialogResult.No, DialogResult.OK, DialogResult.OK);
                 Assert.True(File.Exists(output));
+                Assert.Equal("101", File.ReadAllText(Path.Combine(model.Folder, "selection.txt")).Trim());
             }
         }
 

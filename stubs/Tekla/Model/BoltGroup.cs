@@ -119,7 +119,8 @@ namespace Tekla.Structures.Model
         /// <summary>
         /// DIAMETER is the bolt size, HOLE.DIAMETER the bolt size plus the tolerance, NAME and BOLT_STANDARD
         /// the standard. From the bolt catalogue (the records of the standard and size): BOLT_TYPE1 and LENGTH
-        /// of the bolt; TYPE (the standard the item comes from; empty when there is none), NAME, WEIGHT, DIAMETER
+        /// of the bolt; WEIGHT, the weight of the bolt with the group's washers and nuts times the bolt count;
+        /// TYPE (the standard the item comes from; empty when there is none), NAME, WEIGHT, DIAMETER
         /// and INNER_DIAMETER of the group's washers (WASHER.*) and nuts (NUT.*), and of those in the second and
         /// third place (WASHER2.*, WASHER3.*, NUT2.*) when the group has one there.
         /// </summary>
@@ -139,6 +140,15 @@ namespace Tekla.Structures.Model
             if (name == "BOLT_TYPE1" || name == "LENGTH")
             {
                 return name == "LENGTH" ? (bolt == null ? null : (object)bolt.Length) : bolt == null ? BoltStandard : bolt.Name;
+            }
+            if (name == "WEIGHT")
+            {
+                ScrewRecord washerRecord = ScrewCatalog.Find(BoltStandard, BoltSize, code => code == ScrewRecord.WasherCode);
+                ScrewRecord nutRecord = ScrewCatalog.Find(BoltStandard, BoltSize, code => code == ScrewRecord.NutCode);
+                double weight = (bolt == null ? 0 : bolt.Weight)
+                    + (washerRecord == null ? 0 : washerRecord.Weight * new[] { Washer1, Washer2, Washer3 }.Count(flag => flag))
+                    + (nutRecord == null ? 0 : nutRecord.Weight * new[] { Nut1, Nut2 }.Count(flag => flag));
+                return weight * BoltPositions.Count;
             }
             string[] parts = name.Split('.');
             bool[] flags = { Washer1, Washer2, Washer3, Nut1, Nut2 };
