@@ -39,7 +39,7 @@ namespace BIMReview
 			if (File.Exists(fileName))
 			{
 				string line = null;
-				var reader = new StreamReader(fileName);
+				using (var reader = new StreamReader(fileName))
 				while ((line = reader.ReadLine()) != null)
 				{
 					//BEGIN:VEVENT

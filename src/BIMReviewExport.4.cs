@@ -365,10 +365,10 @@ namespace BIMReview {
                                 this.ApplyWasherAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
                                 break;
                             case 2:
-                                this.ApplyWasherAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
+                                this.ApplyWasherAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.WasherTwoStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
                                 break;
                             case 3:
-                                this.ApplyWasherAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
+                                this.ApplyWasherAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.WasherThreeStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
                                 break;
                         }
                         switch (setNut) {
@@ -376,7 +376,7 @@ namespace BIMReview {
                                 this.ApplyNutAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
                                 break;
                             case 2:
-                                this.ApplyNutAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
+                                this.ApplyNutAttributes(teklaBoltGroup, boltEntity, TeklaAttributes.NutTwoStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
                                 break;
                         }
                         // The set key gets the same non-breaking space cleanup before it is

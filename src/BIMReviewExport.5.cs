@@ -252,7 +252,7 @@ namespace BIMReview
                 var sweepDirection = (AC.Shared.Geometry.Vector3)(endPt - startPt);
                 var rebarPiecePart = new BrepSolid();
                 var normal = sweepDirection.GetNormalizedCopy();
-                var face = new AC.Shared.Geometry.SolidModel.Face(new AC.Shared.Geometry.SolidModel.Plane(normal, normal % AC.Shared.Geometry.Vector3.Zero));
+                var face = new AC.Shared.Geometry.SolidModel.Face(new AC.Shared.Geometry.SolidModel.Plane(normal, normal % startPt));
                 var faceLoop = face.AddLoop();
 
                 // A unit vector perpendicular to the segment, used to place the start vertex on
@@ -438,9 +438,9 @@ namespace BIMReview
                     struwalkerAssembly.Attributes[
                         struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(PhaseNameAttributeKey)] = assemblyStringUserProperties["USER_PHASE"];
                 }
-                if (assemblyStringUserProperties.ContainsKey("cambering"))
+                if (assemblyIntegerUserProperties.ContainsKey("cambering"))
                 {
-                    struwalkerAssembly.SetAttribute(CamberingAttributeKey, Convert.ToDouble(assemblyStringUserProperties["cambering"]));
+                    struwalkerAssembly.SetAttribute(CamberingAttributeKey, Convert.ToDouble(assemblyIntegerUserProperties["cambering"]));
                 }
             }
 
@@ -479,7 +479,9 @@ namespace BIMReview
             // part's mark.
             if (mMergeGriders && teklaAssembly.Name == "GIRDER")
             {
-                struwalkerAssembly.SetAttribute(MainPartNumberAttributeKey, RemoveOutOfDateMarkSuffix(assemblyStringReports[TeklaAttributes.AssemblyPositionReportKey].ToString()));
+                // A girder without a position report leaves the main part number unset.
+                if (stringReportsSucceeded && assemblyStringReports.ContainsKey(TeklaAttributes.AssemblyPositionReportKey))
+                    struwalkerAssembly.SetAttribute(MainPartNumberAttributeKey, RemoveOutOfDateMarkSuffix(assemblyStringReports[TeklaAttributes.AssemblyPositionReportKey].ToString()));
             }
             else
             {

@@ -92,10 +92,10 @@ namespace BIMReview
                     assemblyStringUserProperties["USER_PHASE"];
             }
 
-            if (assemblyStringUserProperties2 && assemblyStringUserProperties.ContainsKey("cambering"))
+            if (userIntegerPropertiesRetrieved && assemblyIntegerUserProperties.ContainsKey("cambering"))
             {
                 completeGirderEntity.SetAttribute(CamberingAttributeKey,
-                    Convert.ToDouble(assemblyStringUserProperties["cambering"]));
+                    Convert.ToDouble(assemblyIntegerUserProperties["cambering"]));
             }
 
             // Identifier

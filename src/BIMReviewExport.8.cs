@@ -290,8 +290,8 @@ namespace BIMReview
             // both report keys must be in nutStringProperties. If the standard is not a key of
             // NutMaterialMap, the text before the first '/' of the name is used instead, e.g.
             // "X/Y" gives "X", and a name with no '/' is used whole.
-            string nutStandard = stringResults[TeklaAttributes.BoltStandardReportKey].ToString();
-            string nutSingleNameOne = stringResults[TeklaAttributes.BoltTypeOneReportKey].ToString();
+            string nutStandard = Convert.ToString(stringResults[TeklaAttributes.BoltStandardReportKey]);
+            string nutSingleNameOne = Convert.ToString(stringResults[TeklaAttributes.BoltTypeOneReportKey]);
             if (!NutMaterialMap.ContainsKey(nutStandard)) {
                 nutStandard = nutSingleNameOne.Split(new char[] { '/' }).FirstOrDefault();
             }
@@ -402,8 +402,8 @@ namespace BIMReview
             }
             // Same standard lookup as for nuts: the text before the first '/' of the single-bolt
             // name is used when WasherMaterialMap has no key for the standard.
-            string washerStandard = stringResults[TeklaAttributes.BoltStandardReportKey].ToString();
-            string washerSingleNameOne = stringResults[TeklaAttributes.BoltTypeOneReportKey].ToString();
+            string washerStandard = Convert.ToString(stringResults[TeklaAttributes.BoltStandardReportKey]);
+            string washerSingleNameOne = Convert.ToString(stringResults[TeklaAttributes.BoltTypeOneReportKey]);
             if (!WasherMaterialMap.ContainsKey(washerStandard)) {
                 washerStandard = washerSingleNameOne.Split(new char[] { '/' }).FirstOrDefault();
             }

@@ -386,15 +386,15 @@ namespace BIMReview
             out double dimensionX, out double dimensionY)
         {
             int index;
-            // Non-slotted parts, slot sizes both under 0.001, and oversized holes give 1×1 and
-            // false. SlottedBoltAreaVolume does not check the result, and there 1×1 falls into the
-            // both-axes case.
+            // Non-slotted parts, slot sizes both under 0.001, and oversized holes give 0×0 and
+            // false. SlottedBoltAreaVolume does not check the result, and there 0×0 falls into the
+            // both-axes case, which then gives the round hole.
             if (!slottedPartIdentifiers.TryGetValue(teklaPart.Identifier, out index) ||
                 (bolt.SlottedHoleX < 0.001 && bolt.SlottedHoleY < 0.001) ||
                 bolt.HoleType == BoltGroup.BoltHoleTypeEnum.HOLE_TYPE_OVERSIZED)
             {
-                dimensionX = 1;
-                dimensionY = 1;
+                dimensionX = 0;
+                dimensionY = 0;
                 return false;
             }
 

@@ -97,8 +97,8 @@ namespace BIMReview
                         File.Delete(script);
                     }
 
-                    // The script is written only into macro directories that exist.
-                    if (Directory.Exists(macroPath))
+                    // The script is written only into macro directories with a modeling subfolder.
+                    if (Directory.Exists(Path.Combine(macroPath, "modeling")))
                     {
                         using (System.IO.StreamWriter sw = new System.IO.StreamWriter(script,false))
                         {

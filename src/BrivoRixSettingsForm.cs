@@ -116,8 +116,8 @@ namespace BIMReview
         {
             this.mServerCombo.Items.Clear();
             SqlDataSourceEnumerator Instance = SqlDataSourceEnumerator.Instance;
-            DataTable dt = Instance.GetDataSources().Select(null, "ServerName,InstanceName", DataViewRowState.CurrentRows).CopyToDataTable();
-            foreach (DataRow dr in dt.Rows)
+            DataRow[] rows = Instance.GetDataSources().Select(null, "ServerName,InstanceName", DataViewRowState.CurrentRows);
+            foreach (DataRow dr in rows)
             {
                 if (DBNull.Value.Equals(dr["InstanceName"]))
                 {
@@ -288,7 +288,7 @@ namespace BIMReview
 
         private void ServerCombo_DropDown(object sender, EventArgs e)
         {
-            if (this.mServerCombo.Items.Count == 0)
+            if (this.mServerCombo.Items.Count <= 1)
             {
                 this.PopulateServersCombo();
             }

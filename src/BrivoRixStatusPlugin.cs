@@ -161,8 +161,9 @@ namespace BIMReview
                             // The file name must match the one passed to RunMacro in
                             // DisplayUDADialog.
                             string fileName = Path.Combine(macroDirectory, "modeling\\Show BrivoRix Props.cs");
-                            // If the modeling subfolder is missing, this throws and Run returns
-                            // false, after the attributes have already been written.
+                            // A directory without a modeling subfolder is skipped.
+                            if (!Directory.Exists(Path.Combine(macroDirectory, "modeling")))
+                                continue;
                             File.Delete(fileName);
                             using (StreamWriter streamWriter = new StreamWriter(fileName, false))
                             {
@@ -187,14 +188,15 @@ namespace BIMReview
                  // This is also reached when no settings file was found and nothing was updated.
                  return true;
             }
-            catch (ApplicationException )
+            catch (ApplicationException ex)
             {
-                // Later failures return false silently, unlike the connection failure above, which
-                // shows a message.
+                // Later failures show their message, as the connection failure above does.
+                MessageBox.Show(ex.Message);
                 return false;
             }
-            catch (Exception )
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
                 return false;
             }
         }
@@ -337,8 +339,8 @@ namespace BIMReview
 
             byte TEKLA_ASSEMBLY = 2;
             // The pieces are conn[0] = contract ID and conn[1] = address or SQL connection string.
-            // Any further comma inside a value, or an empty contract ID, shifts these pieces.
-            string[] conn = contractConnectionString.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            // Only the first comma splits, so a comma inside a password or server stays in conn[1].
+            string[] conn = contractConnectionString.Split(new[] { ',' }, 2);
 
             ContractMark brivorixContract = new ContractMark("Admin", conn[1]);
             if (selectedAssemblyIdentifiers.Count > 0)

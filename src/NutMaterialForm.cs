@@ -126,8 +126,8 @@ namespace BIMReview
                     {
                         File.Delete(macroPath);
                     }
-                    // Listed directories that do not exist are skipped.
-                    if (Directory.Exists(xsMacroDir))
+                    // Listed directories without a modeling subfolder are skipped.
+                    if (Directory.Exists(Path.Combine(xsMacroDir, "modeling")))
                     {
                         using (StreamWriter vStreamWriter = new StreamWriter(macroPath, false))
                         {
@@ -181,7 +181,7 @@ namespace BIMReview
                     {
                         File.Delete(macroPath);
                     }
-                    if (Directory.Exists(xsMacroDir))
+                    if (Directory.Exists(Path.Combine(xsMacroDir, "modeling")))
                     {
                         using (StreamWriter vStreamWriter = new StreamWriter(macroPath, false))
                         {

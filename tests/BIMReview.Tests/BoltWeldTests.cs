@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Tekla.Structures;
@@ -147,7 +148,10 @@ namespace BIMReview.Tests
                 materials = new MaterialLis(lis);
                 Assert.Equal("GL24h|PVC|", string.Join("|", new[] { materials.TimberMaterials, materials.OtherMaterials, materials.SteelMaterials }.Select(list => string.Join(",", list))));
 
-                // Without the lists the dialogs write the export macros and run them (the host records the runs).
+                // Without the lists the dialogs write the export macros and run them (the host records the runs), into the
+                // listed macro directories that have a modeling folder.
+                string options = Path.Combine(model.Folder, "options.ini");
+                File.WriteAllText(options, File.ReadAllText(options).Replace("XS_MACRO_DIRECTORY=", "XS_MACRO_DIRECTORY=" + Path.Combine(model.Folder, "NC") + ";"));
                 File.Delete(Path.Combine(model.Folder, "screwdb.lis"));
                 File.Delete(Path.Combine(model.Folder, "Material.lis"));
                 new BoltSetForm().Dispose();
@@ -217,6 +221,15 @@ namespace BIMReview.Tests
                 complex.HoleCollectionList.AddRange(new[] { 6002, 6001 }.Select(id => new HoleCollection(oversized, part(id).GetSolid(), manager)));
                 complex.ResolveHoles();
                 Assert.Equal(new[] { 12.5, 11 }, complex.HoleCollectionList.Select(layer => layer.Radius));
+
+                // An oversized hole given slot sizes is no slot: its volume is the round hole's.
+                oversized.Hole1 = true;
+                oversized.SlottedHoleY = 3;
+                object[] arguments = { new Model(), oversized, part(6001), 0.0, 0.0 };
+                TransformationPlane plane = new Model().GetWorkPlaneHandler().GetCurrentTransformationPlane();
+                typeof(BIMReviewExport).GetMethod("CalculateSingleHoleAreaVolume", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Activator.CreateInstance(typeof(BIMReviewExport), true), arguments);
+                new Model().GetWorkPlaneHandler().SetCurrentTransformationPlane(plane);
+                Assert.Equal(Math.PI * 121 * 20, (double)arguments[4], 6);
             }
         }
 

@@ -185,6 +185,8 @@ namespace BIMReview.Tests
                     PairValue<List<DateTime>>(days["Monday"], "Second"));
                 Assert.False(PairValue<bool>(days["Saturday"], "First"));
 
+                // The file is closed once read: it can be written again.
+                File.AppendAllText(file, "END:VCALENDAR\n");
                 File.Delete(file);
                 Assert.Null(Private("ReadNonWorkingDaysFile", new Type[] { typeof(Tekla.Structures.Model.Model) }, new Tekla.Structures.Model.Model()));
             }

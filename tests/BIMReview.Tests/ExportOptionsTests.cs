@@ -21,6 +21,12 @@ namespace BIMReview.Tests
         {
             using (var model = new TestModel())
             {
+                // The girder's cambering, an integer user property of its assembly.
+                string modelFile = Path.Combine(model.Folder, "model.xml");
+                XElement modelRoot = XElement.Load(modelFile);
+                XElement girderAssembly = modelRoot.Elements().Single(element => (string)element.Attribute("ID") == "561");
+                girderAssembly.Add(new XElement("UserProperty", new XAttribute("Name", "cambering"), new XAttribute("Type", "Integer"), new XAttribute("Value", "25")));
+                modelRoot.Save(modelFile);
                 XElement renamed = Document(model, form =>
                 {
                     TestModel.Field<TextBox>(form, "mPlateProfilePrefixesTextBox").Text = "P,PL";
@@ -39,6 +45,8 @@ namespace BIMReview.Tests
                 XElement girder = renamed.Descendants("Entity").Single(entity => Value(entity, "Name") == "GIRDER");
                 Assert.Equal("PG10-20-250-20-250-500", Value(girder, "Profile"));
                 Assert.Equal("3", (string)girder.Element("Body").Element("Solid").Attribute("Lumps"));
+                Assert.Equal("25", Value(girder, "Cambering"));
+                Assert.Equal("25", Value(renamed.Descendants("Assembly").Single(assembly => Value(assembly, "Name") == "GIRDER"), "Cambering"));
 
                 XElement thicknessOnly = Document(model, form =>
                 {
@@ -50,13 +58,15 @@ namespace BIMReview.Tests
                 Assert.DoesNotContain(thicknessOnly.Descendants("Entity"), entity => Value(entity, "Name") == "GIRDER");
 
                 // A plate takes the name of the first plate of its size in the export (not of an earlier export).
-                string modelFile = Path.Combine(model.Folder, "model.xml");
-                XElement modelRoot = XElement.Load(modelFile);
+                // The girder is merged without a position report too.
+                modelRoot = XElement.Load(modelFile);
                 modelRoot.Elements().Single(element => (string)element.Attribute("ID") == "102").SetAttributeValue("Profile", "PL20*400");
+                modelRoot.Elements().Single(element => (string)element.Attribute("ID") == "561").Element("ReportProperty").Remove();
                 modelRoot.Save(modelFile);
-                XElement sameSize = Document(model, form => { });
+                XElement sameSize = Document(model, form => TestModel.Field<CheckBox>(form, "mMergeGirderOptionCheckBox").Checked = true);
                 Assert.Equal("PL20*400", Value(Entity(sameSize, 102), "Profile"));
                 Assert.Equal("PL20*400", Value(Entity(sameSize, 105), "Profile"));
+                Assert.Contains(sameSize.Descendants("Entity"), entity => Value(entity, "Name") == "GIRDER");
             }
         }
 

@@ -27,7 +27,7 @@ namespace BIMReview.Tests
         private static XElement SqlDirect(string username = "")
         {
             return new XElement("SQLDirect", new XAttribute("Server", Database), new XAttribute("Database", "BRIVORIX"),
-                new XAttribute("SQLSecurity", username.Length > 0 ? "True" : "False"), new XAttribute("Username", username), new XAttribute("Password", "secret"));
+                new XAttribute("SQLSecurity", username.Length > 0 ? "True" : "False"), new XAttribute("Username", username), new XAttribute("Password", "se,cret"));
         }
 
         private static string Seconds(int year, int month, int day)
@@ -49,7 +49,8 @@ namespace BIMReview.Tests
         {
             using (var model = new TestModel())
             {
-                WriteSettings(model.Name, SqlDirect());
+                // An SQL login whose password holds a comma.
+                WriteSettings(model.Name, SqlDirect("sa"));
                 File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), "201\n");
                 RunThroughDialog();
 
@@ -142,7 +143,7 @@ namespace BIMReview.Tests
                 Assert.Equal("proxy", Shared.ProxyServer);
 
                 WriteSettings(model, SqlDirect("sa"));
-                Assert.Equal("C1001,Data Source=" + Database + ";Connect Timeout=60;user id=sa;password=secret;Initial Catalog=BRIVORIX",
+                Assert.Equal("C1001,Data Source=" + Database + ";Connect Timeout=60;user id=sa;password=se,cret;Initial Catalog=BRIVORIX",
                     BrivoRixStatusPlugin.GetConnectionStringFromSettingsXml(model));
                 Assert.Equal(0, Shared.UseWebServices);
 
