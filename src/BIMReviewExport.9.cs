@@ -388,7 +388,7 @@ namespace BIMReview
             int index;
             // Non-slotted parts, slot sizes both under 0.001, and oversized holes give 0×0 and
             // false. SlottedBoltAreaVolume does not check the result, and there 0×0 falls into the
-            // both-axes case, which then gives the round hole.
+            // both-axes case, which then gives the round hole (exactly when r² is whole).
             if (!slottedPartIdentifiers.TryGetValue(teklaPart.Identifier, out index) ||
                 (bolt.SlottedHoleX < 0.001 && bolt.SlottedHoleY < 0.001) ||
                 bolt.HoleType == BoltGroup.BoltHoleTypeEnum.HOLE_TYPE_OVERSIZED)

@@ -247,7 +247,7 @@ namespace BIMReview
         private static string ParseSettingsXml(string settingsXmlPath)
         {
             // Malformed XML, or a missing required attribute, throws from here up to Run's catch,
-            // which returns false.
+            // which shows the message and returns false.
             XElement xelem = XElement.Load(settingsXmlPath);
 
             // Get the Contract ID

@@ -106,7 +106,7 @@ namespace BIMReview
 
         /// <summary>
         /// Does nothing when Material.lis already exists. Otherwise it writes the macro into the
-        /// modeling subfolder of every directory listed in XS_MACRO_DIRECTORY, then runs it.
+        /// modeling subfolder of every directory listed in XS_MACRO_DIRECTORY that has one, then runs it.
         /// </summary>
         private void ExportMaterialLis(string materialPath)
         {
