@@ -196,6 +196,8 @@ namespace BIMReview {
                                 bool isBoltMatch = false;
                                 bool isWasherMatch = false;
                                 bool isNutMatch = false;
+                                int washerSlot = 0;
+                                int nutSlot = 0;
 
                                 // Sets whose bolt standard differs are skipped before washers and
                                 // nuts are compared.
@@ -206,32 +208,34 @@ namespace BIMReview {
                                 }
                                 // Washer slots are tried in the order 1, 2, 3, and only enabled
                                 // slots count. The first slot that agrees is recorded in
-                                // setWasher. Nuts are tried the same way, 1 then 2.
+                                // washerSlot. Nuts are tried the same way, 1 then 2.
                                 if (boltSetHashtable[TeklaAttributes.WasherTypeReportKey].ToString() == boltSet.Value.Item2 && teklaBoltGroup.Washer1) {
-                                    setWasher = 1;
+                                    washerSlot = 1;
                                     isWasherMatch = true;
                                 } else if (boltSetHashtable[TeklaAttributes.WasherTwoTypeReportKey].ToString() == boltSet.Value.Item2 && teklaBoltGroup.Washer2) {
-                                    setWasher = 2;
+                                    washerSlot = 2;
                                     isWasherMatch = true;
                                 } else if (boltSetHashtable[TeklaAttributes.WasherThreeTypeReportKey].ToString() == boltSet.Value.Item2 && teklaBoltGroup.Washer3) {
-                                    setWasher = 3;
+                                    washerSlot = 3;
                                     isWasherMatch = true;
                                 }
                                 if (boltSetHashtable[TeklaAttributes.NutTypeReportKey].ToString() == boltSet.Value.Item3 && teklaBoltGroup.Nut1) {
-                                    setNut = 1;
+                                    nutSlot = 1;
                                     isNutMatch = true;
                                 } else if (boltSetHashtable[TeklaAttributes.NutTwoTypeReportKey].ToString() == boltSet.Value.Item3 && teklaBoltGroup.Nut2) {
-                                    setNut = 2;
+                                    nutSlot = 2;
                                     isNutMatch = true;
                                 }
                                 // A set matches only when its standard and one enabled nut type
                                 // agree with it. If an enabled washer's type agrees with the set's
                                 // washer name, that name must not be blank. If no washer agrees,
-                                // the set can still match. When several sets match, the key of the
-                                // last one is kept.
+                                // the set can still match. When several sets match, the key and
+                                // slots of the last one are kept.
                                 if (isBoltMatch && isNutMatch && (!isWasherMatch || (isWasherMatch && !string.IsNullOrWhiteSpace(boltSet.Value.Item2)))) {
                                     isBoltSetMatch = true;
                                     boldSetMatchingKey = boltSet.Key;
+                                    setWasher = washerSlot;
+                                    setNut = nutSlot;
                                 }
                             }
                         }

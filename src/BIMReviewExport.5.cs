@@ -563,7 +563,7 @@ namespace BIMReview
             }
 
             // Drawing Properties
-            if (stringReportsSucceeded && assemblyIntegerReports.ContainsKey(TeklaAttributes.DrawingRevisionNumberReportKey))
+            if (integerReportsSucceeded && assemblyIntegerReports.ContainsKey(TeklaAttributes.DrawingRevisionNumberReportKey))
             {
                 struwalkerAssembly.SetAttribute(DrawingRevisionNumberAttributeKey, assemblyIntegerReports[TeklaAttributes.DrawingRevisionNumberReportKey]);
             }

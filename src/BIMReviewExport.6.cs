@@ -356,7 +356,7 @@ namespace BIMReview
 
             // Drawing
 
-            if (assemblyStringReportsRetrieved && assemblyIntegerReportResults.ContainsKey(
+            if (assemblyIntegerReportsRetrieved && assemblyIntegerReportResults.ContainsKey(
                 TeklaAttributes.DrawingRevisionNumberReportKey))
             {
                 completeGirderEntity.SetAttribute(DrawingRevisionNumberAttributeKey,

@@ -491,7 +491,7 @@ namespace BIMReview
                 }
             }
 
-            if (strAvailable && intProps.ContainsKey(TeklaAttributes.DrawingRevisionNumberReportKey))
+            if (intAvailable && intProps.ContainsKey(TeklaAttributes.DrawingRevisionNumberReportKey))
             {
                 struwalkerEntity.SetAttribute<object>(DrawingRevisionNumberAttributeKey, intProps[TeklaAttributes.DrawingRevisionNumberReportKey]);
             }

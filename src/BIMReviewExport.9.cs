@@ -60,13 +60,13 @@ namespace BIMReview
             var p3 = new Point(computedPt) + flangeHeight * vectBoltToPt;
             var p4 = new Point(computedPt) - flangeHeight * vectBoltToPt;
 
-            // Both flanges count only when both points lie exactly on the bolt segment (distance
-            // 0); otherwise each position counts as one hole.
+            // Both flanges count only when both points lie on the bolt segment (distance under
+            // 0.001, for rounding); otherwise each position counts as one hole.
             var distTopPoint = Distance.PointToLineSegment(p3, boltLineSegment);
             var distBottomPoint = Distance.PointToLineSegment(p4, boltLineSegment);
 
             //Two holes
-            if (distTopPoint == 0 && distBottomPoint == 0)
+            if (distTopPoint < 0.001 && distBottomPoint < 0.001)
                 return bolt.BoltPositions.Count * 2;
 
             //One hole
@@ -357,9 +357,9 @@ namespace BIMReview
                             var pVector = new Tekla.Structures.Geometry3d.Vector((Point)intersect[2 * pi] - boltPos);
 
                             double checkDot = Tekla.Structures.Geometry3d.Vector.Dot(normVector.GetNormal(), pVector.GetNormal());
-                            // The sign flips only for a dot product of exactly -1, so entries
-                            // behind the bolt position sort before it.
-                            if (checkDot == -1d)
+                            // The sign flips for a negative dot product (-1 up to rounding), so
+                            // entries behind the bolt position sort before it.
+                            if (checkDot < 0)
                             {
                                 dist = -dist;
                             }

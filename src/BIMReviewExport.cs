@@ -256,9 +256,9 @@ namespace BIMReview
                 progressBar.Show();
 
             string logFileName = options["output_file_path"].ToString();
-            // Every ".bswx" in the path is replaced, case-sensitively: "out\model.bswx" becomes
-            // "out\model_Log.txt".
-            logFileName = logFileName.Replace(".bswx", "_Log.txt");
+            // The file's extension, in any case, is replaced by "_Log.txt" (added to a name without
+            // one): "out\model.bswx" and "out\model.BSWX" become "out\model_Log.txt".
+            logFileName = Path.ChangeExtension(logFileName, null) + "_Log.txt";
             string logFilePath = Path.GetDirectoryName(logFileName);
             // GetDirectoryName gives an empty string for a bare file name and null for a root
             // path. In both cases ".\" is prefixed, so the log goes to the current working

@@ -234,6 +234,28 @@ namespace BIMReview.Tests
         }
 
         [Fact]
+        public void BoltsLeaningOffTheModelAxesOrderTheirPartsAndCountBothFlanges()
+        {
+            using (var model = new TestModel())
+            {
+                // Bolt axes leaning in the YZ plane: one starting inside the upper plate, one from the beam's top through both flanges.
+                Func<int, string, string, string, int, XElement> bolt = (id, origin, part, otherPart, cutLength) => XElement.Parse(string.Format(
+                    "<BoltXYList ID='{0}' GUID='{1}' BoltStandard='HV8.8' BoltSize='20' Tolerance='2' CutLength='{2}' Origin='{3}' AxisX='1 0 0' AxisY='0 1 0.3' PartToBoltTo='{4}' PartToBeBolted='{5}'><BoltPosition X='0' Y='0' /></BoltXYList>",
+                    id, GuidOf(id), cutLength, origin, part, otherPart));
+                string modelFile = Path.Combine(model.Folder, "model.xml");
+                XElement modelRoot = XElement.Load(modelFile);
+                modelRoot.Add(bolt(6091, "20300 100 10", "6002", "6001", 100), bolt(6092, "23000 -30 150", "6021", "6021", 600));
+                modelRoot.Save(modelFile);
+                Func<int, ModelObject> select = id => new Model().SelectModelObject(new Identifier(id));
+
+                // The upper plate, entered behind the bolt position, comes first.
+                Assert.Equal(new[] { 6001, 6002 }, BIMReviewExport.PartsBoltedInOrder((BoltGroup)select(6091)).Select(part => part.Identifier.ID));
+                object[] arguments = { select(6021), select(6092) };
+                Assert.Equal(2, typeof(BIMReviewExport).GetMethod("CalculateHoleCountForProfileWithFlanges", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, arguments));
+            }
+        }
+
+        [Fact]
         public void SlotShapeSizeAndRotation()
         {
             Func<double, double, BoltGroup.BoltRotateSlotsEnum, SlotDefinition> slot = (x, y, rotation) =>

@@ -85,15 +85,14 @@ namespace Tekla.Structures.Geometry3d
     public static class Distance
     {
         /// <summary>
-        /// The distance to the nearest point of the segment; below Point.Epsilon it is exactly 0.
+        /// The distance to the nearest point of the segment.
         /// </summary>
         public static double PointToLineSegment(Point point, LineSegment lineSegment)
         {
             Point along = lineSegment.Point2 - lineSegment.Point1;
             double lengthSquared = along.Dot(along);
             double t = lengthSquared == 0 ? 0 : Math.Max(0, Math.Min(1, (point - lineSegment.Point1).Dot(along) / lengthSquared));
-            double distance = PointToPoint(point, lineSegment.Point1 + along.Scale(t));
-            return distance < Point.Epsilon ? 0 : distance;
+            return PointToPoint(point, lineSegment.Point1 + along.Scale(t));
         }
 
         public static double PointToPoint(Point point1, Point point2)
