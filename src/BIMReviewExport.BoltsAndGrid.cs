@@ -173,15 +173,15 @@ namespace BIMReview {
                         this.mBoltHoleManager.GetNutParameters(nutName, boltDiameter, out nutThickness, out nutCorner2CornerSize, out nutCorner2SideSize);
                     }
 
-                    // parentAssembly stays null when PartToBoltTo is null or has no entry in
+                    // partToBoltToEntity stays null when PartToBoltTo is null or has no entry in
                     // mPartMap. In that case no entity gets an assembly or a mark.
-                    Entity parentAssembly = null;
+                    Entity partToBoltToEntity = null;
 
                     if (teklaBoltGroup.PartToBoltTo != null) {
-                        this.mPartMap.TryGetValue(teklaBoltGroup.PartToBoltTo.Identifier.GUID, out parentAssembly);
+                        this.mPartMap.TryGetValue(teklaBoltGroup.PartToBoltTo.Identifier.GUID, out partToBoltToEntity);
                     }
                     bool isBoltSetMatch = false;
-                    string boldSetMatchingKey = string.Empty;
+                    string boltSetMatchingKey = string.Empty;
                     int setWasher = 0;
                     int setNut = 0;
 
@@ -233,7 +233,7 @@ namespace BIMReview {
                                 // slots of the last one are kept.
                                 if (isBoltMatch && isNutMatch && (!isWasherMatch || (isWasherMatch && !string.IsNullOrWhiteSpace(boltSet.Value.Item2)))) {
                                     isBoltSetMatch = true;
-                                    boldSetMatchingKey = boltSet.Key;
+                                    boltSetMatchingKey = boltSet.Key;
                                     setWasher = washerSlot;
                                     setNut = nutSlot;
                                 }
@@ -385,9 +385,9 @@ namespace BIMReview {
                         }
                         // The set key gets the same non-breaking space cleanup before it is
                         // stored.
-                        boldSetMatchingKey = boldSetMatchingKey.ToString(CultureInfo.InvariantCulture);
-                        boldSetMatchingKey = boldSetMatchingKey.Replace('\u00A0', ' ');
-                        boltEntity.SetAttribute(BIMReviewExport.BoltSetKey, boldSetMatchingKey);
+                        boltSetMatchingKey = boltSetMatchingKey.ToString(CultureInfo.InvariantCulture);
+                        boltSetMatchingKey = boltSetMatchingKey.Replace('\u00A0', ' ');
+                        boltEntity.SetAttribute(BIMReviewExport.BoltSetKey, boltSetMatchingKey);
                     }
 
 
@@ -399,16 +399,16 @@ namespace BIMReview {
                         this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, boltEntity, struwalkerModel);
                     }
 
-                    this.ApplyAttributes(teklaBoltGroup, boltEntity, parentAssembly != null ? parentAssembly.ParentAssembly : null, true, isBoltSetMatch);
+                    this.ApplyAttributes(teklaBoltGroup, boltEntity, partToBoltToEntity != null ? partToBoltToEntity.ParentAssembly : null, true, isBoltSetMatch);
 
                     // The bolt goes both into the assembly of the part it is bolted to and into
                     // the model. The assembly's mark is copied onto it as the assembly number.
-                    if (parentAssembly != null && parentAssembly.ParentAssembly != null) {
+                    if (partToBoltToEntity != null && partToBoltToEntity.ParentAssembly != null) {
                         object assemblyMark;
-                        if (parentAssembly.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
+                        if (partToBoltToEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
                             boltEntity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, assemblyMark);
                         }
-                        parentAssembly.ParentAssembly.AddEntity(boltEntity);
+                        partToBoltToEntity.ParentAssembly.AddEntity(boltEntity);
                     }
                     struwalkerModel.AddEntity(boltEntity);
 
@@ -425,15 +425,15 @@ namespace BIMReview {
                             this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, washerEntity, struwalkerModel);
                         }
 
-                        this.ApplyAttributes(teklaBoltGroup, washerEntity, parentAssembly != null ? parentAssembly.ParentAssembly : null, false, false);
+                        this.ApplyAttributes(teklaBoltGroup, washerEntity, partToBoltToEntity != null ? partToBoltToEntity.ParentAssembly : null, false, false);
                         this.ApplyWasherAttributes(teklaBoltGroup, washerEntity, TeklaAttributes.WasherStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
 
-                        if (parentAssembly != null && parentAssembly.ParentAssembly != null) {
+                        if (partToBoltToEntity != null && partToBoltToEntity.ParentAssembly != null) {
                             object assemblyMark;
-                            if (parentAssembly.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
+                            if (partToBoltToEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
                                 washerEntity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, assemblyMark);
                             }
-                            parentAssembly.ParentAssembly.AddEntity(washerEntity);
+                            partToBoltToEntity.ParentAssembly.AddEntity(washerEntity);
                         }
                         // Split parts hang under the bolt entity and take the same assembly and
                         // mark as the bolt.
@@ -454,17 +454,17 @@ namespace BIMReview {
                             this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, washerEntity, struwalkerModel);
                         }
 
-                        this.ApplyAttributes(teklaBoltGroup, washerEntity, parentAssembly != null ? parentAssembly.ParentAssembly : null, false, false);
+                        this.ApplyAttributes(teklaBoltGroup, washerEntity, partToBoltToEntity != null ? partToBoltToEntity.ParentAssembly : null, false, false);
                         // Each washer or nut slot applies its own string property list, while the
                         // double property list is shared.
                         this.ApplyWasherAttributes(teklaBoltGroup, washerEntity, TeklaAttributes.WasherTwoStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
 
-                        if (parentAssembly != null && parentAssembly.ParentAssembly != null) {
+                        if (partToBoltToEntity != null && partToBoltToEntity.ParentAssembly != null) {
                             object assemblyMark;
-                            if (parentAssembly.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
+                            if (partToBoltToEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
                                 washerEntity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, assemblyMark);
                             }
-                            parentAssembly.ParentAssembly.AddEntity(washerEntity);
+                            partToBoltToEntity.ParentAssembly.AddEntity(washerEntity);
                         }
                         washerEntity.ParentEntity = boltEntity;
                         struwalkerModel.AddEntity(washerEntity);
@@ -483,15 +483,15 @@ namespace BIMReview {
                             this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, washerEntity, struwalkerModel);
                         }
 
-                        this.ApplyAttributes(teklaBoltGroup, washerEntity, parentAssembly != null ? parentAssembly.ParentAssembly : null, false, false);
+                        this.ApplyAttributes(teklaBoltGroup, washerEntity, partToBoltToEntity != null ? partToBoltToEntity.ParentAssembly : null, false, false);
                         this.ApplyWasherAttributes(teklaBoltGroup, washerEntity, TeklaAttributes.WasherThreeStringReportProperties, TeklaAttributes.WasherDoubleReportProperties);
 
-                        if (parentAssembly != null && parentAssembly.ParentAssembly != null) {
+                        if (partToBoltToEntity != null && partToBoltToEntity.ParentAssembly != null) {
                             object assemblyMark;
-                            if (parentAssembly.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
+                            if (partToBoltToEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
                                 washerEntity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, assemblyMark);
                             }
-                            parentAssembly.ParentAssembly.AddEntity(washerEntity);
+                            partToBoltToEntity.ParentAssembly.AddEntity(washerEntity);
                         }
                         washerEntity.ParentEntity = boltEntity;
                         struwalkerModel.AddEntity(washerEntity);
@@ -510,15 +510,15 @@ namespace BIMReview {
                             this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, nutEntity, struwalkerModel);
                         }
 
-                        this.ApplyAttributes(teklaBoltGroup, nutEntity, parentAssembly != null ? parentAssembly.ParentAssembly : null, false, false);
+                        this.ApplyAttributes(teklaBoltGroup, nutEntity, partToBoltToEntity != null ? partToBoltToEntity.ParentAssembly : null, false, false);
                         this.ApplyNutAttributes(teklaBoltGroup, nutEntity, TeklaAttributes.NutStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
 
-                        if (parentAssembly != null && parentAssembly.ParentAssembly != null) {
+                        if (partToBoltToEntity != null && partToBoltToEntity.ParentAssembly != null) {
                             object assemblyMark;
-                            if (parentAssembly.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
+                            if (partToBoltToEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
                                 nutEntity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, assemblyMark);
                             }
-                            parentAssembly.ParentAssembly.AddEntity(nutEntity);
+                            partToBoltToEntity.ParentAssembly.AddEntity(nutEntity);
                         }
                         nutEntity.ParentEntity = boltEntity;
                         struwalkerModel.AddEntity(nutEntity);
@@ -537,15 +537,15 @@ namespace BIMReview {
                             this.mUserAttributeLogic.ApplyReportProperties(teklaBoltGroup, nutEntity, struwalkerModel);
                         }
 
-                        this.ApplyAttributes(teklaBoltGroup, nutEntity, parentAssembly != null ? parentAssembly.ParentAssembly : null, false, false);
+                        this.ApplyAttributes(teklaBoltGroup, nutEntity, partToBoltToEntity != null ? partToBoltToEntity.ParentAssembly : null, false, false);
                         this.ApplyNutAttributes(teklaBoltGroup, nutEntity, TeklaAttributes.NutTwoStringReportProperties, TeklaAttributes.NutDoubleReportProperties);
 
-                        if (parentAssembly != null && parentAssembly.ParentAssembly != null) {
+                        if (partToBoltToEntity != null && partToBoltToEntity.ParentAssembly != null) {
                             object assemblyMark;
-                            if (parentAssembly.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
+                            if (partToBoltToEntity.ParentAssembly.GetAttribute(BIMReviewExport.MarkAttributeKey, out assemblyMark)) {
                                 nutEntity.SetAttribute(BIMReviewExport.AssemblyNumberAttributeKey, assemblyMark);
                             }
-                            parentAssembly.ParentAssembly.AddEntity(nutEntity);
+                            partToBoltToEntity.ParentAssembly.AddEntity(nutEntity);
                         }
                         nutEntity.ParentEntity = boltEntity;
                         struwalkerModel.AddEntity(nutEntity);
@@ -582,7 +582,7 @@ namespace BIMReview {
                         var lineStart = startPos - teklaGridPlane.ExtensionLeft * vectorX;
                         // The end point is the plane origin plus the full AxisX, so the length of
                         // AxisX sets the span before the extensions are added at each end.
-                        var lineEnd = this.ConvertPosition(teklaGridPlane.Plane.Origin + (Vector)teklaGridPlane.Plane.AxisX) + teklaGridPlane.ExtensionRight * vectorX;
+                        var lineEnd = this.ConvertPosition(teklaGridPlane.Plane.Origin + teklaGridPlane.Plane.AxisX) + teklaGridPlane.ExtensionRight * vectorX;
                         var gridLine = new GridLine(teklaGridPlane.Label, lineStart, lineEnd);
 
                         if (struwalkerModel.Grid != null && struwalkerModel.Grid.Lines != null && !struwalkerModel.Grid.Lines.Contains(gridLine)) {

@@ -94,7 +94,7 @@ namespace BIMReview
 
                         }
 
-                        bool drawingFound = true;
+                        bool drawingMissing = true;
                         if (drawingTemplate.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
                         {
                             foreach (Char invalidPathChar in Path.GetInvalidPathChars())
@@ -151,9 +151,9 @@ namespace BIMReview
                             }
                             // The flag stays true only when no file matched. In that case the
                             // sanitized template is what gets recorded as missing.
-                            drawingFound = false;
+                            drawingMissing = false;
                         }
-                        if (drawingFound)
+                        if (drawingMissing)
                         {
                             mMissingDrawingFiles.Add(drawingTemplate);
                         }
@@ -176,15 +176,14 @@ namespace BIMReview
             Type t = drawing.GetType();
             // Throws if the drawing type has no non-public Identifier property.
             PropertyInfo identifierProp = t.GetProperty("Identifier", BindingFlags.NonPublic | BindingFlags.Instance);
-            object idObj = identifierProp.GetValue(drawing, null);
-            Identifier drawingId = (Identifier)idObj;
+            Identifier drawingId = (Identifier)identifierProp.GetValue(drawing, null);
             Beam tb = new Beam();
             tb.Identifier = drawingId;
 
 
             // Works on a copy, so the names added below never accumulate in the shared
-            // DrawingTemapleNames list across drawings.
-            ArrayList names = (ArrayList)DrawingTemapleNames.Clone();
+            // DrawingTemplateNames list across drawings.
+            ArrayList names = (ArrayList)DrawingTemplateNames.Clone();
             // Takes the text after a colon up to the next '%'. For "%PLATE:Material%" the match is
             // "Material". A placeholder without a colon, such as "%NAME%", adds nothing.
             Regex regex = new Regex(@"(?<=%*?:).*?(?=%)", RegexOptions.Singleline);
@@ -199,10 +198,10 @@ namespace BIMReview
 
             //Guarantee a HashTable even if it doesn't have any data in it - this seems a bit of a stupid hack but apparently, according to TEKLA it works! https://developer51.trimble.com/comment/6732#comment-6732
             System.Collections.Hashtable allUserHashTable = new System.Collections.Hashtable();
-            ((ModelObject)tb).GetAllUserProperties(ref allUserHashTable);
+            tb.GetAllUserProperties(ref allUserHashTable);
 
-            ((ModelObject)tb).GetStringReportProperties(names, ref allUserHashTable);
-            ((ModelObject)tb).GetIntegerReportProperties(names, ref allUserHashTable);
+            tb.GetStringReportProperties(names, ref allUserHashTable);
+            tb.GetIntegerReportProperties(names, ref allUserHashTable);
 
             drawingTemplate = GetDrawingPlotFileName(drawingTemplate, names, allUserHashTable);
             return drawingTemplate;
@@ -218,14 +217,14 @@ namespace BIMReview
         ///<param name="selectedObjectsOnly">c.Flag for selected obj logic</param>
         ///<param name="camfolderPath">d.Physical path to CNC file</param>
         ///<param name="logger">Z.Furnish logging parameter</param>
-        private bool CreateandAttachCamFiles(Tekla.Structures.Model.Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, string camfolderPath, ILogger logger)        
+        private bool CreateAndAttachCamFiles(Tekla.Structures.Model.Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, string camfolderPath, ILogger logger)        
         {
             bool process = true;
             DirectoryInfo selectedNCDirectory = null;
 
             if(camfolderPath == null || camfolderPath.Length == 0)
             {
-                logger.LogMessage(msLogSeperator, LogMessageType.Verbose);
+                logger.LogMessage(msLogSeparator, LogMessageType.Verbose);
                 logger.LogMessage("NC File Folder Invalid - FAIL", LogMessageType.Verbose);
                 MessageBox.Show(BIMReviewStrings.ErrorCaption + Environment.NewLine + BIMReviewStrings.NCFilePathNotValid);
                 process = false;
@@ -237,7 +236,7 @@ namespace BIMReview
                 selectedNCDirectory = Directory.CreateDirectory(camfolderPath);
                 if (!Directory.Exists(selectedNCDirectory.FullName))
                 {
-                    logger.LogMessage(msLogSeperator, LogMessageType.Verbose);
+                    logger.LogMessage(msLogSeparator, LogMessageType.Verbose);
                     logger.LogMessage("NC File Folder Invalid - FAIL", LogMessageType.Verbose);
                     MessageBox.Show(BIMReviewStrings.ErrorCaption + Environment.NewLine + BIMReviewStrings.NCFilePathNotValid);
                     process = false;
@@ -341,7 +340,7 @@ namespace BIMReview
 
 
 
-                logger.LogMessage(msLogSeperator, LogMessageType.Verbose);
+                logger.LogMessage(msLogSeparator, LogMessageType.Verbose);
                 if (remainingPositionMap.Count > 0)
                 {
                     foreach (string position in remainingPositionMap)
@@ -352,10 +351,10 @@ namespace BIMReview
                         string posLower = position.ToLower();
                         foreach (FileInfo fInfo in allNCFiles)
                         {
-                            string cmpposLower = RemoveOutOfDateMarkSuffix(Path.GetFileNameWithoutExtension(fInfo.FullName));
-                            if (posLower.CompareTo(cmpposLower.ToLower()) == 0)
+                            string filePosition = RemoveOutOfDateMarkSuffix(Path.GetFileNameWithoutExtension(fInfo.FullName));
+                            if (posLower.CompareTo(filePosition.ToLower()) == 0)
                             {
-                                keysConflictingDueToCaseInsensitivity.Add(new Tuple<string, string>(position, cmpposLower));
+                                keysConflictingDueToCaseInsensitivity.Add(new Tuple<string, string>(position, filePosition));
                                 break;
                             }
                         }
@@ -374,13 +373,13 @@ namespace BIMReview
                             // At most 7 instance IDs are listed. With 9 entities the text is seven
                             // IDs, a comma after the seventh, then "...". With exactly 7, the last
                             // ID gets neither a comma nor "...".
-                            for(int loopDebug = 0; loopDebug < PositionEntityMap[invalidPos].Count && loopDebug < 7; ++loopDebug)
+                            for(int index = 0; index < PositionEntityMap[invalidPos].Count && index < 7; ++index)
                             {
-                                Entity entity = PositionEntityMap[invalidPos][loopDebug];
+                                Entity entity = PositionEntityMap[invalidPos][index];
                                 instancePartIds += entity.InstanceID;
-                                if (loopDebug != PositionEntityMap[invalidPos].Count - 1)
+                                if (index != PositionEntityMap[invalidPos].Count - 1)
                                     instancePartIds += ",";
-                                if (loopDebug == 6 && PositionEntityMap[invalidPos].Count > 7)
+                                if (index == 6 && PositionEntityMap[invalidPos].Count > 7)
                                     instancePartIds += "...";
                             }
                             string part = "Part:" + invalidPos;
@@ -394,7 +393,7 @@ namespace BIMReview
                             // missing-files section and the warning do not list it a second time.
                             remainingPositionMap.Remove(invalidPos);
                         }
-                        logger.LogMessage(msLogSeperator, LogMessageType.Verbose);
+                        logger.LogMessage(msLogSeparator, LogMessageType.Verbose);
                     }
 
                     if (remainingPositionMap.Count > 0)
@@ -406,14 +405,14 @@ namespace BIMReview
                             foreach (string position in remainingPositionMap)
                             {
                                 string instancePartIds = "";
-                                for(int loopDebug = 0; loopDebug < PositionEntityMap[position].Count && loopDebug < 7; ++loopDebug)
+                                for(int index = 0; index < PositionEntityMap[position].Count && index < 7; ++index)
                                 {
-                                    Entity entity = PositionEntityMap[position][loopDebug];
+                                    Entity entity = PositionEntityMap[position][index];
                                     instancePartIds += entity.InstanceID;
-                                    if (loopDebug != PositionEntityMap[position].Count - 1){
+                                    if (index != PositionEntityMap[position].Count - 1){
                                         instancePartIds += ",";
                                     }
-                                    if(loopDebug == 6 && PositionEntityMap[position].Count > 7) {
+                                    if(index == 6 && PositionEntityMap[position].Count > 7) {
                                          instancePartIds += "...";
                                     }
                                 }
@@ -422,7 +421,7 @@ namespace BIMReview
                                 logger.LogMessage(part + " | EntityGuids = " + instancePartIds, LogMessageType.Verbose);
                             }
                         }
-                        logger.LogMessage(msLogSeperator, LogMessageType.Verbose);
+                        logger.LogMessage(msLogSeparator, LogMessageType.Verbose);
                     }
 
                     if (unusedNCFiles.Count > 0)
@@ -437,7 +436,7 @@ namespace BIMReview
                             logger.LogMessage(instanceCount + " | " + fileInfo + " | " + unusedNcFile.Item2.FullName, LogMessageType.Verbose);
 
                         }
-                        logger.LogMessage(msLogSeperator, LogMessageType.Verbose);
+                        logger.LogMessage(msLogSeparator, LogMessageType.Verbose);
                     }
                 }
                 if ((unusedNCFiles.Count > 0) || (remainingPositionMap.Count > 0) || (keysConflictingDueToCaseInsensitivity.Count > 0))
@@ -454,7 +453,7 @@ namespace BIMReview
                         // never ends with one.
                         if ((unusedNCFiles.Count > 0) || (keysConflictingDueToCaseInsensitivity.Count > 0))
                         {
-                            warningMessage += msWarningMessageSeperator + Environment.NewLine;
+                            warningMessage += msWarningMessageSeparator + Environment.NewLine;
                         }
                     }
                     if (keysConflictingDueToCaseInsensitivity.Count > 0)
@@ -469,7 +468,7 @@ namespace BIMReview
                         }
                         if (unusedNCFiles.Count > 0)
                         {
-                            warningMessage += msWarningMessageSeperator + Environment.NewLine;
+                            warningMessage += msWarningMessageSeparator + Environment.NewLine;
                         }
                     }
                     if (unusedNCFiles.Count > 0)
@@ -549,12 +548,12 @@ namespace BIMReview
 
             // Uses the first entry flagged true. If none is flagged, First throws and no charts
             // are built.
-            List<DateTime> holidaysDates = nonWorkingDays.Where(v => v.Value.First == true).Select(workingDay => workingDay.Value.Second).First(); //Start and end times of the morning and afternoon shifts
+            List<DateTime> shiftTimes = nonWorkingDays.Where(v => v.Value.First == true).Select(workingDay => workingDay.Value.Second).First(); //Start and end times of the morning and afternoon shifts
             // The day length is the sum of the two shifts. For example, 08:00-12:00 and
             // 13:00-17:00 give 4 + 4 = 8 hours. The list must hold at least four times, or the
             // indexing throws.
-            double halfDayTotalHoursWorked = holidaysDates[1].Subtract(holidaysDates[0]).TotalHours; //Want number of hours in a day
-            double halfDayTotalHoursWorked2 = holidaysDates[3].Subtract(holidaysDates[2]).TotalHours;
+            double halfDayTotalHoursWorked = shiftTimes[1].Subtract(shiftTimes[0]).TotalHours; //Want number of hours in a day
+            double halfDayTotalHoursWorked2 = shiftTimes[3].Subtract(shiftTimes[2]).TotalHours;
             HoursInWorkingDay = halfDayTotalHoursWorked + halfDayTotalHoursWorked2;
 
             foreach (KeyValuePair<int, List<Task>> taskList in TeklaScenarioTaskMap)
@@ -765,16 +764,16 @@ namespace BIMReview
                 }
                 else if (modelObjectChild is Task)//It is itself a child task
                 {
-                    Task myActTask = (Task)teklaTaskChildren.Current;
+                    Task childTask = (Task)teklaTaskChildren.Current;
                     // The planned flag is passed on unchanged, so a subtree started as planned
                     // stays planned and an actual subtree stays actual.
                     if (planned)
                     {
-                        ProcessPlannedChildTask(myActTask, myActTask.Name, ref ganttDataSet, ref entityIDMap, taskID, projectKey, teklaModel);
+                        ProcessPlannedChildTask(childTask, childTask.Name, ref ganttDataSet, ref entityIDMap, taskID, projectKey, teklaModel);
                     }
                     else
                     {
-                        ProcessActualChildTask(myActTask, myActTask.Name, ref ganttDataSet, ref entityIDMap, taskID, projectKey, teklaModel);
+                        ProcessActualChildTask(childTask, childTask.Name, ref ganttDataSet, ref entityIDMap, taskID, projectKey, teklaModel);
                     }
                 }
             }

@@ -97,9 +97,7 @@ namespace BIMReview
             axisY = axisZ * axisX;
             var origin = ConvertPosition(teklaCoords.Origin);
 
-            var csp = new AC.Shared.Geometry.CoordinateSystem(axisX, axisY, axisZ, origin);
-
-            return csp;
+            return new AC.Shared.Geometry.CoordinateSystem(axisX, axisY, axisZ, origin);
         }
 
         /// <summary>
@@ -232,8 +230,7 @@ namespace BIMReview
                 AC.Shared.Geometry.SolidModel.Shell shell = new AC.Shared.Geometry.SolidModel.Shell(faces.ToArray());
                 AC.Shared.Geometry.SolidModel.Lump lump = new AC.Shared.Geometry.SolidModel.Lump(new[] { shell });
 
-                var solid = new AC.Shared.Geometry.SolidModel.BrepSolid(lump);
-                return solid;
+                return new AC.Shared.Geometry.SolidModel.BrepSolid(lump);
             }
             else
                 return null;
@@ -249,7 +246,7 @@ namespace BIMReview
                 AC.Shared.Geometry.Vector3 startPt = new AC.Shared.Geometry.Vector3(startPoint.X, startPoint.Y, startPoint.Z);
                 Tekla.Structures.Geometry3d.Point endPoint = (Tekla.Structures.Geometry3d.Point)rebarPoints[i];
                 AC.Shared.Geometry.Vector3 endPt = new AC.Shared.Geometry.Vector3(endPoint.X, endPoint.Y, endPoint.Z);
-                var sweepDirection = (AC.Shared.Geometry.Vector3)(endPt - startPt);
+                var sweepDirection = endPt - startPt;
                 var rebarPiecePart = new BrepSolid();
                 var normal = sweepDirection.GetNormalizedCopy();
                 var face = new AC.Shared.Geometry.SolidModel.Face(new AC.Shared.Geometry.SolidModel.Plane(normal, normal % startPt));
@@ -257,18 +254,18 @@ namespace BIMReview
 
                 // A unit vector perpendicular to the segment, used to place the start vertex on
                 // the circular cross-section.
-                var weirdFactor = AC.Shared.Geometry.Vector3.XAxis * normal;
+                var perpendicular = AC.Shared.Geometry.Vector3.XAxis * normal;
                 // The cross product shrinks as the bar direction approaches the X axis. Its
                 // squared length is the squared sine of the angle between them, so below 0.2 means
                 // a sine under about 0.447, or a bar within roughly 26.6 degrees of X. In that
                 // case Y gives a more stable perpendicular.
-                if (weirdFactor.LengthSquared() < 0.2)
+                if (perpendicular.LengthSquared() < 0.2)
                 {
-                    weirdFactor = AC.Shared.Geometry.Vector3.YAxis * normal;
+                    perpendicular = AC.Shared.Geometry.Vector3.YAxis * normal;
                 }
-                weirdFactor = weirdFactor.GetNormalizedCopy();
+                perpendicular = perpendicular.GetNormalizedCopy();
                 double radius = Convert.ToDouble(rebarSize) / 2;
-                var vertex = new AC.Shared.Geometry.SolidModel.Vertex(startPt + radius * weirdFactor, 1);
+                var vertex = new AC.Shared.Geometry.SolidModel.Vertex(startPt + radius * perpendicular, 1);
                 // The profile is one closed circular edge that starts and ends at the same vertex.
                 // It is centred on the segment start, with its axis against the sweep direction.
                 var edge = new AC.Shared.Geometry.SolidModel.Edge(vertex, vertex, new AC.Shared.Geometry.SolidModel.Arc(startPt, -normal, radius));
@@ -345,9 +342,9 @@ namespace BIMReview
             struwalkerModel.AddAttributeDefinition(RotationOffsetAttributeKey, typeof(double));
             struwalkerModel.AddAttributeDefinition(ProfileDiameterAttributeKey, typeof(Length));
             struwalkerModel.AddAttributeDefinition(ProfileThicknessAttributeKey, typeof(Length));
-            struwalkerModel.AddAttributeDefinition(ProfileFlageSlopeAttributeKey, typeof(double));
-            struwalkerModel.AddAttributeDefinition(ProfileFlageThicknessOneAttributeKey, typeof(Length));
-            struwalkerModel.AddAttributeDefinition(ProfileFlageThicknessTwoAttributeKey, typeof(Length));
+            struwalkerModel.AddAttributeDefinition(ProfileFlangeSlopeAttributeKey, typeof(double));
+            struwalkerModel.AddAttributeDefinition(ProfileFlangeThicknessOneAttributeKey, typeof(Length));
+            struwalkerModel.AddAttributeDefinition(ProfileFlangeThicknessTwoAttributeKey, typeof(Length));
             struwalkerModel.AddAttributeDefinition(ProfileRoundingRadiusOneAttributeKey, typeof(double));
             struwalkerModel.AddAttributeDefinition(ProfileRoundingRadiusTwoAttributeKey, typeof(double));
             struwalkerModel.AddAttributeDefinition(ProfileWebThicknessAttributeKey, typeof(Length));
@@ -477,7 +474,7 @@ namespace BIMReview
 
             // For merged girders, the main part number is the assembly mark itself, not the main
             // part's mark.
-            if (mMergeGriders && teklaAssembly.Name == "GIRDER")
+            if (mMergeGirders && teklaAssembly.Name == "GIRDER")
             {
                 // A girder without a position report leaves the main part number unset.
                 if (stringReportsSucceeded && assemblyStringReports.ContainsKey(TeklaAttributes.AssemblyPositionReportKey))

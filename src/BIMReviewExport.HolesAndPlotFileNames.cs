@@ -75,7 +75,7 @@ namespace BIMReview
         #endregion
         private static int CalculateHoleCountForSpecialProfiles(Tekla.Structures.Model.Model teklaModel, Part teklaPart, BoltGroup bolt)
         {
-            var numberOfHoles = new List<double>();
+            var holeDepths = new List<double>();
 			
 			var boltCS = bolt.GetCoordinateSystem();
             var workingPlane = new TransformationPlane(boltCS);
@@ -89,12 +89,12 @@ namespace BIMReview
 
             // This holds the full cut length. The 0.5 factors below give a segment of CutLength
             // centred on each bolt position along local Z.
-            var boltHalfCuttingLength = new Tekla.Structures.Geometry3d.Vector(0, 0, bolt.CutLength);
+            var boltCutLengthVector = new Tekla.Structures.Geometry3d.Vector(0, 0, bolt.CutLength);
 			
 			foreach (Point boltPositionPoint in bolt.BoltPositions)
             {
-                var holeStart = boltPositionPoint - 0.5 * boltHalfCuttingLength;
-                var holeEnd = boltPositionPoint + 0.5 * boltHalfCuttingLength;
+                var holeStart = boltPositionPoint - 0.5 * boltCutLengthVector;
+                var holeEnd = boltPositionPoint + 0.5 * boltCutLengthVector;
                 var intersect = partSolid.Intersect(holeStart, holeEnd);
 
                 // An odd point count cannot be paired into entry and exit. Break ends the whole
@@ -106,13 +106,13 @@ namespace BIMReview
 
                 for (var i = 0; i < intersect.Count; i += 2)
                 {
-                    numberOfHoles.Add(Distance.PointToPoint(intersect[i] as Point, intersect[i + 1] as Point));
+                    holeDepths.Add(Distance.PointToPoint(intersect[i] as Point, intersect[i + 1] as Point));
                 }
              }
 			
 			// The count is the number of entry/exit pairs, that is, material layers crossed,
 			// summed over the positions reached before any break.
-			return numberOfHoles.Count;
+			return holeDepths.Count;
         }
         private void CalculateSingleHoleAreaVolume(Tekla.Structures.Model.Model teklaModel, BoltGroup bolt, Part teklaPart,
             out double area, out double volume)
@@ -126,8 +126,8 @@ namespace BIMReview
 
             // r² is rounded before π is applied. Diameter 22 gives 121 and an area of about
             // 380.13; diameter 21 gives 110.25, rounded to 110.
-            var x = Math.Round(Math.Pow(boltDiameter / 2.0, 2.0));
-            area = Math.PI * x;
+            var roundedRadiusSquared = Math.Round(Math.Pow(boltDiameter / 2.0, 2.0));
+            area = Math.PI * roundedRadiusSquared;
 
             // The volume must use the single cross-section before the area is reassigned below.
             volume = area * height;
@@ -184,11 +184,11 @@ namespace BIMReview
                 var partSolid = teklaPart.GetSolid();
                 bolt.Select();
 
-                var boltHalfCuttingLength = new Vector(0, 0, bolt.CutLength);
+                var boltCutLengthVector = new Vector(0, 0, bolt.CutLength);
                 foreach (Point point in bolt.BoltPositions)
                 {
-                    var holeStart = point - 0.5 * boltHalfCuttingLength;
-                    var holeEnd = point + 0.5 * boltHalfCuttingLength;
+                    var holeStart = point - 0.5 * boltCutLengthVector;
+                    var holeEnd = point + 0.5 * boltCutLengthVector;
                     var intersect = partSolid.Intersect(holeStart, holeEnd);
 
                     // As in the hole count, an odd count stops all remaining positions; depths
@@ -285,23 +285,23 @@ namespace BIMReview
             if ((bolt.Hole1 && bolt.Hole2 && bolt.Hole3 && bolt.Hole4 && bolt.Hole5) ||
                 (bolt.SlottedHoleX > 0 && bolt.SlottedHoleY > 0) || bolt.HoleType == BoltGroup.BoltHoleTypeEnum.HOLE_TYPE_SLOTTED)
             {
-                var connectedStuffs = PartsBoltedInOrder(bolt);
+                var boltedParts = PartsBoltedInOrder(bolt);
                 // The stored value is the part's zero-based position along the bolt.
                 // GetSlotDimensions uses it for odd/even slot rotation.
-                if (bolt.Hole1 && connectedStuffs.Count > 0)
-                    retVal.Add(connectedStuffs[0].Identifier, 0);
+                if (bolt.Hole1 && boltedParts.Count > 0)
+                    retVal.Add(boltedParts[0].Identifier, 0);
 
-                if (bolt.Hole2 && connectedStuffs.Count > 1)
-                    retVal.Add(connectedStuffs[1].Identifier, 1);
+                if (bolt.Hole2 && boltedParts.Count > 1)
+                    retVal.Add(boltedParts[1].Identifier, 1);
 
-                if (bolt.Hole3 && connectedStuffs.Count > 2)
-                    retVal.Add(connectedStuffs[2].Identifier, 2);
+                if (bolt.Hole3 && boltedParts.Count > 2)
+                    retVal.Add(boltedParts[2].Identifier, 2);
 
-                if (bolt.Hole4 && connectedStuffs.Count > 3)
-                    retVal.Add(connectedStuffs[3].Identifier, 3);
+                if (bolt.Hole4 && boltedParts.Count > 3)
+                    retVal.Add(boltedParts[3].Identifier, 3);
 
-                if (bolt.Hole5 && connectedStuffs.Count > 4)
-                    retVal.Add(connectedStuffs[4].Identifier, 4);
+                if (bolt.Hole5 && boltedParts.Count > 4)
+                    retVal.Add(boltedParts[4].Identifier, 4);
             }
 
             return retVal;
@@ -321,29 +321,29 @@ namespace BIMReview
                     Vector normVector =
                         (bolts.CutLength * 0.5)*Vector.Cross(boltCS.AxisY, boltCS.AxisX).GetNormal();
                         
-                    Point posPos = boltPos + normVector;
+                    Point segmentEnd = boltPos + normVector;
 
-                    var normalLine = new LineSegment((boltPos - normVector), posPos); 
+                    var normalLine = new LineSegment((boltPos - normVector), segmentEnd); 
                     
-                    var partsofNormals = new Dictionary<Identifier, Part>();
+                    var partsToOrder = new Dictionary<Identifier, Part>();
                     if (bolts.PartToBoltTo != null)
-                        partsofNormals.Add(bolts.PartToBoltTo.Identifier, bolts.PartToBoltTo);
+                        partsToOrder.Add(bolts.PartToBoltTo.Identifier, bolts.PartToBoltTo);
 
                     if (bolts.PartToBeBolted != null)
                     {
-                        if (!partsofNormals.ContainsKey(bolts.PartToBeBolted.Identifier))
-                            partsofNormals.Add(bolts.PartToBeBolted.Identifier, bolts.PartToBeBolted);
+                        if (!partsToOrder.ContainsKey(bolts.PartToBeBolted.Identifier))
+                            partsToOrder.Add(bolts.PartToBeBolted.Identifier, bolts.PartToBeBolted);
 					}
 
                     foreach (Part p in bolts.GetOtherPartsToBolt())
                     {
-                        if (p != null && !partsofNormals.ContainsKey(p.Identifier))
-                            partsofNormals.Add(p.Identifier, p);
+                        if (p != null && !partsToOrder.ContainsKey(p.Identifier))
+                            partsToOrder.Add(p.Identifier, p);
                     }
                   
-                    var orderedStuff = new SortedDictionary<double, Part>();
+                    var partsByDistance = new SortedDictionary<double, Part>();
 
-                    foreach (var part in partsofNormals.Values)
+                    foreach (var part in partsToOrder.Values)
                     {
                         var intersect = part.GetSolid().Intersect(normalLine);
                         // Intersections are treated as entry/exit pairs, and only the even-indexed
@@ -366,16 +366,16 @@ namespace BIMReview
 
                             // When two parts are entered at exactly the same distance, only the
                             // first part seen is kept.
-                            if (!orderedStuff.ContainsKey(dist))
-                                orderedStuff.Add(dist, part);
+                            if (!partsByDistance.ContainsKey(dist))
+                                partsByDistance.Add(dist, part);
                         }
                     }
 
-                    if (orderedStuff.Count >= 1)
+                    if (partsByDistance.Count >= 1)
                     {
                         // A part crossed more than once appears under several distances. Distinct
                         // leaves one entry per part, in ascending entry order.
-                        retVal = orderedStuff.Values.Distinct().ToList();
+                        retVal = partsByDistance.Values.Distinct().ToList();
                     }
                 }
             }
@@ -424,8 +424,8 @@ namespace BIMReview
         private void SlottedBoltAreaVolume(BoltGroup bolt, Dictionary<Identifier, int> slottedPartIdentifiers,
            Part teklaPart, double holeHeight, double boltGroupDiameter, out double area, out double volume)
         {
-            var rXV = Math.Round(Math.Pow(boltGroupDiameter / 2.0, 2.0));
-            area = Math.PI * rXV;
+            var roundedRadiusSquared = Math.Round(Math.Pow(boltGroupDiameter / 2.0, 2.0));
+            area = Math.PI * roundedRadiusSquared;
 
             double slotDimensionX, slotDimensionY;
             GetSlotDimensions(bolt, slottedPartIdentifiers, teklaPart, out slotDimensionX, out slotDimensionY);
@@ -442,8 +442,8 @@ namespace BIMReview
                     volume = area * holeHeight;
 
                     // The wall term adds the slot diagonal twice to the circle circumference.
-                    var squareOfSquares = Math.Sqrt(slotDimensionX * slotDimensionX + slotDimensionY * slotDimensionY);
-                    area = area * 2.0 - (((Math.PI * boltGroupDiameter) + (squareOfSquares * 2)) * holeHeight);
+                    var slotDiagonal = Math.Sqrt(slotDimensionX * slotDimensionX + slotDimensionY * slotDimensionY);
+                    area = area * 2.0 - (((Math.PI * boltGroupDiameter) + (slotDiagonal * 2)) * holeHeight);
 
                     break;
                 case SlotDirection.SlotOnXAxis:
@@ -642,7 +642,7 @@ namespace BIMReview
                             if (templatePart.Contains("?"))
                             {
                                 var index = templatePart.IndexOf('?');
-                                var tBD = templatePart.Substring(index + 1);
+                                var revisionText = templatePart.Substring(index + 1);
 
                                 var revNo = templatePartValues[templateNameMappedTeklaReportVar];
 
@@ -656,7 +656,7 @@ namespace BIMReview
 
                                 else
                                 {
-                                    plotFileNameTemplate = plotFileNameTemplate.Replace("%" + templatePart + "%", tBD);
+                                    plotFileNameTemplate = plotFileNameTemplate.Replace("%" + templatePart + "%", revisionText);
                                 }
                             }
                             else
@@ -667,8 +667,7 @@ namespace BIMReview
                                 // negative value removes the placeholder.
                                 if ((int)revNo > 0)
                                 {
-                                    var revNR = revNo.ToString();
-                                    plotFileNameTemplate = plotFileNameTemplate.Replace("%" + templatePart + "%", revNR);
+                                    plotFileNameTemplate = plotFileNameTemplate.Replace("%" + templatePart + "%", revNo.ToString());
                                 }
                                 else
                                 {

@@ -31,7 +31,7 @@ namespace BIMReview
         #region Public Methods   
         internal bool ProcessTeklaModel(Model teklaModel, StruWalkerModel struwalkerModel, bool selectedObjectsOnly, ProgressForm progressForm)
         {           
-            bool doesTeklaModelContainsAssemblies = false;
+            bool buildGrid = false;
 
             mWorkPlaneHandler = teklaModel.GetWorkPlaneHandler();
             // Export attributes and properties are loaded before any item is processed, because
@@ -56,7 +56,7 @@ namespace BIMReview
             {
                 // A full-model export always builds the grid. A selection builds it only when the
                 // loop meets a selected grid or grid plane.
-                doesTeklaModelContainsAssemblies = true;
+                buildGrid = true;
                 System.Type[] types;
                 if (!mExcludeWelds)
                 {
@@ -72,7 +72,7 @@ namespace BIMReview
             }
             
             int numberOfObjects = itemEnumerator.GetSize();
-            int itemtCounter = 0;
+            int itemCounter = 0;
             int progressRange = ((itemEnumerator.GetSize() / 75) + 1);
 
             try
@@ -102,7 +102,7 @@ namespace BIMReview
                                 ProcessWeld(itemEnumerator.Current as BaseWeld, struwalkerModel, teklaModel);
                         }
                         else if ((itemEnumerator.Current is GridPlane || itemEnumerator.Current is Tekla.Structures.Model.Grid))
-                            doesTeklaModelContainsAssemblies = true;
+                            buildGrid = true;
                         else if (itemEnumerator.Current is Task)
                         {
                             Task task = itemEnumerator.Current as Task;
@@ -133,14 +133,14 @@ namespace BIMReview
                         continue;
                     }
 
-                    itemtCounter++;
+                    itemCounter++;
                     // Items fill the 20 to 80 band of the progress bar: 150 of 300 gives 0.5 * 60
                     // + 20 = 50. The division happens only inside the loop, so an empty
                     // enumeration never divides by zero.
-                    progressForm.UpdateProgress(Convert.ToInt16(((double)itemtCounter / numberOfObjects) * 60 + 20), "Exporting " + itemtCounter.ToString() + " out of " + numberOfObjects.ToString() + " Items");
+                    progressForm.UpdateProgress(Convert.ToInt16(((double)itemCounter / numberOfObjects) * 60 + 20), "Exporting " + itemCounter.ToString() + " out of " + numberOfObjects.ToString() + " Items");
                 }
 
-                if (doesTeklaModelContainsAssemblies && gridPlaneEnumerator != null)
+                if (buildGrid && gridPlaneEnumerator != null)
                 {
                     // A new grid replaces any grid already on the model before the planes are
                     // added.
@@ -485,8 +485,8 @@ namespace BIMReview
 
                             #region Choose Properties for parts
                             // The list is cloned so that names added for one object do not build
-                            // up in the shared DrawingTemapleNames list.
-                            ArrayList DrawingTemapleNamesAO = (ArrayList)DrawingTemapleNames.Clone();
+                            // up in the shared DrawingTemplateNames list.
+                            ArrayList templateNames = (ArrayList)DrawingTemplateNames.Clone();
                             // Captures the text between a ':' and the next '%'. In
                             // "%ASSEMBLY_POS%-%DRAWING:REV%" it yields "REV", and both "REV" and
                             // "DRAWING.USERDEFINED.REV" are then requested.
@@ -495,19 +495,19 @@ namespace BIMReview
 
                             foreach (Match match in matches)
                             {
-                                DrawingTemapleNamesAO.Add(match.Value);
-                                DrawingTemapleNamesAO.Add("DRAWING.USERDEFINED." + match.Value);
+                                templateNames.Add(match.Value);
+                                templateNames.Add("DRAWING.USERDEFINED." + match.Value);
                             }
 
                             Hashtable allProperties = new Hashtable();
                             teklaPart.GetAllUserProperties(ref allProperties);
-                            teklaPart.GetStringReportProperties(DrawingTemapleNamesAO, ref allProperties);
-                            teklaPart.GetIntegerReportProperties(DrawingTemapleNamesAO, ref allProperties);
+                            teklaPart.GetStringReportProperties(templateNames, ref allProperties);
+                            teklaPart.GetIntegerReportProperties(templateNames, ref allProperties);
 
-                            partPlotFileName = GetDrawingPlotFileName(partPlotFileName, DrawingTemapleNamesAO, allProperties);
+                            partPlotFileName = GetDrawingPlotFileName(partPlotFileName, templateNames, allProperties);
                             #endregion
 
-                            bool DrawingFileExists = true;
+                            bool drawingMissing = true;
 
                             // File names are compared without extension and case-sensitively.
                             // Every match is added, and the drawing attribute ends up holding the
@@ -519,11 +519,11 @@ namespace BIMReview
                             {
                                 struwalkerModel.DrawingsContainer.GetOrAddDXFFile(fileInfo.FullName, DrawingFile.DrawingType.Part);
                                 partEntity.Body.SetAttribute<string>(DrawingAttributeKey, Path.GetFileName(fileInfo.Name));
-                                DrawingFileExists = false;
+                                drawingMissing = false;
                             }   
-                            // DrawingFileExists stays true only when no file matched; the expected
+                            // drawingMissing stays true only when no file matched; the expected
                             // name is then recorded as missing.
-                            if (DrawingFileExists)
+                            if (drawingMissing)
                             {
                                 mMissingDrawingFiles.Add(partPlotFileName);
                             }
@@ -603,7 +603,7 @@ namespace BIMReview
                     // These uniquely need to be joined together to form a single thin solid body plate since they
                     // share holes and will otherwise overlap and report inflated weight and surface/volume properties
                      
-                    if (mMergeGriders && teklaAssembly.Name == "GIRDER")
+                    if (mMergeGirders && teklaAssembly.Name == "GIRDER")
                     {
                         List<Entity> entities = new List<Entity>();
 
@@ -670,25 +670,25 @@ namespace BIMReview
                     TeklaStructuresSettings.GetAdvancedOption("XS_DRAWING_PLOT_FILE_NAME_A", ref assemblyPlotFileName);
 
                     #region Choose Properties for Assemblies
-                    ArrayList DrawingTemapleNamesAO = (ArrayList)DrawingTemapleNames.Clone();
+                    ArrayList templateNames = (ArrayList)DrawingTemplateNames.Clone();
                     Regex PropertiesSort = new Regex("(?<=%*?:).*?(?=%)", RegexOptions.Singleline);
                     MatchCollection matches = PropertiesSort.Matches(assemblyPlotFileName);
 
                     foreach (Match match in matches)
                     {
-                        DrawingTemapleNamesAO.Add(match.Value);
-                        DrawingTemapleNamesAO.Add("DRAWING.USERDEFINED." + match.Value);
+                        templateNames.Add(match.Value);
+                        templateNames.Add("DRAWING.USERDEFINED." + match.Value);
                     }
 
                     Hashtable allProperties = new Hashtable();
                     teklaAssembly.GetAllUserProperties(ref allProperties);
-                    teklaAssembly.GetStringReportProperties(DrawingTemapleNamesAO, ref allProperties);
-                    teklaAssembly.GetIntegerReportProperties(DrawingTemapleNamesAO, ref allProperties);
+                    teklaAssembly.GetStringReportProperties(templateNames, ref allProperties);
+                    teklaAssembly.GetIntegerReportProperties(templateNames, ref allProperties);
 
-                    assemblyPlotFileName = GetDrawingPlotFileName(assemblyPlotFileName, DrawingTemapleNamesAO, allProperties);
+                    assemblyPlotFileName = GetDrawingPlotFileName(assemblyPlotFileName, templateNames, allProperties);
                     #endregion
 
-                    bool DrawingFileExists = true;
+                    bool drawingMissing = true;
 
                     // Characters that are invalid in paths or file names are replaced with '_',
                     // e.g. "A/1" becomes "A_1". Part drawing names get no such replacement.
@@ -715,10 +715,10 @@ namespace BIMReview
                     {
                         struwalkerModel.DrawingsContainer.GetOrAddDXFFile(fileInfo.FullName, DrawingFile.DrawingType.Assembly);
                         assembly.SetAttribute<string>(DrawingAttributeKey, Path.GetFileName(fileInfo.Name));
-                        DrawingFileExists = false;
+                        drawingMissing = false;
                     }
 
-                    if (DrawingFileExists)
+                    if (drawingMissing)
                     {
                         mMissingDrawingFiles.Add(assemblyPlotFileName);
                     }

@@ -230,12 +230,12 @@ namespace BIMReview
                                 bool isNegative = false;
                                 int feet = 0;
                                 int inches = 0;
-                                int eighthsOfInches = 0;
+                                int fractionNumerator = 0;
                                 int maxDenom = 16;
                                 var fractionalPart = string.Empty;
                                 // The fraction comes back as a numerator over maxDenom (16). Feet
                                 // are folded into inches below, so 1 ft 0 8/16 in becomes 12 1/2".
-                                width.GetFeetAndInches(out isNegative, out feet, out inches, out eighthsOfInches, maxDenom);
+                                width.GetFeetAndInches(out isNegative, out feet, out inches, out fractionNumerator, maxDenom);
                                 if (feet > 0)
                                 {
                                     inches += feet * 12;
@@ -246,20 +246,20 @@ namespace BIMReview
                                     // A whole-inch value gets its closing mark straight away, e.g.
                                     // 10". When a fraction follows, a space separates the two
                                     // instead.
-                                    fractionalPart += (eighthsOfInches == 0 ? "\"" : " ");
+                                    fractionalPart += (fractionNumerator == 0 ? "\"" : " ");
                                 }
-                                if (eighthsOfInches != 0)
+                                if (fractionNumerator != 0)
                                 {
                                     fractionalPart += ((feet != 0 && inches == 0) ? "0 " : string.Empty);
                                     // The fraction is reduced to lowest terms, so 6/16 becomes 3/8
                                     // and 8/16 becomes 1/2.
-                                    var gcd = GetGCD(eighthsOfInches, maxDenom);
+                                    var gcd = GetGCD(fractionNumerator, maxDenom);
                                     if (gcd > 1)
                                     {
-                                        eighthsOfInches /= gcd;
+                                        fractionNumerator /= gcd;
                                         maxDenom /= gcd;
                                     }
-                                    fractionalPart += eighthsOfInches.ToString() + "/" + maxDenom.ToString() + "\"";
+                                    fractionalPart += fractionNumerator.ToString() + "/" + maxDenom.ToString() + "\"";
                                 }
 
                                 newProfileString += fractionalPart;
@@ -385,7 +385,7 @@ namespace BIMReview
 
             // Dividing by 1e9 turns cubic millimetres into cubic metres, so density times this
             // value gives mass. For example, 1,000,000 mm³ of holes at 7850 removes 7.85.
-            double holeAdjustedVolumeInMegaMeters = holeAdjustedVolume / 1000000000.0;
+            double holeAdjustedVolumeInCubicMeters = holeAdjustedVolume / 1000000000.0;
 
             if (dblAvailable && dblProps.ContainsKey(TeklaAttributes.WeightReportKey))
             {
@@ -396,7 +396,7 @@ namespace BIMReview
                     double tempWeight = ((double)dblProps[TeklaAttributes.WeightReportKey]);
                     if (profileDensity > 0.0 && mModifyWeights)
                     {
-                        tempWeight = tempWeight - (profileDensity * holeAdjustedVolumeInMegaMeters);
+                        tempWeight = tempWeight - (profileDensity * holeAdjustedVolumeInCubicMeters);
                     }
                     struwalkerEntity.SetAttribute<AC.Shared.Utility.Mass>(WeightAttributeKey, (AC.Shared.Utility.Mass)tempWeight);
                 }
@@ -411,7 +411,7 @@ namespace BIMReview
                 double tempWeight = ((double)dblProps[TeklaAttributes.NetWeightReportKey]);
                 if (profileDensity > 0.0 && mModifyWeights)
                 {
-                    tempWeight = tempWeight - (profileDensity * holeAdjustedVolumeInMegaMeters);
+                    tempWeight = tempWeight - (profileDensity * holeAdjustedVolumeInCubicMeters);
                 }
                 struwalkerEntity.SetAttribute<AC.Shared.Utility.Mass>(NetWeightAttributeKey, (AC.Shared.Utility.Mass)tempWeight);
             }
@@ -479,15 +479,15 @@ namespace BIMReview
             }
             else
             {
-                int reportProperty = 0;
-                if (struwalkerAssembly.GetAttribute<int>(struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNumberAttributeKey), ref reportProperty))
+                int lotNumber = 0;
+                if (struwalkerAssembly.GetAttribute<int>(struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNumberAttributeKey), ref lotNumber))
                 {
-                    struwalkerEntity.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNumberAttributeKey)] = reportProperty;
+                    struwalkerEntity.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNumberAttributeKey)] = lotNumber;
                 }
-                string reportProperty1 = null;
-                if (struwalkerAssembly.GetAttribute<string>(struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNameAttributeKey), ref reportProperty1))
+                string lotName = null;
+                if (struwalkerAssembly.GetAttribute<string>(struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNameAttributeKey), ref lotName))
                 {
-                    struwalkerEntity.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNameAttributeKey)] = reportProperty1;
+                    struwalkerEntity.Attributes[struwalkerAssembly.ParentModel.GetAttributeDefinitionByName(LotNameAttributeKey)] = lotName;
                 }
             }
 
@@ -533,8 +533,8 @@ namespace BIMReview
                     AC.Applications.StruWalker.Controls.Profiles.IProfile wProfile = (AC.Applications.StruWalker.Controls.Profiles.IProfile)partProfile;
                     // Slopes and radii are stored as plain doubles, while thicknesses are wrapped
                     // as Length.
-                    struwalkerEntity.SetAttribute<double>(ProfileFlageSlopeAttributeKey, wProfile.FlangeSlope);
-                    struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileFlageThicknessOneAttributeKey, (AC.Shared.Utility.Length)wProfile.FlangeThickness);
+                    struwalkerEntity.SetAttribute<double>(ProfileFlangeSlopeAttributeKey, wProfile.FlangeSlope);
+                    struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileFlangeThicknessOneAttributeKey, (AC.Shared.Utility.Length)wProfile.FlangeThickness);
                     struwalkerEntity.SetAttribute<double>(ProfileRoundingRadiusOneAttributeKey, wProfile.FilletRadius);
                     struwalkerEntity.SetAttribute<double>(ProfileRoundingRadiusTwoAttributeKey, wProfile.FlangeEdgeRadius);
                     struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileWebThicknessAttributeKey, (AC.Shared.Utility.Length)wProfile.WebThickness);
@@ -563,16 +563,16 @@ namespace BIMReview
                     break;
                 case AC.Applications.StruWalker.Controls.Profiles.Profile.ShapeEnum.TShapeProfile:
                     AC.Applications.StruWalker.Controls.Profiles.TProfile tProfile = (AC.Applications.StruWalker.Controls.Profiles.TProfile)partProfile;
-                    struwalkerEntity.SetAttribute<double>(ProfileFlageSlopeAttributeKey, tProfile.FlangeSlope);
-                    struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileFlageThicknessOneAttributeKey, (AC.Shared.Utility.Length)tProfile.FlangeThickness);
+                    struwalkerEntity.SetAttribute<double>(ProfileFlangeSlopeAttributeKey, tProfile.FlangeSlope);
+                    struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileFlangeThicknessOneAttributeKey, (AC.Shared.Utility.Length)tProfile.FlangeThickness);
                     struwalkerEntity.SetAttribute<double>(ProfileRoundingRadiusOneAttributeKey, tProfile.FilletRadius);
                     struwalkerEntity.SetAttribute<double>(ProfileRoundingRadiusTwoAttributeKey, tProfile.FlangeEdgeRadius);
                     struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileWebThicknessAttributeKey, (AC.Shared.Utility.Length)tProfile.WebThickness);
                     break;
                 case AC.Applications.StruWalker.Controls.Profiles.Profile.ShapeEnum.UShapeProfile:
                     AC.Applications.StruWalker.Controls.Profiles.UProfile uProfile = (AC.Applications.StruWalker.Controls.Profiles.UProfile)partProfile;
-                    struwalkerEntity.SetAttribute<double>(ProfileFlageSlopeAttributeKey, uProfile.FlangeSlope);
-                    struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileFlageThicknessOneAttributeKey, (AC.Shared.Utility.Length)uProfile.FlangeThickness);
+                    struwalkerEntity.SetAttribute<double>(ProfileFlangeSlopeAttributeKey, uProfile.FlangeSlope);
+                    struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileFlangeThicknessOneAttributeKey, (AC.Shared.Utility.Length)uProfile.FlangeThickness);
                     struwalkerEntity.SetAttribute<double>(ProfileRoundingRadiusOneAttributeKey, uProfile.FilletRadius);
                     struwalkerEntity.SetAttribute<double>(ProfileRoundingRadiusTwoAttributeKey, uProfile.EdgeRadius);
                     struwalkerEntity.SetAttribute<AC.Shared.Utility.Length>(ProfileWebThicknessAttributeKey, (AC.Shared.Utility.Length)uProfile.WebThickness);

@@ -71,10 +71,10 @@ namespace BIMReview
             bool userIntegerPropertiesRetrieved =
                 teklaAssembly.GetIntegerUserProperties(ref assemblyIntegerUserProperties);
             var assemblyStringUserProperties = new Hashtable();
-            bool assemblyStringUserProperties2 =
+            bool stringUserPropertiesRetrieved =
                 teklaAssembly.GetStringUserProperties(ref assemblyStringUserProperties);
 
-            if (assemblyStringUserProperties2 && assemblyStringUserProperties.ContainsKey("W_FINISH"))
+            if (stringUserPropertiesRetrieved && assemblyStringUserProperties.ContainsKey("W_FINISH"))
             {
                 // This is kept as its own "Paint Code" attribute. It sits beside the main part's
                 // Finish and does not replace it.
@@ -83,7 +83,7 @@ namespace BIMReview
                     assemblyStringUserProperties["W_FINISH"]);
             }
 
-            if (assemblyStringUserProperties2 && assemblyStringUserProperties.ContainsKey("USER_PHASE"))
+            if (stringUserPropertiesRetrieved && assemblyStringUserProperties.ContainsKey("USER_PHASE"))
             {
                 // If GetPhase succeeds further down, its phase name overwrites this value, so the
                 // assembly phase takes precedence over USER_PHASE.
@@ -167,10 +167,10 @@ namespace BIMReview
             // Gather component/plate information
             foreach (var componentPlate in girderItems)
             {
-                string componentPlateClass = string.Empty;
+                string componentPlateName = string.Empty;
                 // A plate without a name is skipped completely and adds nothing to the totals. A
                 // named plate with any other role still counts toward area, volume and weights.
-                if (!componentPlate.GetAttribute(NameAttributeKey, out componentPlateClass))
+                if (!componentPlate.GetAttribute(NameAttributeKey, out componentPlateName))
                 {
                     // Do not process component/plate without a designation
                     continue;
@@ -179,7 +179,7 @@ namespace BIMReview
                 Length nominalWidth = new Length();
                 Length nominalDepth = new Length();
 
-                switch (componentPlateClass)
+                switch (componentPlateName)
                 {
                     // Top flange
                     case "TOP":

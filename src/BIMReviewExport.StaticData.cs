@@ -57,7 +57,7 @@ namespace BIMReview
 						var start = new DateTime();
 						var end = new DateTime();
 						string desc = null;
-						var nonWorkingDay = false;
+						var isWorkingDay = false;
 						var isDayOfWeekSchedule = false;
 
 						// This shares the outer reader, so an event with no END:VEVENT before end
@@ -67,7 +67,7 @@ namespace BIMReview
 							// An event is only recorded when its END:VEVENT line is reached.
 							if (line == "END:VEVENT")
 							{
-								days.Add(new System.Tuple<string, DateTime, DateTime, bool, bool>(desc, start, end, nonWorkingDay, isDayOfWeekSchedule));
+								days.Add(new System.Tuple<string, DateTime, DateTime, bool, bool>(desc, start, end, isWorkingDay, isDayOfWeekSchedule));
 								break;
 							}
 							else if (line.StartsWith("DTSTART:"))
@@ -80,15 +80,15 @@ namespace BIMReview
 								// The first four digits are the year argument, the next two the
 								// month and the last two the day. For example, "20171122T000000"
 								// gives 22 Nov 2017 00:00:00.
-								var d = Convert.ToInt32(dateTime[0].Substring(0, 4));
-								var M = Convert.ToInt32(dateTime[0].Substring(4, 2));
-								var y = Convert.ToInt32(dateTime[0].Substring(6, 2));
+								var year = Convert.ToInt32(dateTime[0].Substring(0, 4));
+								var month = Convert.ToInt32(dateTime[0].Substring(4, 2));
+								var day = Convert.ToInt32(dateTime[0].Substring(6, 2));
 
 								var h = Convert.ToInt32(dateTime[1].Substring(0, 2));
 								var m = Convert.ToInt32(dateTime[1].Substring(2, 2));
 								var s = Convert.ToInt32(dateTime[1].Substring(4, 2));
 
-								start = new DateTime(d, M, y, h, m, s);
+								start = new DateTime(year, month, day, h, m, s);
 							}
 							else if (line.StartsWith("DTEND:"))
 							{
@@ -96,15 +96,15 @@ namespace BIMReview
 								string fmtDate = line.Split(':')[1]; //20151120T000000
 								string[] dateTime = fmtDate.Split(new[] { 'T' }, StringSplitOptions.RemoveEmptyEntries); //convert into DateTime constructor supported format
 
-								var d = Convert.ToInt32(dateTime[0].Substring(0, 4));
-								var M = Convert.ToInt32(dateTime[0].Substring(4, 2));
-								var y = Convert.ToInt32(dateTime[0].Substring(6, 2));
+								var year = Convert.ToInt32(dateTime[0].Substring(0, 4));
+								var month = Convert.ToInt32(dateTime[0].Substring(4, 2));
+								var day = Convert.ToInt32(dateTime[0].Substring(6, 2));
 
 								var h = Convert.ToInt32(dateTime[1].Substring(0, 2));
 								var m = Convert.ToInt32(dateTime[1].Substring(2, 2));
 								var s = Convert.ToInt32(dateTime[1].Substring(4, 2));
 
-								end = new DateTime(d, M, y, h, m, s);
+								end = new DateTime(year, month, day, h, m, s);
 							}
 							else if (line.StartsWith("SUMMARY:"))
 							{
@@ -117,7 +117,7 @@ namespace BIMReview
 							{
 								// Holds the ISWORKINGDAY value as written, so "True" here stores
 								// true. Any text other than exactly "True" stores false.
-								nonWorkingDay = line.Split('=')[1] == "True";
+								isWorkingDay = line.Split('=')[1] == "True";
 							}
 							else if (line.StartsWith("ISDAYOFWEEKSCHEDULE="))
 							{
@@ -307,9 +307,9 @@ namespace BIMReview
 		private static readonly string RotationOffsetAttributeKey = "Rotation Offset";
 		private static readonly string ProfileDiameterAttributeKey = "Diameter";
 		private static readonly string ProfileThicknessAttributeKey = "Thickness";
-		private static readonly string ProfileFlageSlopeAttributeKey = "Flange Slope";
-		private static readonly string ProfileFlageThicknessOneAttributeKey = "Flange Thickness 1";
-		private static readonly string ProfileFlageThicknessTwoAttributeKey = "Flange Thickness 2";
+		private static readonly string ProfileFlangeSlopeAttributeKey = "Flange Slope";
+		private static readonly string ProfileFlangeThicknessOneAttributeKey = "Flange Thickness 1";
+		private static readonly string ProfileFlangeThicknessTwoAttributeKey = "Flange Thickness 2";
 		private static readonly string ProfileRoundingRadiusOneAttributeKey = "Rounding Radius 1";
 		private static readonly string ProfileRoundingRadiusTwoAttributeKey = "Rounding Radius 2";
 		private static readonly string ProfileWebThicknessAttributeKey = "Web Thickness";
@@ -343,9 +343,9 @@ namespace BIMReview
 		/// <summary>
 		/// Separator strings used for the log and for warning messages.
 		/// </summary>
-		private static readonly string msLogSeperator = "***********************************************************************************************************************************************";
+		private static readonly string msLogSeparator = "***********************************************************************************************************************************************";
 
-		private static readonly string msWarningMessageSeperator = "-----------------------------------------------------------------------------------------------------------------------------------------------";
+		private static readonly string msWarningMessageSeparator = "-----------------------------------------------------------------------------------------------------------------------------------------------";
 
 		public enum BoltGroupLocation
 		{

@@ -50,28 +50,28 @@ namespace BIMReview
 
             var struwalkerWeldingSystem = ConvertCoordinateSystem(teklaWeld.GetCoordinateSystem());
 
-            var teklaWeldGeometry = new System.Collections.Hashtable();
+            var weldReportProperties = new System.Collections.Hashtable();
 
             double lengthMajor = 0.0;
             double lengthMinor = 0.0;
            
-            teklaWeld.GetDoubleReportProperties(TeklaAttributes.WeldDoubleReportProperties, ref teklaWeldGeometry);
+            teklaWeld.GetDoubleReportProperties(TeklaAttributes.WeldDoubleReportProperties, ref weldReportProperties);
 
-            if (teklaWeldGeometry.ContainsKey(TeklaAttributes.WeldLength1))
-                lengthMajor = (double)teklaWeldGeometry[TeklaAttributes.WeldLength1];
+            if (weldReportProperties.ContainsKey(TeklaAttributes.WeldLength1))
+                lengthMajor = (double)weldReportProperties[TeklaAttributes.WeldLength1];
 
-            if (teklaWeldGeometry.ContainsKey(TeklaAttributes.WeldLength2))
-                lengthMinor = (double)teklaWeldGeometry[TeklaAttributes.WeldLength2];
+            if (weldReportProperties.ContainsKey(TeklaAttributes.WeldLength2))
+                lengthMinor = (double)weldReportProperties[TeklaAttributes.WeldLength2];
 
 
             var weldAttributes = "";
 
-            teklaWeld.GetStringReportProperties(TeklaAttributes.WeldStringReportProperties, ref teklaWeldGeometry);
+            teklaWeld.GetStringReportProperties(TeklaAttributes.WeldStringReportProperties, ref weldReportProperties);
 
            
-            if (teklaWeldGeometry.ContainsKey(TeklaAttributes.WeldErrorList))
+            if (weldReportProperties.ContainsKey(TeklaAttributes.WeldErrorList))
             {
-                weldAttributes = (string)teklaWeldGeometry[TeklaAttributes.WeldErrorList];
+                weldAttributes = (string)weldReportProperties[TeklaAttributes.WeldErrorList];
             }
 
             Vector3[] subWeldPolygon = null;
@@ -81,13 +81,13 @@ namespace BIMReview
 
             if (teklaWeld is Tekla.Structures.Model.PolygonWeld)
             {
-                var teklaWeld2 = teklaWeld as Tekla.Structures.Model.PolygonWeld;
+                var polygonWeld = teklaWeld as Tekla.Structures.Model.PolygonWeld;
 
-                subWeldPolygon = new Vector3[teklaWeld2.Polygon.Points.Count];
+                subWeldPolygon = new Vector3[polygonWeld.Polygon.Points.Count];
 
-                for (int i = 0; i < teklaWeld2.Polygon.Points.Count; i++)
+                for (int i = 0; i < polygonWeld.Polygon.Points.Count; i++)
                 {
-                    subWeldPolygon[i] = ConvertPosition(teklaWeld2.Polygon.Points[i] as TeklaPoint);
+                    subWeldPolygon[i] = ConvertPosition(polygonWeld.Polygon.Points[i] as TeklaPoint);
 
                     if (i > 0)
                         lengthMajor += (subWeldPolygon[i] - subWeldPolygon[i - 1]).Length();
@@ -101,9 +101,9 @@ namespace BIMReview
             else if (teklaWeld is Tekla.Structures.Model.Weld)
             {
                 var teklaWeldGeometries = teklaWeld.GetWeldGeometries();
-                foreach (TeklaWeldGeometry teklaWeldGeometry2 in teklaWeldGeometries)
+                foreach (TeklaWeldGeometry weldGeometry in teklaWeldGeometries)
                 {
-                    foreach (Tekla.Structures.Model.Polygon teklaSubWeldPolygon in teklaWeldGeometry2.Polygons)
+                    foreach (Tekla.Structures.Model.Polygon teklaSubWeldPolygon in weldGeometry.Polygons)
                     {
                         var polygon = new Vector3[teklaSubWeldPolygon.Points.Count];
 
@@ -115,19 +115,19 @@ namespace BIMReview
 
                         if (struwalkerModel.WeldStandard == StruWalker.Welding.Weld.WeldStandard.ISO_2553)
                         {
-                            if (teklaWeldGeometry2.Position == TeklaWeldSeamPosition.UpSeam
+                            if (weldGeometry.Position == TeklaWeldSeamPosition.UpSeam
                                 && teklaWeld.TypeAbove != TeklaWeldType.WELD_TYPE_NONE)
                                 topSubWelds.Add(polygon);
-                            else if (teklaWeldGeometry2.Position == TeklaWeldSeamPosition.DownSeam
+                            else if (weldGeometry.Position == TeklaWeldSeamPosition.DownSeam
                                    && teklaWeld.TypeBelow != TeklaWeldType.WELD_TYPE_NONE)
                                 bottomSubWelds.Add(polygon);
                         }
                         else
                         {
-                            if (teklaWeldGeometry2.Position == TeklaWeldSeamPosition.UpSeam
+                            if (weldGeometry.Position == TeklaWeldSeamPosition.UpSeam
                                 && teklaWeld.TypeBelow != TeklaWeldType.WELD_TYPE_NONE)
                                 topSubWelds.Add(polygon);
-                            else if (teklaWeldGeometry2.Position == TeklaWeldSeamPosition.DownSeam
+                            else if (weldGeometry.Position == TeklaWeldSeamPosition.DownSeam
                                    && teklaWeld.TypeAbove != TeklaWeldType.WELD_TYPE_NONE)
                                 bottomSubWelds.Add(polygon);
                         }
@@ -263,7 +263,7 @@ namespace BIMReview
 
             StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPlacementTypeEnum placement = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPlacementTypeEnum.WELD_PLACEMENT_NOT_INITIALIZED;
 
-            StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum prepration = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_NOT_INITIALIZED;
+            StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum preparation = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_NOT_INITIALIZED;
 
             bool connectAssemblies = false;
 
@@ -314,27 +314,27 @@ namespace BIMReview
             {
                 case TeklaBaseWeld.WeldPreparationTypeEnum.PREPARATION_NONE:
                     {
-                        prepration = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_NONE;
+                        preparation = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_NONE;
                         break;
                     }
                 case TeklaBaseWeld.WeldPreparationTypeEnum.PREPARATION_AUTO:
                     {
-                        prepration = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_AUTO;
+                        preparation = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_AUTO;
                         break;
                     }
                 case TeklaBaseWeld.WeldPreparationTypeEnum.PREPARATION_MAIN:
                     {
-                        prepration = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_MAIN;
+                        preparation = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_MAIN;
                         break;
                     }
                 case TeklaBaseWeld.WeldPreparationTypeEnum.PREPARATION_SECONDARY:
                     {
-                        prepration = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_SECONDARY;
+                        preparation = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_SECONDARY;
                         break;
                     }
                 default:
                     {
-                        prepration = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_NOT_INITIALIZED;
+                        preparation = StruWalker.Welding.Weld.SupplementalWeldDataTekla.WeldPreparationTypeEnum.WELD_PREPARATION_NOT_INITIALIZED;
                         break;
                     }
 
@@ -352,7 +352,7 @@ namespace BIMReview
                                                                                                                                 weldType,
                                                                                                                                 connectAssemblies,
                                                                                                                                 placement,
-                                                                                                                                prepration,
+                                                                                                                                preparation,
                                                                                                                                 struBrep);
 
             StruWalker.Welding.Weld struwalkerWeld = null;
@@ -378,14 +378,14 @@ namespace BIMReview
                 }
                 else
                 {
-                    var weldParamsForConvXWeld = (struwalkerModel.WeldStandard == StruWalker.Welding.Weld.WeldStandard.ISO_2553)
+                    var topWeldParams = (struwalkerModel.WeldStandard == StruWalker.Welding.Weld.WeldStandard.ISO_2553)
                         ? struwalkerWeldingData.Above : struwalkerWeldingData.Below;
 
-                    var weldParamsForConvFWeld = (struwalkerModel.WeldStandard == StruWalker.Welding.Weld.WeldStandard.ISO_2553)
+                    var bottomWeldParams = (struwalkerModel.WeldStandard == StruWalker.Welding.Weld.WeldStandard.ISO_2553)
                         ? struwalkerWeldingData.Below : struwalkerWeldingData.Above;
 
-                    bool topConvexifiedSubWeldsGenerated = weldParamsForConvXWeld != null && weldParamsForConvXWeld.WeldType != StruWalker.Welding.Weld.WeldTypeEnum.NONE;
-                    bool bottomConvexifiedSubWeldsGenerated = weldParamsForConvFWeld != null && weldParamsForConvFWeld.WeldType != StruWalker.Welding.Weld.WeldTypeEnum.NONE;
+                    bool topConvexifiedSubWeldsGenerated = topWeldParams != null && topWeldParams.WeldType != StruWalker.Welding.Weld.WeldTypeEnum.NONE;
+                    bool bottomConvexifiedSubWeldsGenerated = bottomWeldParams != null && bottomWeldParams.WeldType != StruWalker.Welding.Weld.WeldTypeEnum.NONE;
 
                     List< AC.Shared.Geometry.Vector3[]> topConvexifiedSubWelds = null;
                     List< AC.Shared.Geometry.Vector3[]> bottomConvexifiedSubWelds = null;

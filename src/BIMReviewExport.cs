@@ -43,7 +43,7 @@ namespace BIMReview
 
         UnitsOfMeasurement mUnits = UnitsOfMeasurement.Millimeters;
 
-        private bool mMergeGriders = false;
+        private bool mMergeGirders = false;
         private bool mModifyWeights = false;
 
         private HashSet<string> mMissingDrawingFiles = new HashSet<string>();
@@ -63,7 +63,7 @@ namespace BIMReview
         private BoltLogic mBoltLogic = null; // provides information about bolts used by the model
         private UserAttributeLogic mUserAttributeLogic = new UserAttributeLogic();
 
-        private ArrayList DrawingTemapleNames = new ArrayList { "DRAWING.NAME_BASE",
+        private ArrayList DrawingTemplateNames = new ArrayList { "DRAWING.NAME_BASE",
                                                                  "DRAWING.REVISION.NUMBER", "DRAWING.REVISION.MARK",
                                                                  "DRAWING.TITLE",
                                                                   "DRAWING.USERDEFINED.DRAWING_USERFIELD_1", "DRAWING.USERDEFINED.DRAWING_USERFIELD_2",
@@ -138,7 +138,7 @@ namespace BIMReview
             // Each warning is followed by the separator and a line break, so even an empty warning
             // adds a separator line.
             mWarningMessages += warning;
-            mWarningMessages += msWarningMessageSeperator + System.Environment.NewLine;
+            mWarningMessages += msWarningMessageSeparator + System.Environment.NewLine;
         }
         #endregion
 
@@ -228,7 +228,7 @@ namespace BIMReview
             // Bolt options
             mSplitBolts = (int)options["split_bolts"] > 0;
 
-            mMergeGriders = (int)options["merge_girder"] > 0;
+            mMergeGirders = (int)options["merge_girder"] > 0;
             mModifyWeights = (int)options["modified_weight"] > 0;
 
             mReplaceInvalidProfileChars = (int)options["invalid_chars"] > 0;
@@ -251,8 +251,8 @@ namespace BIMReview
             
             using (ProgressForm progressBar = new ProgressForm("Exporting BIMReview model, please wait"))
             {
-                var currentTeklaProcess = System.Windows.Forms.Control.FromHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
-                progressBar.Show(currentTeklaProcess);
+                var teklaMainWindow = System.Windows.Forms.Control.FromHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+                progressBar.Show(teklaMainWindow);
                 progressBar.Show();
 
             string logFileName = options["output_file_path"].ToString();
@@ -273,9 +273,9 @@ namespace BIMReview
             TextFileLogger logger = new TextFileLogger(logFileName, FileMode.Create);
             Logger.Instance.RegisterObserver(logger);
 
-            Logger.Instance.LogMessage(msLogSeperator, LogMessageType.Information);
+            Logger.Instance.LogMessage(msLogSeparator, LogMessageType.Information);
             Logger.Instance.LogMessage("BimReview Export Log " + System.DateTime.Now.ToString("dddd, dd MMMM yyyy HH:mm:ss"), LogMessageType.Information);
-            Logger.Instance.LogMessage(msLogSeperator, LogMessageType.Information);
+            Logger.Instance.LogMessage(msLogSeparator, LogMessageType.Information);
 
             // Export settings
             var teklaOptions = new System.Tuple<string, string>[]
@@ -342,7 +342,7 @@ namespace BIMReview
           FileVer =FileVer +  " " + verId + tag;
 
           Logger.Instance.LogMessage(FileVer, LogMessageType.Information);
-            Logger.Instance.LogMessage(msLogSeperator, LogMessageType.Information);
+            Logger.Instance.LogMessage(msLogSeparator, LogMessageType.Information);
 
           string progVer = Tekla.Structures.TeklaStructuresInfo.GetCurrentProgramVersion();
           string key = "TEKLA VERSION";
@@ -375,15 +375,15 @@ namespace BIMReview
             }
           }
 
-          Logger.Instance.LogMessage(msLogSeperator, LogMessageType.Information);
+          Logger.Instance.LogMessage(msLogSeparator, LogMessageType.Information);
 
           progressBar.UpdateProgress(5, "Exporting BIMReview model, please wait");
 
 
                // Numbering, when chosen, runs before any model object is read. It must stay ahead
                // of ProcessTeklaModel so that the exported and checked marks reflect it.
-               var reResult1 = System.Windows.Forms.MessageBox.Show(BIMReviewStrings.NumberingPromptCaption, "BIMReview", System.Windows.Forms.MessageBoxButtons.YesNo);
-          if (reResult1 == System.Windows.Forms.DialogResult.Yes)
+               var numberingAnswer = System.Windows.Forms.MessageBox.Show(BIMReviewStrings.NumberingPromptCaption, "BIMReview", System.Windows.Forms.MessageBoxButtons.YesNo);
+          if (numberingAnswer == System.Windows.Forms.DialogResult.Yes)
           {
             Tekla.Structures.ModelInternal.Operation.dotStartAction("FullNumbering", "");
           }
@@ -551,14 +551,14 @@ namespace BIMReview
               {
                 Logger.Instance.LogMessage("Drawing= " + smissed, LogMessageType.Information);
               }
-              Logger.Instance.LogMessage(msLogSeperator, LogMessageType.Information);
+              Logger.Instance.LogMessage(msLogSeparator, LogMessageType.Information);
             }
           }
           // A CAM failure clears rResult through &=, but the file is still saved and only the
           // final message changes.
           if ((int)options["export_cam_files"] > 0)
           {
-            rResult &= CreateandAttachCamFiles(teklaModel, oDocument.Models.First(),
+            rResult &= CreateAndAttachCamFiles(teklaModel, oDocument.Models.First(),
                                                (int)options["selected_parts_only"] > 0,
                                                options["cam_file_folder"].ToString(), logger);
           }
@@ -608,7 +608,7 @@ namespace BIMReview
                 {
                     MessageScrollBox.Show(sMessage + Environment.NewLine + Environment.NewLine +
                                          BIMReviewStrings.WarningsCaption + Environment.NewLine +
-                                         msWarningMessageSeperator + Environment.NewLine + mWarningMessages);
+                                         msWarningMessageSeparator + Environment.NewLine + mWarningMessages);
                 }
                 else
                 {
@@ -643,13 +643,13 @@ namespace BIMReview
 
             int nDupCount = 0;
             bool result = false;
-            HashSet<string> MarkHashAll = new HashSet<string>(new MarkEqualityComparer());
+            HashSet<string> assemblyMarkSet = new HashSet<string>(new MarkEqualityComparer());
             foreach (var assembly in struwalkerModel.Assemblies)
             {
                 if (assembly.GetAttribute<string>("Mark", out mark))
                 {
                     MarkList.Add(mark);
-                    result = MarkHashAll.Add(mark);
+                    result = assemblyMarkSet.Add(mark);
                     // An assembly mark is tested against MarkHash only the first time it is seen.
                     // Earlier assembly marks were added to both sets, so a failed Add here means
                     // the mark matches a part mark. Repeats of the same assembly mark are not
