@@ -133,7 +133,7 @@ namespace BIMReview
 
 		public override List<InputDefinition> DefineInput()
 		{
-			var InputList = new List<InputDefinition>(); return InputList;
+			return new List<InputDefinition>();
 		}
         
 		public override bool Run(List<InputDefinition> Input)

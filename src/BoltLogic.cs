@@ -69,9 +69,9 @@ namespace BIMReview
 
         internal BrepSolid CreateCSKBolt(AC.Shared.Geometry.CoordinateSystem coords, double boltDiameter, double headDiameter, double length)
         {
-            BrepSolid hadBolt = null;
-            Construct.MakeCSKBoltSolid(coords.Origin, coords.AxisX, coords.AxisY, boltDiameter, headDiameter, length, out hadBolt);
-            return hadBolt;
+            BrepSolid cskBolt = null;
+            Construct.MakeCSKBoltSolid(coords.Origin, coords.AxisX, coords.AxisY, boltDiameter, headDiameter, length, out cskBolt);
+            return cskBolt;
         }
 
         internal BrepSolid CreateCupHead(AC.Shared.Geometry.CoordinateSystem coords, double headHeight, double headDiameter)

@@ -96,9 +96,9 @@ namespace BIMReview
                 if (holeCollection.Count > 0)
                 {
                     BoltHole boltHole = holeCollection[0];
-                    Point startEndPoint = 0.5 * (boltHole.StartPoint + boltHole.EndPoint).ToVector();
+                    Point midPoint = 0.5 * (boltHole.StartPoint + boltHole.EndPoint).ToVector();
                     // Elevation is the first hole's midpoint projected on the bolt group's Z axis.
-                    double elevation = holeCollection.BoltGroupCoords.AxisZ().Dot((startEndPoint - holeCollection.BoltGroupCoords.Origin).ToVector());
+                    double elevation = holeCollection.BoltGroupCoords.AxisZ().Dot((midPoint - holeCollection.BoltGroupCoords.Origin).ToVector());
 
                     // Check that dictionary doesn't have the same key
                     while(collectionDictionary.ContainsKey(elevation))

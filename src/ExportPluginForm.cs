@@ -70,7 +70,7 @@ namespace BIMReview
 		private CheckBox mExcludeBoltsOptionCheckBox;
 		private CheckBox mSelectedOnlyCheckBox;
 		private CheckBox mCompleteAssembliesOptionCheckBox;
-		private CheckBox mSelectedOnlyOptionheckBox;
+		private CheckBox mSelectedOnlyOptionCheckBox;
 		private Button mNutMaterialsButton;
 		private TabPage mDrawingsPage;
 		private Button mBrowseDrawingButton;
@@ -137,7 +137,7 @@ namespace BIMReview
 		{
 			base.OnLoad(e);
 
-			SetAttributeValue(mSelectedOnlyOptionheckBox, true);
+			SetAttributeValue(mSelectedOnlyOptionCheckBox, true);
 
 			SetAttributeValue(mAttachDrawingOptionCheckBox, true);
 			SetAttributeValue(mAttachCamOptionCheckBox, true);
@@ -415,7 +415,7 @@ namespace BIMReview
 			this.mSelectedOnlyCheckBox = new System.Windows.Forms.CheckBox();
 			this.mObjectsInAssemblyOptionCheckBox = new System.Windows.Forms.CheckBox();
 			this.mCompleteAssembliesOptionCheckBox = new System.Windows.Forms.CheckBox();
-			this.mSelectedOnlyOptionheckBox = new System.Windows.Forms.CheckBox();
+			this.mSelectedOnlyOptionCheckBox = new System.Windows.Forms.CheckBox();
 			this.mProfileNamingPage = new System.Windows.Forms.TabPage();
 			this.mReplacementCharOptionComboBox = new System.Windows.Forms.ComboBox();
 			this.mNewPlateProfileTextBox = new System.Windows.Forms.TextBox();
@@ -741,7 +741,7 @@ namespace BIMReview
 			this.mSelectionPage.Controls.Add(this.mSelectedOnlyCheckBox);
 			this.mSelectionPage.Controls.Add(this.mObjectsInAssemblyOptionCheckBox);
 			this.mSelectionPage.Controls.Add(this.mCompleteAssembliesOptionCheckBox);
-			this.mSelectionPage.Controls.Add(this.mSelectedOnlyOptionheckBox);
+			this.mSelectionPage.Controls.Add(this.mSelectedOnlyOptionCheckBox);
 			this.mSelectionPage.Location = new System.Drawing.Point(4, 22);
 			this.mSelectionPage.Name = "mSelectionPage";
 			this.mSelectionPage.Padding = new System.Windows.Forms.Padding(3);
@@ -936,18 +936,18 @@ namespace BIMReview
 			this.mCompleteAssembliesOptionCheckBox.UseVisualStyleBackColor = true;
 			this.mCompleteAssembliesOptionCheckBox.CheckedChanged += new System.EventHandler(this.CompleteAssembliesOptionCheckBox_CheckedChanged);
 			// 
-			// mSelectedOnlyOptionheckBox
+			// mSelectedOnlyOptionCheckBox
 			// 
-			this.mSelectedOnlyOptionheckBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this.mSelectedOnlyOptionCheckBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-			this.structuresExtender.SetAttributeName(this.mSelectedOnlyOptionheckBox, "selected_parts_only");
-			this.structuresExtender.SetAttributeTypeName(this.mSelectedOnlyOptionheckBox, "Integer");
-			this.structuresExtender.SetBindPropertyName(this.mSelectedOnlyOptionheckBox, "Checked");
-			this.mSelectedOnlyOptionheckBox.Location = new System.Drawing.Point(222, 6);
-			this.mSelectedOnlyOptionheckBox.Name = "mSelectedOnlyOptionheckBox";
-			this.mSelectedOnlyOptionheckBox.Size = new System.Drawing.Size(361, 20);
-			this.mSelectedOnlyOptionheckBox.TabIndex = 7;
-			this.mSelectedOnlyOptionheckBox.UseVisualStyleBackColor = true;
+			this.structuresExtender.SetAttributeName(this.mSelectedOnlyOptionCheckBox, "selected_parts_only");
+			this.structuresExtender.SetAttributeTypeName(this.mSelectedOnlyOptionCheckBox, "Integer");
+			this.structuresExtender.SetBindPropertyName(this.mSelectedOnlyOptionCheckBox, "Checked");
+			this.mSelectedOnlyOptionCheckBox.Location = new System.Drawing.Point(222, 6);
+			this.mSelectedOnlyOptionCheckBox.Name = "mSelectedOnlyOptionCheckBox";
+			this.mSelectedOnlyOptionCheckBox.Size = new System.Drawing.Size(361, 20);
+			this.mSelectedOnlyOptionCheckBox.TabIndex = 7;
+			this.mSelectedOnlyOptionCheckBox.UseVisualStyleBackColor = true;
 			// 
 			// mProfileNamingPage
 			// 

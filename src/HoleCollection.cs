@@ -17,15 +17,15 @@ namespace BIMReview
         {
             BoltGroupCoords = boltGroup.GetCoordinateSystem();
             Hashtable properties = new Hashtable();
-            ArrayList Flist = new ArrayList { "NAME" };
-            boltGroup.GetStringReportProperties(Flist, ref properties);
-            string text = properties["NAME"] as string;
+            ArrayList propertyNames = new ArrayList { "NAME" };
+            boltGroup.GetStringReportProperties(propertyNames, ref properties);
+            string boltName = properties["NAME"] as string;
             // Half of bolt size plus tolerance, so a 20 bolt with tolerance 2 gives a radius of
             // 11.
             Radius = 0.5 * (boltGroup.BoltSize + boltGroup.Tolerance);
             Countersunk = false;
             // A countersunk bolt always makes the group complex, whatever its hole settings.
-            if (boltHoleManager.GetBoltType(text) == ScrewItemType.BoltCSK)
+            if (boltHoleManager.GetBoltType(boltName) == ScrewItemType.BoltCSK)
             {
                 Complex = true;
                 Countersunk = true;
@@ -40,32 +40,32 @@ namespace BIMReview
                 }
             }
 
-            Vector Vvect = BoltGroupCoords.AxisZ();
+            Vector boltAxis = BoltGroupCoords.AxisZ();
 
             foreach (Point point in boltGroup.BoltPositions)
             {
                 // The cut line is CutLength long, centred on the bolt position along the group's Z
                 // axis.
-                Point topPoint = point + 0.5 * boltGroup.CutLength * Vvect;
-                Point bottomPoint = point - 0.5 * boltGroup.CutLength * Vvect;
+                Point topPoint = point + 0.5 * boltGroup.CutLength * boltAxis;
+                Point bottomPoint = point - 0.5 * boltGroup.CutLength * boltAxis;
                 LineSegment ls = new LineSegment(topPoint, bottomPoint);
                 ArrayList arrayList = solid.Intersect(ls);
                 // A bolt that misses the solid or crosses it more than twice adds no hole.
                 if (arrayList.Count == 2)
                 {
                     Point firstPoint = arrayList[0] as Point;
-                    Point Pct = arrayList[1] as Point;
-                    double firstDistance = Vvect.Dot((firstPoint - BoltGroupCoords.Origin).ToVector());
-                    double secondDistance = Vvect.Dot((Pct - BoltGroupCoords.Origin).ToVector());
+                    Point secondPoint = arrayList[1] as Point;
+                    double firstDistance = boltAxis.Dot((firstPoint - BoltGroupCoords.Origin).ToVector());
+                    double secondDistance = boltAxis.Dot((secondPoint - BoltGroupCoords.Origin).ToVector());
                     // The end that lies further along Z from the group origin is always passed
                     // first.
                     if (firstDistance > secondDistance)
                     {
-                        Add(new BoltHole(firstPoint, Pct));
+                        Add(new BoltHole(firstPoint, secondPoint));
                     }
                     else
                     {
-                        Add(new BoltHole(Pct, firstPoint));
+                        Add(new BoltHole(secondPoint, firstPoint));
                     }
                 }
             }
@@ -96,8 +96,8 @@ namespace BIMReview
                     if (boltGroup.Identifier.GUID != Guid.Empty)
                     {
                         Hashtable properties = new Hashtable();
-                        ArrayList Flist = new ArrayList { "NAME" };
-                        boltGroup.GetStringReportProperties(Flist, ref properties);
+                        ArrayList propertyNames = new ArrayList { "NAME" };
+                        boltGroup.GetStringReportProperties(propertyNames, ref properties);
                         // Studs are left out. If NAME is not reported, the group is kept.
                         if (properties.Count > 0)
                         {

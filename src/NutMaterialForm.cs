@@ -221,13 +221,13 @@ namespace BIMReview
         {
             mMaterialColumn.Items.Add(string.Empty);
             mWasherMaterialColumn.Items.Add(string.Empty);
-            mMaterialList.SteelMaterials.ForEach(delegate (String boltType)
+            mMaterialList.SteelMaterials.ForEach(delegate (String material)
             {
-                mMaterialColumn.Items.Add(boltType);
+                mMaterialColumn.Items.Add(material);
             });
-            mMaterialList.SteelMaterials.ForEach(delegate (String boltType)
+            mMaterialList.SteelMaterials.ForEach(delegate (String material)
             {
-                mWasherMaterialColumn.Items.Add(boltType);
+                mWasherMaterialColumn.Items.Add(material);
             });
         }
 

@@ -24,8 +24,8 @@ namespace TeklaHost
             // The host works in the open model's folder: relative paths such as .\file.bswx are the model folder's.
             Directory.SetCurrentDirectory(Path.GetFullPath(args[0]));
 
-            Assembly plugins = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BIMReview.dll"));
-            var pluginTypes = plugins.GetTypes().Where(type => type.GetCustomAttribute<PluginAttribute>() != null).ToList();
+            Assembly pluginAssembly = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BIMReview.dll"));
+            var pluginTypes = pluginAssembly.GetTypes().Where(type => type.GetCustomAttribute<PluginAttribute>() != null).ToList();
             if (args.Length == 1)
             {
                 foreach (Type type in pluginTypes)
@@ -41,7 +41,7 @@ namespace TeklaHost
                 Console.Error.WriteLine("No plug-in named \"" + args[1] + "\".");
                 return 1;
             }
-            Type formType = plugins.GetType(pluginType.GetCustomAttribute<PluginUserInterfaceAttribute>().Description, true);
+            Type formType = pluginAssembly.GetType(pluginType.GetCustomAttribute<PluginUserInterfaceAttribute>().Description, true);
             Application.EnableVisualStyles();
             Application.Run((Form)Activator.CreateInstance(formType));
             return 0;

@@ -17,7 +17,7 @@ namespace BIMReview.Tests
     /// </summary>
     public class DrawingNcGanttTests
     {
-        private static readonly Type ExportType = typeof(ExportPluginForm).Assembly.GetType("BIMReview.BIMReviewExport");
+        private static readonly Type ExportType = typeof(BIMReviewExport);
 
         [Fact]
         public void DrawingOptionsAttachThePlotFilesTheTemplatesName()
@@ -72,7 +72,7 @@ namespace BIMReview.Tests
                 Assert.Null(BodyValue(document, 102, "CamFile"));
                 string log = Log(model, "export");
                 Assert.Contains("Instances=2    | ", Line(log, "/NC/C1.nc1"));
-                Assert.Contains("Part:P1        conflicted with p1        | EntityGuids = " + Guid(102) + "," + Guid(105), log);
+                Assert.Contains("Part:P1        conflicted with p1        | EntityGuids = " + GuidOf(102) + "," + GuidOf(105), log);
                 Assert.Matches("MISSING NC FILES:\\s+Part:W1 ", log);
                 Assert.Matches("UNUSED NC FILES:\\s+Instances=0 .*/NC/p1\\.nc1\\s+Instances=0 .*/NC/X9\\.nc1", log);
 
@@ -108,8 +108,8 @@ namespace BIMReview.Tests
                 Assert.Equal((string)tasks[0].Element("TaskID"), (string)tasks[1].Element("ParentTaskID"));
                 Assert.Null(tasks[0].Element("ParentTaskID"));
                 Assert.Equal(4, TaskEntities(charts[0], tasks[0]).Length);
-                Assert.Equal(new[] { Guid(102), Guid(105) }, TaskEntities(charts[0], tasks[1]));
-                Assert.Equal(new[] { Guid(103), Guid(701) }, TaskEntities(charts[0], tasks[2]).OrderBy(id => id));
+                Assert.Equal(new[] { GuidOf(102), GuidOf(105) }, TaskEntities(charts[0], tasks[1]));
+                Assert.Equal(new[] { GuidOf(103), GuidOf(701) }, TaskEntities(charts[0], tasks[2]).OrderBy(id => id));
                 Assert.Equal("Beams", EntityValue(Document(model), 701, "EUAErection - Planned"));
                 Assert.Equal("Pour wall", EntityValue(Document(model), 703, "EUACasting - Planned"));
 
@@ -246,7 +246,7 @@ namespace BIMReview.Tests
             });
         }
 
-        private static string Guid(int id)
+        private static string GuidOf(int id)
         {
             return "0f1c0001-0000-4000-8000-" + id.ToString("D12");
         }
@@ -278,7 +278,7 @@ namespace BIMReview.Tests
 
         private static XElement Entity(XElement document, int id)
         {
-            return document.Descendants("Entity").Single(entity => (string)entity.Attribute("InstanceID") == Guid(id));
+            return document.Descendants("Entity").Single(entity => (string)entity.Attribute("InstanceID") == GuidOf(id));
         }
 
         private static string Value(XElement holder, string key)
@@ -298,7 +298,7 @@ namespace BIMReview.Tests
 
         private static string AssemblyValue(XElement document, int id, string key)
         {
-            return Value(document.Descendants("Assembly").Single(assembly => (string)assembly.Attribute("InstanceID") == Guid(id)), key);
+            return Value(document.Descendants("Assembly").Single(assembly => (string)assembly.Attribute("InstanceID") == GuidOf(id)), key);
         }
 
         /// <summary>

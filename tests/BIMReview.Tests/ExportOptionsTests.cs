@@ -126,7 +126,7 @@ namespace BIMReview.Tests
 
                 string saved = Path.Combine(model.Folder, "saved.bswx");
                 TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = saved;
-                TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
+                TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionCheckBox").Checked = false;
                 TestModel.AnswerDialogs(() => OkButton(form).PerformClick(), DialogResult.OK, DialogResult.Yes, DialogResult.OK, DialogResult.OK);
 
                 XElement document = XElement.Load(saved);
@@ -169,7 +169,7 @@ namespace BIMReview.Tests
         private static string Warnings(TestModel model, string selection)
         {
             File.WriteAllText(Path.Combine(model.Folder, "selection.txt"), selection);
-            List<string> dialogs = TestModel.ExportThroughDialog(form => TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = true);
+            List<string> dialogs = TestModel.ExportThroughDialog(form => TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionCheckBox").Checked = true);
             return dialogs.Last(text => text.Contains("Export complete"));
         }
 
@@ -187,11 +187,6 @@ namespace BIMReview.Tests
             listed.AddRange(grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => (string)row.Cells[0].Value));
             grid.Rows.Add(key, displayName, dataType);
             TestModel.Field<Button>(dialog, "mOKButton").PerformClick();
-        }
-
-        private static IEnumerable<Control> AllControls(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(AllControls(control)));
         }
 
         private static XElement Entity(XElement document, int id)

@@ -120,7 +120,7 @@ namespace BIMReview.Tests
             var form = new ExportPluginForm();
             form.Show();
             Field<TextBox>(form, "mOutputPathTextBox").Text = Path.Combine(Environment.GetEnvironmentVariable("TEKLA_STANDIN_MODEL"), "export.bswx");
-            Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
+            Field<CheckBox>(form, "mSelectedOnlyOptionCheckBox").Checked = false;
             setUp(form);
             Button ok = Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
             return AnswerDialogs(() => ok.PerformClick(), DialogResult.OK, numbering, DialogResult.OK, DialogResult.OK, DialogResult.OK);

@@ -26,7 +26,7 @@ namespace BIMReview.Tests
             var form = new ExportPluginForm();
             form.Show();
             TestModel.Field<TextBox>(form, "mOutputPathTextBox").Text = output;
-            TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionheckBox").Checked = false;
+            TestModel.Field<CheckBox>(form, "mSelectedOnlyOptionCheckBox").Checked = false;
             Button ok = TestModel.Field<OkCancel>(form, "mControlButtons").Controls.OfType<Button>().Single(button => button.Text == "OK");
             TestModel.WithDialogs(() => ok.PerformClick(), dialog =>
             {

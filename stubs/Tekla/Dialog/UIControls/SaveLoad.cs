@@ -66,7 +66,7 @@ namespace Tekla.Structures.Dialog.UIControls
             mSetCombo.Items.Clear();
             if (Directory.Exists(folder))
             {
-                mSetCombo.Items.AddRange(Directory.GetFiles(folder, "*" + suffix).Select(file => (object)Path.GetFileName(file).Replace(suffix, string.Empty)).ToArray());
+                mSetCombo.Items.AddRange(Directory.GetFiles(folder, "*" + suffix).Select(file => Path.GetFileName(file).Replace(suffix, string.Empty)).ToArray());
             }
         }
 
