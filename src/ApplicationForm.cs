@@ -88,7 +88,7 @@ namespace BIMReview
             }
             if (UserAttributeLogic.DateUserAttributeKeys.Contains(key))
             {
-                return UserAttributeLogic.UnixEpochTIme.AddSeconds(number.Value).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                return UserAttributeLogic.UnixEpochTime.AddSeconds(number.Value).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             if (UserAttributeLogic.BooleanUserAttributeKeys.Contains(key))
             {

@@ -570,22 +570,22 @@ namespace BIMReview
             }
             if (integerReportsSucceeded && assemblyIntegerReports.ContainsKey(TeklaAttributes.DrawingRevisionDateReportKey))
             {
-                // The report value is whole seconds added to UserAttributeLogic.UnixEpochTIme, so
+                // The report value is whole seconds added to UserAttributeLogic.UnixEpochTime, so
                 // 86400 lands one day after it. The boxed value must be an int for the cast to
                 // succeed.
-                struwalkerAssembly.SetAttribute(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingRevisionDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingRevisionDateReportKey]));
             }
             if (integerReportsSucceeded && assemblyIntegerReports.ContainsKey(TeklaAttributes.DrawingCreateDateReportKey))
             {
-                struwalkerAssembly.SetAttribute(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingCreateDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingCreateDateReportKey]));
             }
             if (integerReportsSucceeded && assemblyIntegerReports.ContainsKey(TeklaAttributes.DrawingModifyDateReportKey))
             {
-                struwalkerAssembly.SetAttribute(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingModifyDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingModifyDateReportKey]));
             }
             if (integerReportsSucceeded && assemblyIntegerReports.ContainsKey(TeklaAttributes.DrawingIssueDateReportKey))
             {
-                struwalkerAssembly.SetAttribute(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingIssueDateReportKey]));
+                struwalkerAssembly.SetAttribute(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)assemblyIntegerReports[TeklaAttributes.DrawingIssueDateReportKey]));
             }
         }
 

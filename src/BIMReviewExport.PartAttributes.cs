@@ -501,22 +501,22 @@ namespace BIMReview
             }
             if (intAvailable && intProps.ContainsKey(TeklaAttributes.DrawingRevisionDateReportKey))
             {
-                // The report value counts seconds from UnixEpochTIme, so 86400 gives one day after
+                // The report value counts seconds from UnixEpochTime, so 86400 gives one day after
                 // it.
-                struwalkerEntity.SetAttribute<DateTime>(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intProps[TeklaAttributes.DrawingRevisionDateReportKey]));
+                struwalkerEntity.SetAttribute<DateTime>(DrawingRevisionDateAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intProps[TeklaAttributes.DrawingRevisionDateReportKey]));
             }
             if (intAvailable && intProps.ContainsKey(TeklaAttributes.DrawingCreateDateReportKey))
             {
 
-                struwalkerEntity.SetAttribute<DateTime>(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intProps[TeklaAttributes.DrawingCreateDateReportKey]));
+                struwalkerEntity.SetAttribute<DateTime>(DrawingDateCreatedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intProps[TeklaAttributes.DrawingCreateDateReportKey]));
             }
             if (intAvailable && intProps.ContainsKey(TeklaAttributes.DrawingModifyDateReportKey))
             {
-                struwalkerEntity.SetAttribute<DateTime>(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intProps[TeklaAttributes.DrawingModifyDateReportKey]));
+                struwalkerEntity.SetAttribute<DateTime>(DrawingDateModifiedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intProps[TeklaAttributes.DrawingModifyDateReportKey]));
             }
             if (intAvailable && intProps.ContainsKey(TeklaAttributes.DrawingIssueDateReportKey))
             {
-                struwalkerEntity.SetAttribute<DateTime>(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTIme.AddSeconds((int)intProps[TeklaAttributes.DrawingIssueDateReportKey]));
+                struwalkerEntity.SetAttribute<DateTime>(DrawingDateIssuedAttributeKey, UserAttributeLogic.UnixEpochTime.AddSeconds((int)intProps[TeklaAttributes.DrawingIssueDateReportKey]));
             }
         }
 

@@ -376,7 +376,7 @@ namespace BIMReview
                 // Tekla reports dates as integer seconds since the Unix epoch, so 86400 gives one
                 // day after it. The unboxing cast needs the value to be an int.
                 completeGirderEntity.SetAttribute(DrawingRevisionDateAttributeKey,
-                    UserAttributeLogic.UnixEpochTIme.AddSeconds(
+                    UserAttributeLogic.UnixEpochTime.AddSeconds(
                         (int) assemblyIntegerReportResults[TeklaAttributes.DrawingRevisionDateReportKey]));
             }
 
@@ -384,7 +384,7 @@ namespace BIMReview
                 assemblyIntegerReportResults.ContainsKey(TeklaAttributes.DrawingCreateDateReportKey))
             {
                 completeGirderEntity.SetAttribute(DrawingDateCreatedAttributeKey,
-                    UserAttributeLogic.UnixEpochTIme.AddSeconds(
+                    UserAttributeLogic.UnixEpochTime.AddSeconds(
                         (int) assemblyIntegerReportResults[TeklaAttributes.DrawingCreateDateReportKey]));
             }
 
@@ -392,7 +392,7 @@ namespace BIMReview
                 assemblyIntegerReportResults.ContainsKey(TeklaAttributes.DrawingModifyDateReportKey))
             {
                 completeGirderEntity.SetAttribute(DrawingDateModifiedAttributeKey,
-                    UserAttributeLogic.UnixEpochTIme.AddSeconds(
+                    UserAttributeLogic.UnixEpochTime.AddSeconds(
                         (int) assemblyIntegerReportResults[TeklaAttributes.DrawingModifyDateReportKey]));
             }
 
@@ -400,7 +400,7 @@ namespace BIMReview
                 assemblyIntegerReportResults.ContainsKey(TeklaAttributes.DrawingIssueDateReportKey))
             {
                 completeGirderEntity.SetAttribute(DrawingDateIssuedAttributeKey,
-                    UserAttributeLogic.UnixEpochTIme.AddSeconds(
+                    UserAttributeLogic.UnixEpochTime.AddSeconds(
                         (int) assemblyIntegerReportResults[TeklaAttributes.DrawingIssueDateReportKey]));
             }
         }

@@ -20,9 +20,7 @@ namespace BIMReview
         /// </summary>
         public override List<InputDefinition> DefineInput()
         {
-            List<PluginBase.InputDefinition> InputDefinitions = new List<PluginBase.InputDefinition>();
-
-            return InputDefinitions;
+            return new List<InputDefinition>();
         }
 
         public override bool Run(List<InputDefinition> Input)

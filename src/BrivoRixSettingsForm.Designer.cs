@@ -40,7 +40,7 @@ namespace BIMReview
             this.mProxyUsernameLabel = new System.Windows.Forms.Label();
             this.mProxyPasswordLabel = new System.Windows.Forms.Label();
             this.mProxyDomainLabel = new System.Windows.Forms.Label();
-            this.mContractabel = new System.Windows.Forms.Label();
+            this.mContractLabel = new System.Windows.Forms.Label();
             this.mContractCombo = new System.Windows.Forms.ComboBox();
             this.SuspendLayout();
             // 
@@ -343,17 +343,17 @@ namespace BIMReview
             this.mProxyDomainLabel.Text = "Proxy Domain";
             this.mProxyDomainLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // mContractabel
+            // mContractLabel
             // 
-            this.structuresExtender.SetAttributeName(this.mContractabel, null);
-            this.structuresExtender.SetAttributeTypeName(this.mContractabel, null);
-            this.structuresExtender.SetBindPropertyName(this.mContractabel, null);
-            this.mContractabel.Location = new System.Drawing.Point(12, 354);
-            this.mContractabel.Name = "mContractabel";
-            this.mContractabel.Size = new System.Drawing.Size(128, 23);
-            this.mContractabel.TabIndex = 5;
-            this.mContractabel.Text = "Contract";
-            this.mContractabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.structuresExtender.SetAttributeName(this.mContractLabel, null);
+            this.structuresExtender.SetAttributeTypeName(this.mContractLabel, null);
+            this.structuresExtender.SetBindPropertyName(this.mContractLabel, null);
+            this.mContractLabel.Location = new System.Drawing.Point(12, 354);
+            this.mContractLabel.Name = "mContractLabel";
+            this.mContractLabel.Size = new System.Drawing.Size(128, 23);
+            this.mContractLabel.TabIndex = 5;
+            this.mContractLabel.Text = "Contract";
+            this.mContractLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // mContractCombo
             // 
@@ -386,7 +386,7 @@ namespace BIMReview
             this.Controls.Add(this.mUsernameTextbox);
             this.Controls.Add(this.mProxyCheckBox);
             this.Controls.Add(this.mSecurityCheckBox);
-            this.Controls.Add(this.mContractabel);
+            this.Controls.Add(this.mContractLabel);
             this.Controls.Add(this.mServerLabel);
             this.Controls.Add(this.mServerCombo);
             this.Controls.Add(this.mProxyDomainLabel);
@@ -435,7 +435,7 @@ namespace BIMReview
         private System.Windows.Forms.Label mProxyUsernameLabel;
         private System.Windows.Forms.Label mProxyPasswordLabel;
         private System.Windows.Forms.Label mProxyDomainLabel;
-        private System.Windows.Forms.Label mContractabel;
+        private System.Windows.Forms.Label mContractLabel;
         private System.Windows.Forms.ComboBox mContractCombo;
     }
 }

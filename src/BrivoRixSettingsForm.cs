@@ -115,8 +115,7 @@ namespace BIMReview
         private void PopulateServersCombo()
         {
             this.mServerCombo.Items.Clear();
-            SqlDataSourceEnumerator Instance = SqlDataSourceEnumerator.Instance;
-            DataRow[] rows = Instance.GetDataSources().Select(null, "ServerName,InstanceName", DataViewRowState.CurrentRows);
+            DataRow[] rows = SqlDataSourceEnumerator.Instance.GetDataSources().Select(null, "ServerName,InstanceName", DataViewRowState.CurrentRows);
             foreach (DataRow dr in rows)
             {
                 if (DBNull.Value.Equals(dr["InstanceName"]))

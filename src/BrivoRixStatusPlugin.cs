@@ -89,7 +89,7 @@ namespace BIMReview
                 {
                     if (selectedObjects.Current is Assembly)
                     {
-                        selectedAssemblyIdentifiers.Add(((Assembly)selectedObjects.Current).Identifier);
+                        selectedAssemblyIdentifiers.Add(selectedObjects.Current.Identifier);
                     }
                     else
                     {
@@ -108,7 +108,7 @@ namespace BIMReview
                     {
                         if (selectedObjects.Current is Assembly)
                         {
-                            selectedAssemblyIdentifiers.Add(((Assembly)selectedObjects.Current).Identifier);
+                            selectedAssemblyIdentifiers.Add(selectedObjects.Current.Identifier);
                         }
                         else
                         {
@@ -254,24 +254,24 @@ namespace BIMReview
             string contractId = xelem.Attribute("Contract").Value;
 
             // Connect to SQL direct to the local Brivorix database
-            XElement dataSet = xelem.Element("SQLDirect");
+            XElement connectionXml = xelem.Element("SQLDirect");
             // When both elements are present, SQLDirect is used and WebService is ignored.
-            if (dataSet == null)
+            if (connectionXml == null)
             {
                 // Use the web-service to connect to an Azure hosted Brivorix database.
                 // Check if this machine is connected to WebServices
-                dataSet = xelem.Element("WebService");
-                if (dataSet != null)
+                connectionXml = xelem.Element("WebService");
+                if (connectionXml != null)
                 {
                     // Connect using OData Service
                     Shared.UseWebServices = 1;
 
                     // Get the webservice address
-                    string webAddress = dataSet.Attribute("Address").Value;
+                    string webAddress = connectionXml.Attribute("Address").Value;
                     Shared.WebAddress = webAddress;
 
                     // Get if we are using a proxy
-                    string useProxy = dataSet.Attribute("UseProxy").Value;
+                    string useProxy = connectionXml.Attribute("UseProxy").Value;
                     // The comparison is case-sensitive, so only "True" enables the proxy; "true"
                     // or a missing value-less setting counts as false.
                     Shared.UseProxy = useProxy == bool.TrueString;
@@ -279,10 +279,10 @@ namespace BIMReview
                     if (useProxy == bool.TrueString)
                     {
                         // Get Proxy settings
-                        string proxyServer = dataSet.Attribute("Server").Value;
-                        string proxyUsername = dataSet.Attribute("Username").Value;
-                        string proxyPassword = dataSet.Attribute("Password").Value;
-                        string proxyDomain = dataSet.Attribute("Domain").Value;
+                        string proxyServer = connectionXml.Attribute("Server").Value;
+                        string proxyUsername = connectionXml.Attribute("Username").Value;
+                        string proxyPassword = connectionXml.Attribute("Password").Value;
+                        string proxyDomain = connectionXml.Attribute("Domain").Value;
                         Shared.ProxyUsername = proxyUsername;
                         Shared.ProxyPassword = proxyPassword;
                         Shared.ProxyServer = proxyServer;
@@ -302,16 +302,16 @@ namespace BIMReview
                 Shared.UseWebServices = 0;
 
                 // Get the connection details
-                string serverName = dataSet.Attribute("Server").Value;
-                string databaseName = dataSet.Attribute("Database").Value;
-                string sqlSecurity = dataSet.Attribute("SQLSecurity").Value;
+                string serverName = connectionXml.Attribute("Server").Value;
+                string databaseName = connectionXml.Attribute("Database").Value;
+                string sqlSecurity = connectionXml.Attribute("SQLSecurity").Value;
 
                 // Only the exact text "True" selects an SQL login; any other value falls back to
                 // Windows integrated security.
                 if (sqlSecurity == bool.TrueString)
                 {
-                    string username = dataSet.Attribute("Username").Value;
-                    string password = dataSet.Attribute("Password").Value;
+                    string username = connectionXml.Attribute("Username").Value;
+                    string password = connectionXml.Attribute("Password").Value;
                     // Result shape: "<contract>,Data Source=<server>;Connect Timeout=60;user
                     // id=<user>;password=<pwd>;Initial Catalog=<db>". Everything up to the first
                     // comma is the contract ID.

@@ -24,7 +24,7 @@ namespace BIMReview
     /// Reference point for every date user property: dates are stored in the steel model as a
     /// number of seconds since this moment.
     /// </summary>
-    public static readonly DateTime UnixEpochTIme = new DateTime(1970, 1, 1);
+    public static readonly DateTime UnixEpochTime = new DateTime(1970, 1, 1);
 
     public static readonly string BrivorixDateReleased = "SM_DATE_RELEASED";
     public static readonly string BrivorixDateFabricated = "SM_DATE_FABRICATED";
@@ -448,10 +448,10 @@ namespace BIMReview
       // file name.
       var reportPropertyDefinitions = new Dictionary<string, Tuple<string, string>>();
 
-      var attributesFile = Path.Combine(teklaModelFolder, "BIMReviewExportReportProperties.xml");
-      if (File.Exists(attributesFile))
+      var propertiesFile = Path.Combine(teklaModelFolder, "BIMReviewExportReportProperties.xml");
+      if (File.Exists(propertiesFile))
       {
-        var xelement = XElement.Load(attributesFile);
+        var xelement = XElement.Load(propertiesFile);
 
         foreach (var xattribute in xelement.Elements("Attribute"))
         {
@@ -603,16 +603,16 @@ namespace BIMReview
             if (integerExists && reportIntegerValues.ContainsKey(userAttribute.Key))
             {
               var value = (int)reportIntegerValues[userAttribute.Key];
-              // Dates are held as whole seconds since UnixEpochTIme: 86400 gives one day after it,
+              // Dates are held as whole seconds since UnixEpochTime: 86400 gives one day after it,
               // and negative values give earlier times. The result has DateTimeKind.Unspecified.
-              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds(value));
+              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds(value));
             }
             else if (doubleExists && reportDoubleValues.ContainsKey(userAttribute.Key))
             {
               var value = (double)reportDoubleValues[userAttribute.Key];
               // Fractional seconds are dropped before AddSeconds, so 90.7 becomes 90. Date entries
               // have no string fallback.
-              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds((int)value));
+              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds((int)value));
             }
             break;
         }
@@ -706,12 +706,12 @@ namespace BIMReview
             if (integerExists && reportIntegerValues.ContainsKey(userAttribute.Key))
             {
               var value = (int)reportIntegerValues[userAttribute.Key];
-              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds(value));
+              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds(value));
             }
             else if (doubleExists && reportDoubleValues.ContainsKey(userAttribute.Key))
             {
               var value = (double)reportDoubleValues[userAttribute.Key];
-              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds((int)value));
+              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds((int)value));
             }
             break;
         }
@@ -803,12 +803,12 @@ namespace BIMReview
             if (integerExists && integerValues.ContainsKey(userAttribute.Key))
             {
               var value = (int)integerValues[userAttribute.Key];
-              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds(value));
+              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds(value));
             }
             else if (doubleExists && doubleValues.ContainsKey(userAttribute.Key))
             {
               var value = (double)doubleValues[userAttribute.Key];
-              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds((int)value));
+              struwalkerEntity.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds((int)value));
             }
             break;
         }
@@ -897,12 +897,12 @@ namespace BIMReview
             if (integerExists && integerValues.ContainsKey(userAttribute.Key))
             {
               var value = (int)integerValues[userAttribute.Key];
-              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds(value));
+              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds(value));
             }
             else if (doubleExists && doubleValues.ContainsKey(userAttribute.Key))
             {
               var value = (double)doubleValues[userAttribute.Key];
-              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTIme.AddSeconds((int)value));
+              struwalkerAssembly.SetAttribute(struwalkerAttributeDefinition.Key, UnixEpochTime.AddSeconds((int)value));
             }
             break;
         }
@@ -1015,15 +1015,15 @@ namespace BIMReview
     /// </summary>
     public void ExtractUserAttributes(Part teklaPart, Entity struwalkerEntity, StruWalkerModel struwalkerModel)
     {
-      var guid = string.Empty;
+      var definitionKey = string.Empty;
       AC.Applications.StruWalker.Controls.AttributeDefinition struwalkerAttributeDefinition = null;
       foreach (var userAttribute in mUserAttributeDefinitions)
       {
         // Write-back only finds definitions keyed "EUA" plus the display name, e.g. "EUADate Cut".
         // Definitions keyed by the bare display name, as the Get*AttributeDefinition methods
         // create them, are skipped.
-        guid = string.Concat("EUA", userAttribute.Value.Item1);
-        struwalkerAttributeDefinition = struwalkerModel.GetAttributeDefinition(guid);
+        definitionKey = string.Concat("EUA", userAttribute.Value.Item1);
+        struwalkerAttributeDefinition = struwalkerModel.GetAttributeDefinition(definitionKey);
         if (struwalkerAttributeDefinition == null)
           continue;
 
@@ -1059,9 +1059,9 @@ namespace BIMReview
           else if (struwalkerAttributeDefinition.DataType == typeof(DateTime))
           {
             var time = (DateTime)value;
-            // Seconds since UnixEpochTIme. The int cast drops fractions (90.5 s becomes 90), and
+            // Seconds since UnixEpochTime. The int cast drops fractions (90.5 s becomes 90), and
             // times before the epoch give negative values.
-            var timeDiff = time.Subtract(UnixEpochTIme);
+            var timeDiff = time.Subtract(UnixEpochTime);
             teklaPart.SetUserProperty(userAttribute.Key, (int)timeDiff.TotalSeconds);
           }
         }
@@ -1071,12 +1071,12 @@ namespace BIMReview
 
     public void ExtractUserAttributes(Assembly teklaAssembly, AC.Applications.StruWalker.Controls.Assembly struwalkerAssembly, StruWalkerModel struwalkerModel)
     {
-      var guid = string.Empty;
+      var definitionKey = string.Empty;
       AC.Applications.StruWalker.Controls.AttributeDefinition struwalkerAttributeDefinition = null;
       foreach (var userAttribute in mUserAttributeDefinitions)
       {
-        guid = string.Concat("EUA", userAttribute.Value.Item1);
-        struwalkerAttributeDefinition = struwalkerModel.GetAttributeDefinition(guid);
+        definitionKey = string.Concat("EUA", userAttribute.Value.Item1);
+        struwalkerAttributeDefinition = struwalkerModel.GetAttributeDefinition(definitionKey);
         if (struwalkerAttributeDefinition == null)
           continue;
 
@@ -1106,7 +1106,7 @@ namespace BIMReview
           else if (struwalkerAttributeDefinition.DataType == typeof(DateTime))
           {
             var time = (DateTime)value;
-            var timeDiff = time.Subtract(UnixEpochTIme);
+            var timeDiff = time.Subtract(UnixEpochTime);
             teklaAssembly.SetUserProperty(userAttribute.Key, (int)timeDiff.TotalSeconds);
           }
         }
@@ -1119,39 +1119,39 @@ namespace BIMReview
     /// </summary>
     public static void SetBrivorixRoleAttributes(Part teklaPart, DataRow statusRow)
     {
-      foreach (var columnAssemblyMap in BrivorixStatusStatusRolePartAttributeMap)
+      foreach (var columnAttributePair in BrivorixStatusStatusRolePartAttributeMap)
       {
         // The row is indexed by column name, so every key in the map must be a column of the row's
         // table, or an ArgumentException stops the loop part-way. DBNull columns are skipped and
         // leave the existing user property as it was.
-        if (statusRow[columnAssemblyMap.Key] == DBNull.Value)
+        if (statusRow[columnAttributePair.Key] == DBNull.Value)
           continue;
 
-        if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(bool))
+        if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(bool))
         {
           // Booleans are written inverted, true as 0 and false as 1, which is the pairing the
           // Apply methods expect when they read 0 back as true.
-          teklaPart.SetUserProperty(columnAssemblyMap.Value, (bool)statusRow[columnAssemblyMap.Key] == true ? 0 : 1);
+          teklaPart.SetUserProperty(columnAttributePair.Value, (bool)statusRow[columnAttributePair.Key] == true ? 0 : 1);
         }
-        else if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(double))
+        else if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(double))
         {
-          teklaPart.SetUserProperty(columnAssemblyMap.Value, (double)statusRow[columnAssemblyMap.Key]);
+          teklaPart.SetUserProperty(columnAttributePair.Value, (double)statusRow[columnAttributePair.Key]);
         }
-        else if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(int))
+        else if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(int))
         {
-          teklaPart.SetUserProperty(columnAssemblyMap.Value, (int)statusRow[columnAssemblyMap.Key]);
+          teklaPart.SetUserProperty(columnAttributePair.Value, (int)statusRow[columnAttributePair.Key]);
         }
-        else if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(DateTime))
+        else if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(DateTime))
         {
           // TotalSeconds is passed as a double, so fractional seconds are kept here. A value
           // stored this way is later read back by the double branch of a "Date" case and
           // truncated.
-          teklaPart.SetUserProperty(columnAssemblyMap.Value, ((DateTime)statusRow[columnAssemblyMap.Key]).Subtract(UnixEpochTIme).TotalSeconds);
+          teklaPart.SetUserProperty(columnAttributePair.Value, ((DateTime)statusRow[columnAttributePair.Key]).Subtract(UnixEpochTime).TotalSeconds);
         }
         else
         {
           // Other column types are written as text, formatted with the current culture.
-          teklaPart.SetUserProperty(columnAssemblyMap.Value, statusRow[columnAssemblyMap.Key].ToString());
+          teklaPart.SetUserProperty(columnAttributePair.Value, statusRow[columnAttributePair.Key].ToString());
         }
       }
     }
@@ -1161,30 +1161,30 @@ namespace BIMReview
     /// </summary>
     public static void SetBrivorixRoleAttributes(Assembly teklaAssembly, DataRow statusRow)
     {
-      foreach (var columnAssemblyMap in BrivorixStatusStatusRoleAssemblyAttributeMap)
+      foreach (var columnAttributePair in BrivorixStatusStatusRoleAssemblyAttributeMap)
       {
-        if (statusRow[columnAssemblyMap.Key] == DBNull.Value)
+        if (statusRow[columnAttributePair.Key] == DBNull.Value)
           continue;
 
-        if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(bool))
+        if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(bool))
         {
-          teklaAssembly.SetUserProperty(columnAssemblyMap.Value, (bool)statusRow[columnAssemblyMap.Key] == true ? 0 : 1);
+          teklaAssembly.SetUserProperty(columnAttributePair.Value, (bool)statusRow[columnAttributePair.Key] == true ? 0 : 1);
         }
-        else if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(double))
+        else if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(double))
         {
-          teklaAssembly.SetUserProperty(columnAssemblyMap.Value, (double)statusRow[columnAssemblyMap.Key]);
+          teklaAssembly.SetUserProperty(columnAttributePair.Value, (double)statusRow[columnAttributePair.Key]);
         }
-        else if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(int))
+        else if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(int))
         {
-          teklaAssembly.SetUserProperty(columnAssemblyMap.Value, (int)statusRow[columnAssemblyMap.Key]);
+          teklaAssembly.SetUserProperty(columnAttributePair.Value, (int)statusRow[columnAttributePair.Key]);
         }
-        else if (statusRow.Table.Columns[columnAssemblyMap.Key].DataType == typeof(DateTime))
+        else if (statusRow.Table.Columns[columnAttributePair.Key].DataType == typeof(DateTime))
         {
-          teklaAssembly.SetUserProperty(columnAssemblyMap.Value, ((DateTime)statusRow[columnAssemblyMap.Key]).Subtract(UnixEpochTIme).TotalSeconds);
+          teklaAssembly.SetUserProperty(columnAttributePair.Value, ((DateTime)statusRow[columnAttributePair.Key]).Subtract(UnixEpochTime).TotalSeconds);
         }
         else
         {
-          teklaAssembly.SetUserProperty(columnAssemblyMap.Value, statusRow[columnAssemblyMap.Key].ToString());
+          teklaAssembly.SetUserProperty(columnAttributePair.Value, statusRow[columnAttributePair.Key].ToString());
         }
       }
     }

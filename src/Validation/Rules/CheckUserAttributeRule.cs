@@ -169,10 +169,10 @@ namespace BIMReview.Validation.Rules
                 case "Int32":
                     return object.Equals(integerValue.ToString(), mCheckValue.ToString());
                 case "DateTime":
-                    // DateTime attributes hold seconds since UserAttributeLogic.UnixEpochTIme. The
+                    // DateTime attributes hold seconds since UserAttributeLogic.UnixEpochTime. The
                     // time of day is dropped and the date is compared as dd.MM.yyyy, so 86400
                     // gives the date one day after the epoch.
-                    DateTime dateTime = UserAttributeLogic.UnixEpochTIme;
+                    DateTime dateTime = UserAttributeLogic.UnixEpochTime;
                     dateTime = dateTime.AddSeconds(integerValue);
                     dateTime = dateTime.Date;
                     return object.Equals(dateTime.ToString("dd.MM.yyyy"), mCheckValue.ToString());
