@@ -160,7 +160,7 @@ namespace BIMReview.Validation
             // Only the first table in the set is shown.
             if (ValidationErrorsSet!=null && ValidationErrorsSet.Tables[0].Rows.Count > 0)
             {
-                dGrid.DataSource = (DataTable)ValidationErrorsSet.Tables[0];
+                dGrid.DataSource = ValidationErrorsSet.Tables[0];
 
                 dGrid.Columns["Description"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 dGrid.Columns["Identifier"].Visible = false;
