@@ -75,15 +75,15 @@ namespace BIMReview
 
         private void BrowseButton_Click(object sender, System.EventArgs e)
         {
-            using (OpenFileDialog folderBrowserDialPath = new OpenFileDialog())
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
-                folderBrowserDialPath.Filter = "BIM-Review file (*.bswx)|*.bswx";
+                openFileDialog.Filter = "BIM-Review file (*.bswx)|*.bswx";
 
-                if (folderBrowserDialPath.ShowDialog() == DialogResult.OK)
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // Goes through the attribute binding rather than setting Text, so the bound
                     // input_file_path value follows the chosen file.
-                    this.SetAttributeValue(mInputFileTextBox, folderBrowserDialPath.FileName);
+                    this.SetAttributeValue(mInputFileTextBox, openFileDialog.FileName);
                 }
             }
         }
